@@ -1,0 +1,76 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class CannonBall : MonoBehaviour {
+
+	private void OnTriggerEnter(Collider col)
+	{
+		if (col.gameObject.CompareTag("Floor"))
+		{			
+			StartCoroutine(DisableExplosion());
+		}
+	}
+
+	/// <summary>
+	/// The explosion effect is a single shared object on the camera's Cannon, so a second hit
+	/// within 10 seconds moves it.
+	/// </summary>
+	public IEnumerator DisableExplosion()
+	{
+		GameController.Instance.camControl.Cam.GetComponent<Cannon>().explosionParticles.transform.position = transform.position + Vector3.up*2;
+		GameController.Instance.camControl.Cam.GetComponent<Cannon>().explosionParticles.SetActive(true);
+		StartCoroutine(ExplosionDamage());
+		
+		
+		// The ball stays active for 10 seconds so the explosion can play, then returns to the
+		// pool.
+		yield return new WaitForSeconds(10);		
+		GameController.Instance.camControl.Cam.GetComponent<Cannon>().explosionParticles.SetActive(false);
+		gameObject.SetActive(false);
+	}
+
+	/// <summary>
+	/// Enemies within 4.1 and citizens within 7 each take 30 damage. It yields every ten checks to
+	/// spread the work over several frames.
+	/// </summary>
+	private IEnumerator ExplosionDamage()
+	{
+		
+		int aux = 0;
+		for (int i = 0; i < GameController.Instance.enemyControl.EnemyList.Count; i++)
+		{			
+			// Adding or removing enemies during the yields changes the list the loop is walking
+			// through.
+			if(Vector3.Distance(GameController.Instance.enemyControl.EnemyList[i].transform.position, transform.position) <= 4.1f)
+			{				
+				GameController.Instance.enemyControl.EnemyList[i].GetHit(30);
+			}
+			if (aux == 10) 
+			{ 
+				yield return null;
+				aux = 0;
+			}
+			aux++;
+		}
+		for(int i = 0; i < GameController.Instance.citizControl.CitizenList.Count; i++)
+		{
+			if (Vector3.Distance(GameController.Instance.citizControl.CitizenList[i].transform.position, transform.position) <= 7f)
+			{							
+				GameController.Instance.citizControl.CitizenList[i].GetHit(30);
+			}
+			else
+				Debug.Log(GameController.Instance.citizControl.CitizenList[i].Name + "  " + Vector3.Distance(GameController.Instance.citizControl.CitizenList[i].transform.position, transform.position));
+
+			if (aux == 10)
+			{
+				yield return null;
+				aux = 0;
+			}
+			aux++;
+		}
+		
+
+	}
+
+}

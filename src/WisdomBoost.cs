@@ -1,0 +1,26 @@
+using UnityEngine;
+
+/// <summary>
+/// One-time boost that adds Bonus to six work bonus fields, but not to the base stats.
+/// </summary>
+public class WisdomBoost : SkillStats
+{
+    public int Bonus = 20;
+
+    public override void SkillEfect_User_Activation(CitizenStats ctz)
+    {
+        if (LevelUnlock <= GameController.Instance.citizControl.SelectedCitizen.Level && !Used)
+            SkillEfect(ctz);
+    }
+
+    public override void SkillEfect(CitizenStats ctz)
+    {
+        Used = true;
+        ctz.Farming_Bonus += Bonus;
+        ctz.Fishing_Bonus += Bonus;
+        ctz.Gathering_Bonus += Bonus;
+        ctz.Mining_Bonus += Bonus;
+        ctz.Trading_Bonus += Bonus;
+        ctz.Crafting_Bonus += Bonus;
+    }
+}
