@@ -202,7 +202,7 @@ public class DataManager : MonoBehaviour
         k.DefeatedEnemies = 0;
         k.CitizensKilled = 0;
 
-        dbaccess.dbManagerStatic.UpdateTable(k);
+        dbaccess.dbManagerUser.UpdateTable(k);
 
         List<Playerbuildings> bl = dbaccess.GetTable<Playerbuildings>("Playerbuildings", string.Empty);
         // Keeps the first two building rows and deletes the rest. This relies on GetTable
@@ -237,7 +237,7 @@ public class DataManager : MonoBehaviour
         cl[1].Workbuilding = 0;
         cl[1].Housebuilding = 0;
 
-        dbaccess.dbManagerStatic.UpdateTable(cl[1]);
+        dbaccess.dbManagerUser.UpdateTable(cl[1]);
 
         bool nullCitizensLastRestore = false;
         // If only two citizens survived, a third row is made with the next Id, so that the farmer
@@ -275,11 +275,11 @@ public class DataManager : MonoBehaviour
 
         if (nullCitizensLastRestore)
         {
-            dbaccess.dbManagerStatic.Insert(cl[2]);
+            dbaccess.dbManagerUser.Insert(cl[2]);
         }
         else
         {
-            dbaccess.dbManagerStatic.UpdateTable(cl[2]);
+            dbaccess.dbManagerUser.UpdateTable(cl[2]);
         }
 
         List<PlayerMounts> mml = dbaccess.GetTable<PlayerMounts>("PlayerMounts", string.Empty);
@@ -287,7 +287,7 @@ public class DataManager : MonoBehaviour
         for (int i = 0; i < mml.Count; i++)
         {
             mml[i].Amount = 0;
-            dbaccess.dbManagerStatic.UpdateTable(mml[i]);
+            dbaccess.dbManagerUser.UpdateTable(mml[i]);
         }
 
         List<Objectives> ol = dbaccess.GetTable<Objectives>("Objectives", string.Empty);
@@ -296,7 +296,7 @@ public class DataManager : MonoBehaviour
         {
             ol[i].Status = false;
             ol[i].ClaimedReward = false;
-            dbaccess.dbManagerStatic.UpdateTable(ol[i]);
+            dbaccess.dbManagerUser.UpdateTable(ol[i]);
         }
         ew = dbaccess.GetTable<EnemyWaves>("EnemyWaves", string.Empty)[0];
         ew.WaveNum = 0;
@@ -307,7 +307,7 @@ public class DataManager : MonoBehaviour
         ew.Faction = 1;
         ew.StartPositions = 0;
 
-        dbaccess.dbManagerStatic.UpdateTable(ew);
+        dbaccess.dbManagerUser.UpdateTable(ew);
 
         playerOptions = dbaccess.GetTable<PlayerOptions>("PlayerOptions",string.Empty)[0];
         playerOptions.DayNight = false;
@@ -317,7 +317,7 @@ public class DataManager : MonoBehaviour
         playerOptions.CameraSpeed = 1;
         playerOptions.CameraZoom = 30;
         playerOptions.Difficulty = Difficulty.NORMAL.ToString();
-        dbaccess.dbManagerStatic.UpdateTable(playerOptions);
+        dbaccess.dbManagerUser.UpdateTable(playerOptions);
 
 
     }

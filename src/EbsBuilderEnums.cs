@@ -16,7 +16,7 @@ public enum EbsModeEnum
 /// </summary>
 public enum EbsMovementEnum
 {
-    Normal,
+    None,
     Smooth,
     Grid
 }
@@ -26,7 +26,7 @@ public enum EbsMovementEnum
 /// </summary>
 public enum EbsRaycastOriginEnum
 {
-    Camera,
+    Center,
     Cursor,
     Transform
 }

@@ -1,5 +1,6 @@
 using BehaviorDesigner.Runtime;
 using EasyBuildSystem.Scripts.Internal;
+using EasyBuildSystem.Scripts.Internal.Managers;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

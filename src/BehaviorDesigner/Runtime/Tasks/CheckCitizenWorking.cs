@@ -24,7 +24,7 @@ namespace BehaviorDesigner.Runtime.Tasks
         public override TaskStatus OnUpdate()
         {
             //Citizen is working in a building and not fighting
-            if (behave_citizen.Working && behave_citizen.WorkBuilding != WorkBuilding.NONE && !behave_citizen.Fighting)
+            if (behave_citizen.Working && behave_citizen.WorkBuilding != 0 && !behave_citizen.Fighting)
                 return TaskStatus.Success;
             
 

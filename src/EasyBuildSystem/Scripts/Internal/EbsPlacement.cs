@@ -695,14 +695,14 @@ namespace EasyBuildSystem.Scripts.Internal
                                 {
                                     return;
                                 }
-                                else if (CurrentPrefab.Detection != null && CurrentPrefab.Detection.DetectionShape != EbsDetection.EbsDetectionShapeEnum.None && EbsManager.Instance.Detection.CheckSurface(CurrentPrefab.Detection, CurrentPreview.transform.position, 1) == false)
+                                else if (CurrentPrefab.Detection != null && CurrentPrefab.Detection.DetectionShape != EasyBuildSystem.Scripts.Components.Detection.EbsDetectionShapeEnum.None && EbsManager.Instance.Detection.CheckSurface(CurrentPrefab.Detection, CurrentPreview.transform.position, 1) == false)
                                 {
                                     return;
                                 }
                             }
                             else
                             {
-                                if (CurrentPrefab.Detection != null && CurrentPrefab.Detection.DetectionShape != EbsDetection.EbsDetectionShapeEnum.None && EbsManager.Instance.Detection.CheckSurface(CurrentPrefab.Detection, CurrentPreview.transform.position, -1) == false)
+                                if (CurrentPrefab.Detection != null && CurrentPrefab.Detection.DetectionShape != EasyBuildSystem.Scripts.Components.Detection.EbsDetectionShapeEnum.None && EbsManager.Instance.Detection.CheckSurface(CurrentPrefab.Detection, CurrentPreview.transform.position, -1) == false)
                                 {
                                     return;
                                 }
