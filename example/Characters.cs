@@ -57,6 +57,7 @@ namespace KingdomHost
             return Resources.BuildAsset(() =>
             {
                 GameObject effect = new GameObject(name + "Effect");
+                effect.tag = "Effect";
                 effect.layer = IgnoreRaycast;
                 effect.AddComponent<FollowGameObject>();
                 return effect;
@@ -83,7 +84,10 @@ namespace KingdomHost
             stats.WeaponType = kind == CitizenKind.Ranger ? 2 : unarmed.Contains(kind) ? 0 : 1;
             stats.ProjectileWeapon = ranged;
             stats.combatAttitude = ranged || !unarmed.Contains(kind);
-            stats.Combat_Distance = ranged ? 7f : 1.5f;
+            if (ranged)
+            {
+                stats.Combat_Distance = 7f;
+            }
             if (kind == CitizenKind.King)
             {
                 stats.Marker = Make.Object("Marker", root.transform);
@@ -165,7 +169,8 @@ namespace KingdomHost
 
         /// <summary>
         /// While the spare-time window is open: pick a spot and walk there; once near it, take a free
-        /// place beside it; stay there with spare animations, then move on.
+        /// place beside it and, standing there, play spare animations, then move on (as the combat
+        /// tree pairs ReachedCombatTarget with Fight).
         /// </summary>
         static Task SpareTree(CitizenStats c)
         {
@@ -173,8 +178,7 @@ namespace KingdomHost
                 new SpareTimeWindow { behave_citizen = c },
                 Node<Selector>(
                     Node<Parallel>(new MoveSpareTime { behave_citizen = c }, new MoveToSpareDestination { behave_citizen = c }),
-                    new StayInSpareDestination { behave_citizen = c },
-                    new ReachedSpareDestination { behave_citizen = c }));
+                    Node<Parallel>(new ReachedSpareDestination { behave_citizen = c }, new StayInSpareDestination { behave_citizen = c })));
         }
 
         /// <summary>At the target: attack when ready; otherwise, while the chase is on, chase it (or get a target).</summary>

@@ -78,6 +78,18 @@ namespace KingdomHost
                     case "key":
                         Key((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
                         break;
+                    case "press":
+                        Press(string.Join(" ", words.Skip(1)));
+                        break;
+                    case "swipe":
+                        Gesture(1, new Vector2(Number(words[1]), Number(words[2])), 1);
+                        break;
+                    case "drag":
+                        Gesture(2, new Vector2(Number(words[1]), Number(words[2])), 1);
+                        break;
+                    case "pinch":
+                        Gesture(2, Vector2.zero, Number(words[1]));
+                        break;
                     case "wait":
                         EngineLoop.Run(Number(words[1]));
                         break;
@@ -88,7 +100,7 @@ namespace KingdomHost
                         Quit();
                         return false;
                     default:
-                        Console.WriteLine("commands: call <Component>.<Method> [args], tap <name> | tap <x> <z>, key <KeyCode>, wait <seconds>, show, quit");
+                        Console.WriteLine("commands: call <Component>.<Method> [args], tap <name> | tap <x> <z>, key <KeyCode>, press <button or toggle>, swipe|drag <dx> <dy>, pinch <factor>, wait <seconds>, show, quit");
                         break;
                 }
             }
@@ -152,12 +164,13 @@ namespace KingdomHost
             return UnityEngine.Object.FindObjectsOfType<GameObject>();
         }
 
-        /// <summary>The active object with that name, or whose name starts with it (clones end in "(Clone)").</summary>
+        /// <summary>The active object with that name, or its clone (one with a collider first), or whose name starts with it.</summary>
         public static GameObject Find(string name)
         {
             GameObject[] all = Live().ToArray();
             CitizenStats citizen = Citizens().FirstOrDefault(c => c.Name == name);
             return all.FirstOrDefault(g => g.name == name) ?? (citizen != null ? citizen.gameObject : null)
+                ?? all.Where(g => g.name == name + "(Clone)").OrderBy(g => g.GetComponentInChildren<Collider>() == null).FirstOrDefault()
                 ?? all.FirstOrDefault(g => g.name.StartsWith(name, StringComparison.OrdinalIgnoreCase));
         }
 
@@ -185,6 +198,48 @@ namespace KingdomHost
             EngineLoop.Frame();
         }
 
+        /// <summary>A finger on a shown button (pressed) or toggle (switched).</summary>
+        public void Press(string name)
+        {
+            GameObject target = Find(name);
+            if (target != null && target.GetComponent<Button>() != null)
+            {
+                target.GetComponent<Button>().Press();
+            }
+            else if (target != null && target.GetComponent<Toggle>() != null)
+            {
+                target.GetComponent<Toggle>().isOn = !target.GetComponent<Toggle>().isOn;
+            }
+            else
+            {
+                Console.WriteLine("no button or toggle named " + name + " is shown");
+            }
+            EngineLoop.Frame();
+        }
+
+        /// <summary>Fingers laid on the middle of the screen, moved together by move pixels while their gap grows by spread, then lifted.</summary>
+        public void Gesture(int fingers, Vector2 move, float spread)
+        {
+            Vector2 centre = new Vector2(Screen.width / 2f, Screen.height / 2f), gap = new Vector2(Screen.width / 10f, 0);
+            const int steps = 5;
+            for (int s = 0; s <= steps + 1; s++)
+            {
+                float k = Mathf.Min(s, steps) / (float)steps;
+                Input.FrameInput frame = new Input.FrameInput { MousePosition = centre + move * k, MouseDown = s == 0, MouseHeld = s > 0 && s <= steps, MouseUp = s > steps };
+                for (int f = 0; f < fingers; f++)
+                {
+                    Vector2 offset = fingers == 1 ? Vector2.zero : (f == 0 ? -gap : gap) * Mathf.Lerp(1, spread, k);
+                    TouchPhase phase = s == 0 ? TouchPhase.Began : s > steps ? TouchPhase.Ended : TouchPhase.Moved;
+                    frame.Touches.Add(new UnityEngine.Touch { fingerId = f, position = centre + move * k + offset, phase = phase, tapCount = 1 });
+                }
+                Input.Queue(frame);
+            }
+            for (int s = 0; s <= steps + 1; s++)
+            {
+                EngineLoop.Frame();
+            }
+        }
+
         public void Key(KeyCode key)
         {
             Input.FrameInput down = new Input.FrameInput();
@@ -196,7 +251,7 @@ namespace KingdomHost
             EngineLoop.Frame();
         }
 
-        /// <summary>The screen: every shown text of the UI, under the panel that holds it.</summary>
+        /// <summary>The screen: every shown text, bar amount and filled icon of the UI, under the panel that holds it.</summary>
         public static string Show()
         {
             StringBuilder sb = new StringBuilder();
@@ -212,6 +267,14 @@ namespace KingdomHost
                             lines.Add("  " + t.name + ": " + t.text.Replace("\n", " "));
                         }
                     }
+                    foreach (InfoBar bar in panel.GetComponentsInChildren<InfoBar>())
+                    {
+                        lines.Add("  " + bar.name + ": " + Mathf.RoundToInt(bar.CurrentAmount * bar.Maxbar));
+                    }
+                    foreach (Image icon in panel.GetComponentsInChildren<Image>().Where(i => i.type == Image.Type.Filled && i.enabled && i.color.a > 0))
+                    {
+                        lines.Add("  " + icon.name + ": " + (icon.sprite != null ? icon.sprite.name + " " : "") + Mathf.RoundToInt(icon.fillAmount * 100) + "%");
+                    }
                     if (panel.gameObject.activeInHierarchy && (lines.Count > 0 || Panels.Announced(panel.name)))
                     {
                         sb.AppendLine("[" + panel.name + "]");
@@ -222,17 +285,50 @@ namespace KingdomHost
                     }
                 }
             }
+            KingdomController kingdom = UnityEngine.Object.FindObjectOfType<KingdomController>();
+            if (kingdom != null && kingdom.k != null)
+            {
+                sb.AppendLine(string.Format("kingdom: Housing {0}, Food {1}, Wood {2}, Stone {3}, Iron {4}, Gold {5}, citizens {6}", kingdom.Housing, kingdom.Food, kingdom.Wood, kingdom.Stone, kingdom.Iron, kingdom.Gold, kingdom.NCitizens));
+            }
             foreach (CitizenStats c in Citizens())
             {
                 sb.AppendLine((c.isEnemy ? "enemy " : "citizen ") + c.Name + " (" + c.gameObject.name.Replace("(Clone)", "") + ", HP " + c.HP + ") at " + Place(c.transform));
             }
             foreach (BuildingStats b in UnityEngine.Object.FindObjectsOfType<BuildingStats>().Where(b => b.CompareTag("Building")))
             {
-                sb.AppendLine("building " + b.gameObject.name.Replace("(Clone)", "") + " " + b.Id + " at " + Place(b.transform));
+                TavernLights tavern = b.GetComponent<TavernLights>();
+                string lit = tavern != null && tavern.Lamps.activeSelf ? ", lamps lit" + (tavern.PartyPeople.activeSelf ? ", party" : "") : "";
+                sb.AppendLine("building " + b.gameObject.name.Replace("(Clone)", "") + " " + b.Id + " at " + Place(b.transform) + lit);
             }
             foreach (GameObject chest in GameObject.FindGameObjectsWithTag("Chest"))
             {
                 sb.AppendLine("chest " + chest.name.Replace("(Clone)", "") + " at " + Place(chest.transform));
+            }
+            foreach (GameObject mount in GameObject.FindGameObjectsWithTag("Mount"))
+            {
+                sb.AppendLine("mount " + mount.name.Replace("(Clone)", "") + " at " + Place(mount.transform));
+            }
+            foreach (GameObject effect in GameObject.FindGameObjectsWithTag("Effect"))
+            {
+                sb.AppendLine("effect " + effect.name.Replace("(Clone)", "") + " at " + Place(effect.transform));
+            }
+            foreach (SunMoon sun in UnityEngine.Object.FindObjectsOfType<SunMoon>())
+            {
+                Light light = sun.GetComponent<Light>();
+                sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "{0}, light {1:F2}", light.transform.forward.y < 0 ? "day" : "night", light.intensity));
+            }
+            foreach (SoundController dj in UnityEngine.Object.FindObjectsOfType<SoundController>().Where(d => d.theSource.isPlaying))
+            {
+                sb.AppendLine("music " + dj.theSource.clip.name);
+            }
+            foreach (MinimapDisplay map in UnityEngine.Object.FindObjectsOfType<MinimapDisplay>())
+            {
+                sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "minimap{0}{1}{2}, scale {3:F1}", map.ShowBuildings ? " buildings" : "", map.ShowCitizenCombat ? " soldiers" : "", map.ShowCitizenPasive ? " citizens" : "", map.Distance_Scale));
+            }
+            Camera cam = Camera.main;
+            if (cam != null)
+            {
+                sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "camera at {0}, height {1:F0}, facing {2:F0}, view {3:F0}", Place(cam.transform), cam.transform.position.y, cam.transform.eulerAngles.y, cam.fieldOfView));
             }
             return sb.ToString();
         }

@@ -45,6 +45,7 @@ namespace KingdomHost
             CitizenController citizens = Child<CitizenController>(root, "CitizenController");
             citizens.gameObject.AddComponent<SkillManager>();
             citizens.SpawningPoint = world.transform.Find("SpawningPoint");
+            citizens.starvingInterval = 30;
             citizens.DestinationArray = world.transform.Find("DestinationArray");
             citizens.CitizenPool = CitizenPool(citizens.gameObject);
             citizens.DeathParticles = Pool(citizens.gameObject, "DeathParticles", "DeathParticles1");
@@ -78,6 +79,8 @@ namespace KingdomHost
             enemies.EnemyMarker = Pool(enemies.gameObject, "EnemyMarker", "EnemyTracker");
             enemies.ChestPool = Pool(enemies.gameObject, "ChestPool", "LootChest");
             enemies.EnemySpawningPoint = world.transform.Find("EnemySpawningPoint");
+            enemies.DamageCanvas = Make.Object("DamageCanvas", enemies.transform);
+            citizens.textManager = enemies.DamageCanvas.AddComponent<Norritec.UltimateTextDamage.UltimateTextDamageManager>();
 
             InGameEventManager events = Child<InGameEventManager>(root, "InGameEventManager");
             events.gameObject.AddComponent<EventStats>();
@@ -85,7 +88,7 @@ namespace KingdomHost
             Objectives(requirements);
             SoundController sound = Child<SoundController>(root, "SoundController");
             sound.musicColection = new List<AudioClip>();
-            foreach (string track in new[] { "Town", "Battle", "Ambient1", "Ambient2", "Ambient3" })
+            foreach (string track in new[] { "Town", "Theme", "Ambient1", "Ambient2", "Ambient3" })
             {
                 sound.musicColection.Add(new AudioClip { name = track, length = 120 });
             }
@@ -96,9 +99,83 @@ namespace KingdomHost
             Child<UIWindowManager>(root, "UIWindowManager");
 
             Placeholders.Fill(root);
+            citizens.DestinationParticles.AddComponent<ParticleSystem>();
+            ui.ButtonOrderCitizen.AddComponent<SwapSprites>();
+            SkillBar(citizens.skm);
             Placeholders.Fill(camContainer);
             Placeholders.Fill(world);
             Panels.Arrange(ui, root, camContainer, world);
+            Options(ui, root);
+            Recruitment(ui);
+        }
+
+        /// <summary>The button that opens the recruitment menu, which loads the offers' costs, and the one that closes it.</summary>
+        static void Recruitment(UIController ui)
+        {
+            GameObject menu = ui.nct_Cost_Rank1.transform.parent.gameObject;
+            ui.transform.Find("MainButtonSection/RecruitButton").GetComponent<Button>().onClick.AddListener(() =>
+            {
+                menu.SetActive(true);
+                GameController.Instance.inputControl.ActivateMenu(true);
+                ui.LoadNewRecruitmentCosts();
+            });
+            Make.Button("CloseRecruit", menu.transform).onClick.AddListener(() =>
+            {
+                menu.SetActive(false);
+                GameController.Instance.inputControl.ActivateMenu(false);
+            });
+        }
+
+        /// <summary>The options menu's controls wired to their handlers, as the scene's events were, and the button that opens the menu.</summary>
+        static void Options(UIController ui, GameObject root)
+        {
+            GameOptions options = root.GetComponent<GameOptions>();
+            DifficultyController difficulty = root.GetComponent<DifficultyController>();
+            TextManager tm = ui.GetComponent<TextManager>();
+            ui.DayNight.onValueChanged.AddListener(options.UpdateDayNight);
+            ui.MuteSound.onValueChanged.AddListener(options.UpdateMuteSound);
+            ui.Shadows.onValueChanged.AddListener(options.UpdateShadowState);
+            ui.EnglishToogle.onValueChanged.AddListener(tm.English);
+            ui.SpanishToogle.onValueChanged.AddListener(tm.Spanish);
+            ui.CamSpeed.maxValue = ui.CamTurnSpeed.maxValue = 3;
+            ui.CamZoom.maxValue = 55;
+            ui.CamSpeed.onValueChanged.AddListener(options.UpdateCamSpeed);
+            ui.CamTurnSpeed.onValueChanged.AddListener(options.UpdateCamRotSpeed);
+            ui.CamZoom.onValueChanged.AddListener(options.UpdateCamZoom);
+            ui.DIF_PACIFIC.onClick.AddListener(() => difficulty.ChangeDifficulty(0));
+            ui.DIF_NORMAL.onClick.AddListener(() => difficulty.ChangeDifficulty(1));
+            ui.DIF_HARD.onClick.AddListener(() => difficulty.ChangeDifficulty(2));
+            GameObject confirm = ui.Change_Dificulty_Confirm_Pannel;
+            Button yes = Make.Button("DifficultyYes", confirm.transform, Text_Enums.YES);
+            yes.onClick.AddListener(difficulty.ApplyDifficultyOptions);
+            yes.onClick.AddListener(() => confirm.SetActive(false));
+            Make.Button("DifficultyNo", confirm.transform, Text_Enums.NO).onClick.AddListener(() => confirm.SetActive(false));
+            GameObject menu = ui.DayNight.transform.parent.gameObject;
+            ui.transform.Find("MainButtonSection/OptionsButton").GetComponent<Button>().onClick.AddListener(() =>
+            {
+                menu.SetActive(true);
+                GameController.Instance.inputControl.ActivateMenu(true);
+            });
+            Make.Button("CloseOptions", menu.transform).onClick.AddListener(() =>
+            {
+                menu.SetActive(false);
+                GameController.Instance.inputControl.ActivateMenu(false);
+            });
+        }
+
+        /// <summary>The skill bar's icons fill as their cooldowns run; the marker over an icon glows while its skill can be used.</summary>
+        static void SkillBar(SkillManager skm)
+        {
+            foreach (Image icon in new[] { skm.Sk1_image, skm.Sk2_image, skm.Sk3_image, skm.Sk4_image })
+            {
+                icon.type = Image.Type.Filled;
+            }
+            foreach (GameObject marker in new[] { skm.SK1_Activable_Image, skm.SK2_Activable_Image, skm.SK3_Activable_Image, skm.SK4_Activable_Image })
+            {
+                Image glow = marker.AddComponent<Image>();
+                glow.type = Image.Type.Filled;
+                glow.sprite = new Sprite { name = "Ready" };
+            }
         }
 
         static T Child<T>(GameObject parent, string name) where T : Component
@@ -146,11 +223,15 @@ namespace KingdomHost
             container.transform.position = new Vector3(-30, 52, 0);
             container.transform.rotation = Quaternion.Euler(0, 90, 0);
             Camera cam = Make.Camera(container.transform);
+            cam.transform.localPosition = Vector3.zero;
             cam.transform.localRotation = Quaternion.Euler(60, 0, 0);
             cam.fieldOfView = 40;
             GameObject go = cam.gameObject;
             go.AddComponent<AudioSource>();
-            go.AddComponent<Cannon>();
+            Cannon cannon = go.AddComponent<Cannon>();
+            GameObject cannonModel = Make.Object("CannonModel", go.transform);
+            cannonModel.AddComponent<Animator>();
+            cannon.CannonSmoke = Make.Object("CannonSmoke", cannonModel.transform);
             AddItems(go.AddComponent<PoolingSystem>(), "CannonBall_Rigidbody");
             go.AddComponent<MobileTouchCamera>();
             go.AddComponent<TouchInputController>();
@@ -160,7 +241,8 @@ namespace KingdomHost
             placement.ActionDistance = 500;
             placement.OutOfRangeDistance = 1000;
             Make.Object("PreviewCamera", container.transform).AddComponent<Camera>().enabled = false;
-            container.AddComponent<SuperiorCamera>();
+            // The hawk view (the cannon's) looks at the village from as far and high as the rig.
+            container.AddComponent<SuperiorCamera>().viewpositions = new Vector3(0, 52, 30);
             container.AddComponent<CameraBounds>().Bounds = GameObject.Find("CameraBounds");
             return container;
         }

@@ -70,8 +70,8 @@ namespace KingdomHost
         {
             GameObject go = new GameObject(name, typeof(RectTransform));
             go.transform.SetParent(parent, false);
-            go.AddComponent<Image>();
             Button b = go.AddComponent<Button>();
+            b.image = go.AddComponent<Image>();
             if (label.HasValue)
             {
                 Label("Text", go.transform, label.Value);

@@ -20,6 +20,7 @@ namespace KingdomHost
             new[] { "PlayerAdvise", "PlayerAdviseText" },
             new[] { "PrayerRewardsGOBJ", "PrayRewardImage1", "PrayRewardText1", "PrayRewardImage2", "PrayRewardText2", "PrayRewardImage3", "PrayRewardText3", "PrayRewardImage4", "PrayRewardText4" },
             new[] { "OptionsMenu", "DayNight", "MuteSound", "Shadows", "CamSpeed", "CamTurnSpeed", "CamZoom", "EnglishToogle", "SpanishToogle", "DIF_PACIFIC", "DIF_NORMAL", "DIF_HARD", "Change_Dificulty_Confirm_Pannel", "DifficultyPasiveChangeWarning" },
+            new[] { "MiniMapIconsBackground", "MinimapSoldiers", "MinimapCitizens", "MinimapBuildings", "MinimapZoomIn", "MinimapZoomOut" },
             new[] { "MiniIconsBackground", "MiniIconHP", "MiniIconHunger", "MiniIconHappiness" },
             new[] { "MountInfo", "HorsesAvailable", "BlackHorsesAvailable", "ArmoredHorsesAvailable", "StagsAvailable", "BoarsAvailable", "ChobobosAvailable", "UseMountButton", "DismountButton" },
             new[] { "EventPannel", "MainEventText", "Answer1Pannel", "Answer2Pannel", "RewardsPannel", "EventAdsPannel", "CloseEvent" },
@@ -39,6 +40,7 @@ namespace KingdomHost
             "constructionConfirmationPanel", "previewCamera", "ClaimReward", "RewardAlreadyClaimed", "EventButton", "SelectionParticles", "DestinationParticles",
             "ButtonFollowCitizen", "ButtonOpenCitizen", "ButtonOrderCitizen", "ButtonCitizenAttitude", "ButtonOpenBuilding", "ct_Dismount", "ct_Mount",
             "explosionParticles", "targetParticles", "CannonSmoke", "CannonWistle", "zepelinbackground", "fireButton", "goBackButton", "UseMountButton", "DismountButton",
+            "FindCitizenButtonObject", "MinimapSoldiers", "MinimapCitizens", "MinimapBuildings", "MinimapZoomIn", "MinimapZoomOut",
         };
 
         /// <summary>Panels whose name alone is shown by show, as they hold no text of their own.</summary>
@@ -54,14 +56,14 @@ namespace KingdomHost
         {
             Transform t = ui.transform;
             GameObject mainButtons = Make.Panel("MainButtonSection", t, true);
-            string[] names = { "BuildButton", "RecruitButton", "KingdomButton", "MountsButton", "MapButton", "OptionsButton", "PrayButton" };
+            string[] names = { "RecruitButton", "BuildButton", "KingdomButton", "MountsButton", "MapButton", "OptionsButton", "PrayButton" };
             foreach (string n in names)
             {
                 Make.Button(n, mainButtons.transform);
             }
             GameObject buildingInfo = Make.Panel("BuildingInfo", t, false);
             ui.buildingName = Make.Text("buildingName", buildingInfo.transform);
-            Make.Text("KingdomGold", Make.Panel("KingdomGoldBackground", buildingInfo.transform, true).transform);
+            Make.Text("KingdomGoldBackground", buildingInfo.transform);
             ui.BuildingWorkersSelector = new List<Button>();
             ui.BuildingWorkersName = new List<Text>();
             for (int i = 0; i < 10; i++)
@@ -72,19 +74,31 @@ namespace KingdomHost
             }
             foreach (string n in new[] { "buildingHousing", "buildingFood", "buildingWood", "buildingStone", "buildingIron", "buildingGold" })
             {
-                Make.Text(n, buildingInfo.transform);
+                typeof(UIController).GetField(n).SetValue(ui, Make.Text(n, buildingInfo.transform));
             }
             GameObject location = Make.Panel("LocationInfo", t, false);
-            Make.Panel("FindPanel", Make.Panel("Citizen_Section", location.transform, true).transform, false);
+            GameObject citizenSection = Make.Panel("Citizen_Section", location.transform, true);
+            Make.Panel("FindPanel", citizenSection.transform, false);
+            Dropdown search = Make.Panel("SearchCriteria", citizenSection.transform, true).AddComponent<Dropdown>();
+            search.captionText = Make.Text("SearchCriteriaLabel", search.transform);
+            search.gameObject.AddComponent<DropDownLanguageApply>().optionTexts = new List<string> { "CITIZENS", "MILITARY" };
+            search.onValueChanged.AddListener(ui.FillCitizenLocationGrid);
+            Make.Label("OptionsTitle", Make.Panel("OptionsMenu", t, false).transform, Text_Enums.OPTIONS);
             Make.Text("KingName", Make.Panel("KingPanel", Make.Panel("King", location.transform, true).transform, true).transform);
             ui.citizenLocationGrid = Make.Panel("citizenLocationGrid", location.transform, true);
             ui.FindCitizenButtonObject = Make.Panel("FindCitizenButtonObject", location.transform, true);
             Make.Panel("Portrait", ui.FindCitizenButtonObject.transform, true).AddComponent<Image>();
             Make.Text("Name", ui.FindCitizenButtonObject.transform);
             Make.Panel("State", ui.FindCitizenButtonObject.transform, true).AddComponent<Image>();
+            ui.FindCitizenButtonObject.AddComponent<Button>();
+            location.AddComponent<InitialFillingCitizenLocation>();
+            mainButtons.transform.Find("MapButton").GetComponent<Button>().onClick.AddListener(() =>
+            {
+                location.SetActive(true);
+                GameController.Instance.inputControl.ActivateMenu(true);
+            });
             ui.MiniMapIconsBackground = Make.Panel("MiniMapIconsBackground", t, true);
-            Make.Panel("Icons", ui.MiniMapIconsBackground.transform, true);
-            Make.Panel("Scale", ui.MiniMapIconsBackground.transform, true);
+            Make.Button("MinimapButton", ui.MiniMapIconsBackground.transform).onClick.AddListener(() => ui.EnableMiniMap(true));
             ui.Minimap = Make.Panel("Minimap", t, false);
             ui.Minimap.AddComponent<MinimapDisplay>();
             ui.WelcomePannel = Make.Panel("WelcomePannel", t, true);
@@ -127,6 +141,48 @@ namespace KingdomHost
                     item.gameObject.SetActive(false);
                 }
             }
+            Tutorial(ui);
+            foreach (GameObject window in new[] { ui.CitizenInfo, ui.BuildingInfo, ui.KingdomInfo, ui.MountInfo, ui.PlayerAdvise })
+            {
+                window.AddComponent<UIWindow>();
+            }
+        }
+
+        /// <summary>
+        /// The tutorial's seven steps under "Tutorials", shown one at a time: 1 to 3 wait for the
+        /// camera gestures, 4 for the first building, 5 for an order to a citizen, 6 for a citizen
+        /// turned offensive and a wave beaten, 7 for its button. Each step's list holds its hints and
+        /// the objects it waits on or shows, at the indices TutorialInput reads.
+        /// </summary>
+        static void Tutorial(UIController ui)
+        {
+            Transform tutorials = ui.Tutorial_1.transform.parent;
+            Text_Enums[] hints = { Text_Enums.TUTORIAL_CAM_1, Text_Enums.TUTORIAL_CAM_3, Text_Enums.TUTORIAL_CAM_2, Text_Enums.TIPS_BUTTON_CONSTRUCTION, Text_Enums.TUTORIAL_1, Text_Enums.DEFENSE, Text_Enums.TUTORIAL_6 };
+            List<TutorialInput> steps = new List<TutorialInput>();
+            for (int i = 1; i <= 7; i++)
+            {
+                GameObject step = i == 1 ? ui.Tutorial_1 : i == 2 ? ui.Tutorial_2 : i == 3 ? ui.Tutorial_3 : Make.Panel("Tutorial_" + i, tutorials, false);
+                TutorialInput input = step.AddComponent<TutorialInput>();
+                input.camTutorialNum = i;
+                input.tutorialList = new List<GameObject> { Make.Label("Hint", step.transform, hints[i - 1]).gameObject };
+                steps.Add(input);
+            }
+            steps[4].tutorialList.AddRange(new[] { Hint(steps[4], Text_Enums.TIPS_BUTTON_CITIZEN_ORDER), Hint(steps[4], Text_Enums.TUTORIAL_2), ui.ButtonOrderCitizen });
+            steps[5].tutorialList.AddRange(new[] { ui.ButtonOpenCitizen, Hint(steps[5], Text_Enums.TUTORIAL_1), Hint(steps[5], null), Hint(steps[5], Text_Enums.TIPS_BUTTON_CITIZEN_ATTITUDE),
+                Hint(steps[5], null), Hint(steps[5], null), Hint(steps[5], null), Hint(steps[5], Text_Enums.TIPS_BUTTON_CITIZEN_MENU), ui.CitizenInfo });
+            steps[6].tutorialList[0].SetActive(false);
+            steps[6].tutorialList.Add(ui.MiniMapIconsBackground);
+            Make.Button("TutorialDone", steps[6].transform, Text_Enums.CONTINUE).onClick.AddListener(steps[6].EndTutorial);
+            // The selected citizen's button that opens its panel, which step 6 waits for.
+            Make.With<Button>(ui.ButtonOpenCitizen).onClick.AddListener(() => ui.CitizenInfo.SetActive(true));
+        }
+
+        /// <summary>A hint of a step, hidden until the step shows it: a text, or a pointer when it has none.</summary>
+        static GameObject Hint(TutorialInput step, Text_Enums? text)
+        {
+            GameObject hint = text.HasValue ? Make.Label("Hint", step.transform, text.Value).gameObject : Make.Panel("Pointer", step.transform, true);
+            hint.SetActive(false);
+            return hint;
         }
 
         static Transform Find(GameObject[] roots, string name)

@@ -66,7 +66,7 @@ public class AdsManager : MonoBehaviour
         var options = new ShowOptions();
         options.resultCallback = HandleShowResult_PrayGods;
 
-        // Called before the readiness check, so the prayer wait starts even when no ad is shown.
+        // Called before the readiness check; with no ad ready it tells the player and does not wait.
         GameController.Instance.kingdomControl.StartPrayerAdsWait(god);
 
         //Show the video with the place we created previously

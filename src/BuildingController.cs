@@ -465,9 +465,10 @@ public void UpdateBuildingField(BuildingStats stats, BuildingField f)
                         Destroy(BStatsList[j].gameObject, 1.7f);
                         if(BStatsList[j].Marker != null)
                         {
-                            // The map location is removed right away, while the building object
-                            // lingers until it is destroyed.
+                            // The marker leaves the map and is switched off right away, while the
+                            // building object lingers until it is destroyed.
                             Singleton<GameController>.Instance.uIC.Minimap.GetComponent<MinimapDisplay>().RemoveLocation(BStatsList[j].Marker.GetComponent<HyperLuminalGames.Location>());
+                            BStatsList[j].Marker.SetActive(false);
                         }
 
                         BStatsList.RemoveAt(j);
@@ -666,12 +667,10 @@ public void UpdateBuildingField(BuildingStats stats, BuildingField f)
 
 
         Debug.Log(Singleton<GameController>.Instance.textManager.DM.GetText(bs.Name).English);
-        // The marker is stored on bs, the temporary stats object, rather than on the scene
-        // component bStats.
-        bs.Marker = BuildingIcons.InstantiateAPS(Singleton<GameController>.Instance.textManager.DM.GetText(bs.Name).English, building.transform.position, Quaternion.Euler(Vector3.zero));
-				    if(bs.Marker != null)
+        bStats.Marker = BuildingIcons.InstantiateAPS(Singleton<GameController>.Instance.textManager.DM.GetText(bs.Name).English, building.transform.position, Quaternion.Euler(Vector3.zero));
+				    if(bStats.Marker != null)
 				    {
-                        bs.Marker.GetComponent<FollowTarget>().target = building.transform;
+                        bStats.Marker.GetComponent<FollowTarget>().target = building.transform;
 				    }
 
 
@@ -728,8 +727,8 @@ public void UpdateBuildingField(BuildingStats stats, BuildingField f)
 	/// </summary>
 	public void SelectBuildingToPlace(int Index){
 		Singleton<GameController>.Instance.uIC.MainButtonSection.SetActive (false);
-        Singleton<GameController>.Instance.ebsPlacement.ChangeMode(EbsModeEnum.Placement);
         Singleton<GameController>.Instance.ebsPlacement.SelectPrefab(Singleton<GameController>.Instance.ebs_ebm.Collection.Prefabs[Index]);
+        Singleton<GameController>.Instance.ebsPlacement.ChangeMode(EbsModeEnum.Placement);
         ActivateLandBuildAreas(Index);
     }
     public void PlaceBuildingPrefab()

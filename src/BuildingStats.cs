@@ -332,7 +332,7 @@ public class BuildingStats : MonoBehaviour {
                         {
                             // Docks use Fishing; every other food building uses Farming. For
                             // example, Food 10 with Fishing 50 adds 5.
-                            if(Name.Contains("Dock")) foodOverTime += ((float)Food * ((float)GameController.Instance.citizControl.CitizenList[j].Fishing / 100));
+                            if(Name.Contains("DOCK")) foodOverTime += ((float)Food * ((float)GameController.Instance.citizControl.CitizenList[j].Fishing / 100));
                             else foodOverTime += ((float)Food * ((float)GameController.Instance.citizControl.CitizenList[j].Farming / 100));
                         }
                         else
@@ -353,7 +353,7 @@ public class BuildingStats : MonoBehaviour {
                         }
                         if (Iron > 0)
                         {
-                            if(Name.Contains("Mine"))
+                            if(Name.Contains("MINE"))
                             {
                                 // Iron and mine or blacksmith gold are halved. For example, Iron
                                 // 10 with Mining 60 adds 10 × 0.6 / 2 = 3.
@@ -367,7 +367,7 @@ public class BuildingStats : MonoBehaviour {
                         }
                         if (Gold > 0)
                         {
-                            if(Name.Contains("Mine"))
+                            if(Name.Contains("MINE"))
                             {
                                 goldOverTime += ((float)Gold * ((float)GameController.Instance.citizControl.CitizenList[j].Mining/ 100)/2);
 
@@ -387,7 +387,7 @@ public class BuildingStats : MonoBehaviour {
                         {
                             // Only negative Gold reaches this branch, so a training field costs
                             // gold scaled by Combat.
-                            if(Name.Contains("TrainingField"))
+                            if(Name.Contains("TRAININGFIELD"))
                             {                                
                             goldOverTime += ((float)Gold * ((float)GameController.Instance.citizControl.CitizenList[j].Combat / 100));
                             }
@@ -396,12 +396,12 @@ public class BuildingStats : MonoBehaviour {
                 }
             }
         }
-        // Any nonzero total is clamped to 1..999, so a negative upkeep total becomes +1.
+        // Any nonzero total is clamped to 1..999; a negative gold upkeep is paid as it is.
         if(foodOverTime != 0)foodOverTime = Mathf.Clamp(foodOverTime, 1,999);
         if(woodOverTime != 0)woodOverTime = Mathf.Clamp(woodOverTime, 1,999);
         if(stoneOverTime != 0)stoneOverTime = Mathf.Clamp(stoneOverTime, 1,999);
         if(ironOverTime != 0)ironOverTime = Mathf.Clamp(ironOverTime, 1,999);
-        if(goldOverTime != 0)goldOverTime = Mathf.Clamp(goldOverTime, 1,999);
+        if(goldOverTime > 0)goldOverTime = Mathf.Clamp(goldOverTime, 1,999);
         AddKingdomResources();
     }
     public void AddKingdomResources()
@@ -436,6 +436,7 @@ public class BuildingStats : MonoBehaviour {
             GameController.Instance.kingdomControl.AddKingdomFieldResource(KingdomField.Gold, (int)goldOverTime, false);
             goldOverTime = 0;
         }
+        GameController.Instance.kingdomControl.UpdateKingdomStorage();
 
     }
 
@@ -484,7 +485,7 @@ public class BuildingStats : MonoBehaviour {
                     {
                         if (workers[i] == GameController.Instance.citizControl.CitizenList[j].Id)
                         {
-                            if (Name.Contains("TrainingField"))                       
+                            if (Name.Contains("TRAININGFIELD"))                       
                         waste += (int)((float)Gold * ((float)GameController.Instance.citizControl.CitizenList[j].Combat / 100));           
                         }
                     }

@@ -56,9 +56,9 @@ public class CameraController : MonoBehaviour
 
     public void MoveRightLeft(float direction)
     {
-        // Lerps toward a point derived from the container's right axis rather than its current
-        // position. Any manual move cancels citizen follow.
-        container.transform.position = Vector3.Lerp(container.transform.position, container.transform.right * 0.2f * direction, Time.deltaTime * 4);
+        // Lerps toward a point along the container's right axis, scaled by the saved camera speed.
+        // Any manual move cancels citizen follow.
+        container.transform.position = Vector3.Lerp(container.transform.position, container.transform.position + container.transform.right * 0.2f * direction * moveSpeed, Time.deltaTime * 4);
 
 
         if (followingCitizen)
@@ -76,7 +76,7 @@ public class CameraController : MonoBehaviour
 
     public void MoveFrontBack(float direction)
     {
-        container.transform.position = Vector3.Lerp(container.transform.position, container.transform.forward * 0.2f * direction, Time.deltaTime * 4);
+        container.transform.position = Vector3.Lerp(container.transform.position, container.transform.position + container.transform.forward * 0.2f * direction * moveSpeed, Time.deltaTime * 4);
 
 
         if (followingCitizen)
@@ -91,6 +91,11 @@ public class CameraController : MonoBehaviour
     }
 
     private Vector3 lastcamerapos = Vector3.zero;
+
+    void Start()
+    {
+        StartCoroutine(EndCameraMove());
+    }
 
     /// <summary>
     /// Every 0.5 s this compares the container position with the previous sample, and clears moving

@@ -38,13 +38,12 @@ public class CannonBall : MonoBehaviour {
 	{
 		
 		int aux = 0;
-		for (int i = 0; i < GameController.Instance.enemyControl.EnemyList.Count; i++)
+		// Walks a copy, as an enemy killed here leaves the list at once.
+		foreach (CitizenStats enemy in GameController.Instance.enemyControl.EnemyList.ToArray())
 		{			
-			// Adding or removing enemies during the yields changes the list the loop is walking
-			// through.
-			if(Vector3.Distance(GameController.Instance.enemyControl.EnemyList[i].transform.position, transform.position) <= 4.1f)
+			if(Vector3.Distance(enemy.transform.position, transform.position) <= 4.1f)
 			{				
-				GameController.Instance.enemyControl.EnemyList[i].GetHit(30);
+				enemy.GetHit(30);
 			}
 			if (aux == 10) 
 			{ 

@@ -146,22 +146,14 @@ public class CitizenController : MonoBehaviour
     }
 
     /// <summary>
-    /// Waits five seconds so citizens loaded at start are in CitizenList before their behaviours
-    /// are collected. Afterwards it launches a batch every 1.5 s under attack and every 10 s
-    /// otherwise. Batches are started, not awaited, so a slow batch can overlap the next one.
+    /// Waits five seconds, then launches a batch every 1.5 s under attack and every 10 s
+    /// otherwise. SetCitizenSpawningPoint adds each citizen's behaviours when its spawn finishes.
+    /// Batches are started, not awaited, so a slow batch can overlap the next one.
     /// </summary>
     IEnumerator BehaviourUpdates()
     {
         float interval = 1;
         yield return new WaitForSeconds(5f);
-        // Behaviours added here come from citizens already listed. SetCitizenSpawningPoint adds
-        // them again when a spawn finishes, so one citizen can appear twice in these lists.
-        for (int i = 0; i < CitizenList.Count; i++)
-        {
-            citizenWorkBehaviours.Add(CitizenList[i].workBehavoiur);
-            citizenSpareBehaviours.Add(CitizenList[i].spareBehavoiur);
-            citizenCombatBehaviours.Add(CitizenList[i].combatBehavoiur);
-        }
         while (true)
         {
             if (Singleton<GameController>.Instance.enemyControl.kingdomUnderAttack)
@@ -180,8 +172,7 @@ public class CitizenController : MonoBehaviour
 
     /// <summary>
     /// Ticks citizen behaviours in slices of at most five per frame so a large population does not
-    /// stall one frame; the loop yields a frame whenever the slice is full. The counter is never
-    /// reset after a yield, so once five calls are made every later pass of the loop only yields.
+    /// stall one frame; the loop yields a frame whenever the slice is full.
     /// </summary>
     IEnumerator FragmentedBehaviourCalls()
     {
@@ -193,9 +184,7 @@ public class CitizenController : MonoBehaviour
         // effect only on the next batch.
         if (Singleton<GameController>.Instance.enemyControl.kingdomUnderAttack)
         {
-            // Bounded by CitizenData.Count but indexes the behaviour lists, so those lists must
-            // hold at least as many entries as CitizenData.
-            while (i_combat < CitizenData.Count)
+            while (i_combat < citizenCombatBehaviours.Count)
             {
                 if (currentCallsThisFrame < maxBehaviourOneFrame)
                 {
@@ -207,16 +196,17 @@ public class CitizenController : MonoBehaviour
                 else
                 {
                     yield return null;
+                    currentCallsThisFrame = 0;
                 }
             }
         }
         else
         {
-            while (i_Work < CitizenData.Count)
+            while (i_Work < citizenWorkBehaviours.Count)
             {
                 if (currentCallsThisFrame < maxBehaviourOneFrame)
                 {
-                    Singleton<GameController>.Instance.behavManager.Tick(citizenCombatBehaviours[i_Work]);
+                    Singleton<GameController>.Instance.behavManager.Tick(citizenWorkBehaviours[i_Work]);
                     Singleton<GameController>.Instance.behavManager.Tick(citizenSpareBehaviours[i_Work]);
                     currentCallsThisFrame++;
                     i_Work++;
@@ -224,6 +214,7 @@ public class CitizenController : MonoBehaviour
                 else
                 {
                     yield return null;
+                    currentCallsThisFrame = 0;
                 }
             }
         }
@@ -256,6 +247,7 @@ public class CitizenController : MonoBehaviour
             NewRecruit1 = NewCitizen(RandomKind(), 1, false);
             NewRecruit2 = NewCitizen(RandomKind(), 2, false);
             NewRecruit3 = NewCitizen(RandomKind(), 3, false);
+            UpdateRecruitCosts();
             Singleton<GameController>.Instance.uIC.LoadRecruitRank(1); //Forced update
         }
     }
@@ -328,6 +320,7 @@ public class CitizenController : MonoBehaviour
                 cStats.sK2Id = citizen.Skill2;
                 cStats.sK3Id = citizen.Skill3;
                 cStats.sK4Id = citizen.Skill4;
+                cStats.StartCoroutine("SkillInitialize");
 
                 CitizenList.Add(citizenObject.GetComponent<CitizenStats>());
 
@@ -351,9 +344,9 @@ public class CitizenController : MonoBehaviour
     }
 
     /// <summary>
-    /// Stored skills and HP are the current values minus active bonuses, so temporary bonuses are
-    /// never written to the database. It also replaces any cached entry with the same Id, so
-    /// callers get the cache updated as a side effect.
+    /// Stored skills and HP are the current values minus the bonuses added to them (Combat_Bonus is
+    /// kept apart from Combat), so temporary bonuses are never written to the database. It also
+    /// replaces any cached entry with the same Id, so callers get the cache updated as a side effect.
     /// </summary>
     public Playercitizens PrepareDataCitizen(CitizenStats c)
     {
@@ -370,7 +363,7 @@ public class CitizenController : MonoBehaviour
         data.Hunger = c.Hunger;
         data.Happiness = c.Happiness;
         data.Leadership = c.Leadership - c.Leadership_Bonus;
-        data.Combat = c.Combat - c.Combat_Bonus;
+        data.Combat = c.Combat;
         data.Farming = c.Farming - c.Farming_Bonus;
         data.Fishing = c.Fishing - c.Fishing_Bonus;
         data.Gathering = c.Gathering - c.Gathering_Bonus;
@@ -855,6 +848,7 @@ public class CitizenController : MonoBehaviour
 
                 CitizenList.Add(citizenObject.GetComponent<CitizenStats>());
                 AddCitizenInfo(citizenObject.GetComponent<CitizenStats>());
+                skm.StartCoroutine("HasBeenWorking", citizenObject.GetComponent<CitizenStats>());
                 switch (rank)
                 {
                     case 1:
@@ -918,6 +912,7 @@ public class CitizenController : MonoBehaviour
 
             CitizenList.Add(newCitizen.GetComponent<CitizenStats>());
             AddCitizenInfo(newCitizen.GetComponent<CitizenStats>());
+            skm.StartCoroutine("HasBeenWorking", newCitizen.GetComponent<CitizenStats>());
             StartCoroutine(SetCitizenSpawningPoint(newCitizen.GetComponent<CitizenStats>(), SpawningPoint.position));
         }
         else
@@ -928,11 +923,12 @@ public class CitizenController : MonoBehaviour
 
     /// <summary>
     /// Each cost is the sum of level and skill stats minus a third, using integer division. A sum
-    /// of 30 becomes 30 - 10 = 20, and 10 becomes 10 - 3 = 7. It appends to costs, so calling it
-    /// again grows the list past three. PurchaseCitizen reads only indexes 0 to 2.
+    /// of 30 becomes 30 - 10 = 20, and 10 becomes 10 - 3 = 7. The costs are set the first time;
+    /// later calls return them as they stand, and re-rolls and purchases update them in place.
     /// </summary>
     public List<int> SetRecruitCosts()
     {
+        if (costs.Count == 3) return costs;
         costs.Add(NewRecruit1.Level + NewRecruit1.Leadership + NewRecruit1.Combat + NewRecruit1.Farming + NewRecruit1.Fishing + NewRecruit1.Gathering
            + NewRecruit1.Mining + NewRecruit1.Trade + NewRecruit1.Craft);
 
@@ -1437,6 +1433,7 @@ public class CitizenController : MonoBehaviour
         emptystats.sK2Id = newcitizen.sK2Id;
         emptystats.sK3Id = newcitizen.sK3Id;
         emptystats.sK4Id = newcitizen.sK4Id;
+        emptystats.StartCoroutine("SkillInitialize");
 
         emptystats.SetMaxHP(newcitizen.HP);
         StartCoroutine(CheckKingdomSituation(emptystats));
@@ -1758,11 +1755,11 @@ public class CitizenController : MonoBehaviour
     /// </summary>
     public Vector3 SelectRandomSpareDestination(CitizenStats c)
     {
-        int i = UnityEngine.Random.Range(0, DestinationArray.childCount - 1);
+        int i = UnityEngine.Random.Range(0, DestinationArray.childCount);
         Vector3 destination = DestinationArray.GetChild(i).position;
         while( c.autoDestination == destination || SpareDestinationCrowd[i] > 9)
         {
-            i = UnityEngine.Random.Range(0, DestinationArray.childCount - 1);
+            i = UnityEngine.Random.Range(0, DestinationArray.childCount);
             destination = DestinationArray.GetChild(i).position;
         }
         SpareDestinationCrowd[i]++;

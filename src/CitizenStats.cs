@@ -603,8 +603,9 @@ public class CitizenStats : MonoBehaviour {
 	}
 
 	IEnumerator Starving(){ //si no come se muere antes
-		// Each starvingInterval costs 1 HP while Hunger stays 0. Eating again ends the loop.
-		while (Hunger == 0) {
+		// Each starvingInterval costs 1 HP while Hunger stays at 0 or below, where it keeps falling
+		// without food. Eating raises it again and ends the loop once it is above 0.
+		while (Hunger <= 0) {
 			yield return new WaitForSeconds (GameController.Instance.citizControl.starvingInterval);
 			HP--;
 			if (HP <= 0) {
@@ -835,6 +836,7 @@ public class CitizenStats : MonoBehaviour {
 		yield return new WaitForEndOfFrame ();
 		GetComponent<UnityEngine.AI.NavMeshAgent> ().enabled = true;
 		mount.SetActive (false);
+		mount.GetComponent<MountStats> ().Used = false;
 	}
 
 	public void MountGo(Vector3 position){
@@ -902,7 +904,7 @@ public class CitizenStats : MonoBehaviour {
 	public void ChangeSpareDestination(){
 		autoMoving = true;
 		autoPath = false;
-		ActualSpareDestination = -1;
+		autoDestination = Vector3.zero;
 		goingToSpareDestination = false;
 		myanimator.SetInteger ("SpareOption", 0);
 		myanimator.SetBool ("SpareTime", false);
@@ -1086,10 +1088,9 @@ public class CitizenStats : MonoBehaviour {
 
 	public void AttackToEnemy(CitizenStats enemy){
 		if (enemy != null && enemy.HP > 0) {
-			// The formula matches AttackResult. Only a result above 0 and below the enemy's HP is
-			// applied here; every other result shows a miss.
+			// The formula matches AttackResult. A result above 0 is applied; 0 or less shows a miss.
 			int damage = (Combat+Random.Range (0, 100)+Combat_Bonus - (enemy.Combat+Random.Range (0, 100))+Combat_Bonus+Armour_Bonus)/5;
-			if (damage > 0 && damage < enemy.HP) {
+			if (damage > 0) {
 				GameController.Instance.citizControl.DamageNumbers (damage.ToString (), enemy.transform);
 				enemy.GetHit (damage);
 			} else {
@@ -1293,8 +1294,11 @@ public class CitizenStats : MonoBehaviour {
 
 	void DisableAll(){
 		// Coroutines are stopped first so eating, starving or combat loops do not run on the
-		// hidden object.
+		// hidden object. The pool hands the body out again, so it is made able to be hit and to
+		// die again.
 		StopAllCoroutines ();
+		dieprocess = false;
+		GetComponent<CapsuleCollider> ().enabled = true;
 		gameObject.SetActive (false);
 	}
 

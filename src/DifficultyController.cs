@@ -70,7 +70,7 @@ public class DifficultyController : MonoBehaviour
                 actualDifficulty = Difficulty.PACIFIC;
                 if (GameController.Instance.enemyControl.kingdomUnderAttack)
                 {
-                    for (int i = 0; i < GameController.Instance.enemyControl.EnemyList.Count; i++)
+                    for (int i = GameController.Instance.enemyControl.EnemyList.Count - 1; i >= 0; i--)
                     {
                         GameController.Instance.enemyControl.EnemyList[i].DieNow();
                     }

@@ -29,8 +29,7 @@ public class EnemyController : MonoBehaviour
     }
     private List<CitizenStats> enemyList = new List<CitizenStats>();
     /// <summary>
-    /// Kept in step with enemyList: LoadEnemy adds to both and EnemyDown removes from both, because
-    /// FragmentedBehaviourCalls indexes this list by the other's count.
+    /// Kept in step with enemyList: LoadEnemy adds to both and EnemyDown removes from both.
     /// </summary>
     private List<Behavior> citizenCombatBehaviours = new List<Behavior>();
     private List<int> enemyPositions = new List<int>();
@@ -163,7 +162,7 @@ public class EnemyController : MonoBehaviour
 
         if (GameController.Instance.enemyControl.kingdomUnderAttack)
         {
-            while (i_combat < EnemyList.Count)
+            while (i_combat < citizenCombatBehaviours.Count)
             {
                 if (currentCallsThisFrame < maxBehaviourOneFrame)
                 {
@@ -172,7 +171,10 @@ public class EnemyController : MonoBehaviour
                     i_combat++;
                 }
                 else
+                {
                     yield return null;
+                    currentCallsThisFrame = 0;
+                }
             }
         }
         yield return null;
@@ -209,6 +211,7 @@ public class EnemyController : MonoBehaviour
         enemyFaction.text = faction;
         enemyFaction.color = factioncolor;
         KingdomUnderAttackAlert.SetActive(true);
+        StartCoroutine(DisableAttackAlertPannel());
         DamageCanvas.SetActive(true);
         GameController.Instance.citizControl.GeneralAlert();
     }
@@ -263,14 +266,13 @@ public class EnemyController : MonoBehaviour
             int randomNum = UnityEngine.Random.Range(2, 4);
             for (int i = 0; i < randomNum; i++)
             {
-                int randomPosition = UnityEngine.Random.Range(0, EnemySpawningPoint.childCount - 1);
-                // The check only begins once two entries are in the list, so the second pick can
-                // still match the first.
-                if(enemyPositions.Count > 1)
+                int randomPosition = UnityEngine.Random.Range(0, EnemySpawningPoint.childCount);
+                // Each pick differs from the one before it.
+                if(enemyPositions.Count > 0)
                 {
                     while(enemyPositions[enemyPositions.Count-1] == randomPosition)
                     {
-                        randomPosition = UnityEngine.Random.Range(0, EnemySpawningPoint.childCount - 1);
+                        randomPosition = UnityEngine.Random.Range(0, EnemySpawningPoint.childCount);
                     }
                 }
                 enemyPositions.Add(randomPosition);
@@ -406,6 +408,11 @@ public class EnemyController : MonoBehaviour
         this.cStats.Trade = citizData.Trade;
         this.cStats.Craft = citizData.Craft;
         this.cStats.SetMaxHP(citizData.HP);
+        this.cStats.sK1Id = citizData.Skill1;
+        this.cStats.sK2Id = citizData.Skill2;
+        this.cStats.sK3Id = citizData.Skill3;
+        this.cStats.sK4Id = citizData.Skill4;
+        this.cStats.StartCoroutine("SkillInitialize");
         this.cStats.combatAttitude = true;
         this.cStats.Fighting = true;
         this.cStats.GetCombatTarget();
@@ -451,10 +458,10 @@ public class EnemyController : MonoBehaviour
     {
         Vector3 position;
         if (waveFaction == 0)
-            position = EnemySpawningPoint.GetChild(UnityEngine.Random.Range(0, EnemySpawningPoint.childCount - 1)).position;
+            position = EnemySpawningPoint.GetChild(UnityEngine.Random.Range(0, EnemySpawningPoint.childCount)).position;
         else
         {
-            position = EnemySpawningPoint.GetChild(enemyPositions[UnityEngine.Random.Range(0, enemyPositions.Count - 1)]).position;
+            position = EnemySpawningPoint.GetChild(enemyPositions[UnityEngine.Random.Range(0, enemyPositions.Count)]).position;
         }
         //If positions is not over a navmesh, search again
         if (NavMesh.SamplePosition(position, out h, 0.05f, NavMesh.AllAreas) == false)
@@ -514,14 +521,14 @@ public class EnemyController : MonoBehaviour
     }
 
     /// <summary>
-    /// Records the position, then waits until the object reads as destroyed before the drop roll.
+    /// Records the position, then waits until the pooled enemy is deactivated before the drop roll.
     /// Range(0,10) above 9 gives about a 10% chance.
     /// </summary>
     IEnumerator SpawnChestAfterDeath(CitizenStats c)
     {
         yield return null;
         Vector3 pos = c.transform.position ;
-        while (c!=null)
+        while (c.gameObject.activeSelf)
         {
             yield return null;
         }

@@ -100,9 +100,6 @@ public class GameOptions : MonoBehaviour {
 		Options.CameraZoom = CameraZoom;
 		Options.Difficulty = Difficulty_;
 		GameController.Instance.dM.UpdateRecord (Options);
-		// The record is reloaded from the table after writing, so Options points at the stored row
-		// 0 rather than the edited instance.
-		Options = GameController.Instance.dBAccess.GetTable<PlayerOptions> ("PlayerOptions", string.Empty ) [0];
 	
 		PlayerPrefs.Save ();
 	}
@@ -111,6 +108,9 @@ public class GameOptions : MonoBehaviour {
 		GameController.Instance.Day.DayNightOn = DayNight;
 		GameController.Instance.audio1.enabled = !MuteSound;
 		GameController.Instance.camControl.Cam.GetComponent<MobileTouchCamera> ().CamZoomMin = CameraZoom;
+		GameController.Instance.camControl.SetCameraRotationInversion(CamRotInversion);
+		GameController.Instance.camControl.TurnSpeed = CamRotSpeed;
+		GameController.Instance.camControl.MoveSpeed = CameraSpeed;
 		GameController.Instance.DifController.ApplyDifficultyOptions ();
 	}
 
@@ -198,13 +198,9 @@ public class GameOptions : MonoBehaviour {
 		SavePlayerOptions();
 	}
 
-	/// <summary>
-	/// The argument is ignored; the state flips from whatever PlayerPrefs holds, and any value
-	/// other than "active" switches shadows on.
-	/// </summary>
 	public void UpdateShadowState(bool shadowstate)
 	{
-		if (PlayerPrefs.GetString ("Shadows") == "active") {
+		if (!shadowstate) {
 			QualitySettings.shadows = ShadowQuality.Disable;
 			PlayerPrefs.SetString ("Shadows", "disabled");
 		} else {

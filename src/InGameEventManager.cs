@@ -170,11 +170,12 @@ public class InGameEventManager : MonoBehaviour {
         // call stack grows by one frame for each rejected draw.
         if (EventConditions(actualEvent) == true)
         {
-            // A repeat of the previous event triggers one redraw. The second pick can still match
-            // lastevent and is not passed through EventConditions.
+            // A repeat of the previous event triggers one redraw, kept only when it passes
+            // EventConditions. The second pick can still match lastevent.
             if (actualEvent.Id == lastevent)
             {
-                actualEvent = Events[Random.Range(0, Events.Count)];
+                EventStats redraw = Events[Random.Range(0, Events.Count)];
+                actualEvent = EventConditions(redraw) ? redraw : actualEvent;
             }
             lastevent = actualEvent.Id;
 
@@ -290,8 +291,8 @@ public class InGameEventManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// An unknown kind leaves amountowned at 0. The comparison uses the signed amount as stored, so
-    /// a negative cost is compared directly against the owned count.
+    /// An unknown kind leaves amountowned at 0. amount is the negative cost, so the kingdom must own
+    /// at least -amount.
     /// </summary>
     private bool CheckRewards(int kind, int amount)
     {
@@ -376,7 +377,7 @@ public class InGameEventManager : MonoBehaviour {
                 break;
         }
 
-        if(amountowned < amount)
+        if(amountowned < -amount)
         {
             cond = false;
         }
@@ -399,7 +400,8 @@ public class InGameEventManager : MonoBehaviour {
                 if (actualEvent.EventAds == true)
                 {
                     GameController.Instance.Ads.ShowRewardedVideo();
-                    StartCoroutine(WaitForAdResult());
+                    StopCoroutine("WaitForAdResult");
+                    StartCoroutine("WaitForAdResult");
                 }
                 else
                 {
@@ -434,7 +436,8 @@ public class InGameEventManager : MonoBehaviour {
     {
 
         // The flag is checked every 15 seconds, so the rewards appear at least 15 seconds after
-        // the ad starts. The coroutine keeps waiting until adCompleted becomes true.
+        // the ad starts. The coroutine keeps waiting until adCompleted becomes true, unless a later
+        // ad answer replaces it.
         while (!adCompleted) 
         {
             yield return new WaitForSeconds(15f);

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using SQL.Tablas;
 using UnityEngine;
+using UnityEngine.Advertisements;
 
 /// <summary>
 /// Keeps the kingdom's stock. The stock lives in the saved Kingdom row k, which DataManager hands
@@ -99,7 +100,8 @@ public class KingdomController : MonoBehaviour
     }
 
     /// <summary>
-    /// Callers that pass save false call UpdateKingdomStorage themselves.
+    /// With save false the row is written later (UpdateKingdomStorage, or on quit); the resource
+    /// bar shows the change at once either way.
     /// </summary>
     public void AddKingdomFieldResource(KingdomField f, int amount, bool save)
     {
@@ -107,6 +109,10 @@ public class KingdomController : MonoBehaviour
         if (save)
         {
             UpdateKingdomStorage();
+        }
+        else
+        {
+            GameController.Instance.uIC.UpdateResourceText(f, Field(f));
         }
     }
 
@@ -181,10 +187,13 @@ public class KingdomController : MonoBehaviour
         CitizenLeaves();
     }
 
+    /// <summary>
+    /// Only counts the kill: the killed citizen's death (CitizenDeath) frees the housing.
+    /// </summary>
     public void CitizenPlayerKilled()
     {
         k.CitizensKilled++;
-        CitizenLeaves();
+        UpdateKingdomStorage();
     }
 
     void CitizenLeaves()
@@ -195,10 +204,16 @@ public class KingdomController : MonoBehaviour
     }
 
     /// <summary>
-    /// Waits for the prayer's ad to finish; a new prayer replaces one still waiting.
+    /// Waits for the prayer's ad to finish; a new prayer replaces one still waiting. With no ad
+    /// ready the player is told and nothing waits.
     /// </summary>
     public void StartPrayerAdsWait(int god)
     {
+        if (!Advertisement.IsReady())
+        {
+            Advise(Text_Enums.USER_ADVISE_ADS_CONECTION);
+            return;
+        }
         if (prayerWait != null)
         {
             StopCoroutine(prayerWait);

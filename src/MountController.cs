@@ -387,6 +387,7 @@ public class MountController : MonoBehaviour
                         break;
 
                 }
+                Singleton<GameController>.Instance.kingdomControl.SpendResource(KingdomField.Gold, db_mounts[i].Cost, true);
                 StartCoroutine(AddMount(pm));
             }
             else
@@ -442,10 +443,11 @@ public class MountController : MonoBehaviour
         {
             
             Db_mounts[mountTypeToDelete].Amount -= 1;
+            actualMounts -= 1;
+            MountPools.poolingItems[mountTypeToDelete].amount -= 1;
             UpdateMountsData(Db_mounts[mountTypeToDelete]);
-            // Removes a single list entry of the type, matching the one unit taken from the
-            // database.
-            for (int i = 0; i < KingdomMounts.Count; i++)
+            // Removes the type's last list entry, the pool child AddMount hands out next.
+            for (int i = KingdomMounts.Count - 1; i >= 0; i--)
             {
                 if (KingdomMounts[i].MountType == type)
                 {
@@ -454,6 +456,7 @@ public class MountController : MonoBehaviour
                 }
             }
             Singleton<GameController>.Instance.kingdomControl.AddKingdomFieldResource(KingdomField.Mounts, -1, true);
+            SetMountTextAmounts();
         }
         else
         {

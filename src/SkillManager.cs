@@ -18,8 +18,8 @@ public class SkillManager : MonoBehaviour
     public int LevelCap{ get { return this.levelCap; } set { this.levelCap = value; } }
 
     /// <summary>
-    /// Waits 3 real-time seconds, then polls once a second until citizens exist; only citizens
-    /// present at that moment get a work-tracking loop.
+    /// Waits 3 real-time seconds, then polls once a second until citizens exist; those present get
+    /// a work-tracking loop here, recruits get theirs from CitizenController.
     /// </summary>
     IEnumerator Start()
     {
@@ -113,7 +113,7 @@ public class SkillManager : MonoBehaviour
             {
                 ctz.Farming += 1;
             }
-            if (thisBuilding.Name.Contains("Dock"))
+            if (thisBuilding.Name.Contains("DOCK"))
             {
                 ctz.Fishing += 1;
             }
@@ -128,23 +128,23 @@ public class SkillManager : MonoBehaviour
             }
             if (thisBuilding.Gold > 0)
             {
-                if (thisBuilding.Name.Contains("Market") || thisBuilding.Name.Contains("Inn") ||
-                    thisBuilding.Name.Contains("Stable") || thisBuilding.Name.Contains("Tournament"))
+                if (thisBuilding.Name.Contains("MARKET") || thisBuilding.Name.Contains("INN") ||
+                    thisBuilding.Name.Contains("STABLE") || thisBuilding.Name.Contains("TOURNAMENT"))
                 {
                     ctz.Trade += 1;
                 }
             } else
             {
-                if (thisBuilding.Name.Contains("TrainingField"))
+                if (thisBuilding.Name.Contains("TRAININGFIELD"))
                 {
                     ctz.Combat += 2;
                     ctz.HP += 1;
                 }
-                if (thisBuilding.Name.Contains("Tournament"))
+                if (thisBuilding.Name.Contains("TOURNAMENT"))
                 {
                     ctz.Combat += 1;
                 }
-                if (thisBuilding.Name.Contains("Forge"))
+                if (thisBuilding.Name.Contains("FORGE"))
                 {
                     ctz.Craft += 1;
                 }
@@ -236,6 +236,7 @@ public class SkillManager : MonoBehaviour
         {
             CheckUnlockSkill(cs, cs.Sk4);
         }
+        ActivatePasiveClassSkills(cs);
     }
 
     /// <summary>
@@ -324,8 +325,8 @@ public class SkillManager : MonoBehaviour
                         {
                             SK2_Activable_Image.SetActive(true);
                         }
-                        this.Sk2_image.color = new Color(255, 255, 255, 255);
                     }
+                    this.Sk2_image.color = new Color(255, 255, 255, 255);
                 }
                 this.Sk2_image.fillAmount = fillnum;
                 break;

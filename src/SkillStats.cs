@@ -28,14 +28,13 @@ public class SkillStats : MonoBehaviour
 		else
             Unlocked = false;
 
-		// Passive skills apply here on every call, so calling it again stacks their effect unless
-		// Used blocks it.
+		// Unlocked passive skills apply here on every call, so calling it again stacks their effect.
 		if (!Pasive) 
 		{
 			Used = false;
 			CooldownCounter = 0;
 		}
-		else 
+		else if (Unlocked)
 		{
 			SkillEfect(ctz);
 		}

@@ -75,8 +75,9 @@ public class SunMoon : MonoBehaviour
             }
             else
             {
-                // Once the light drops below the horizon, direction is set to -1.
-                direction = -1;
+                // Each time the light crosses the horizon, direction flips: the moon at dusk, the
+                // sun again at dawn.
+                direction = -direction;
             }
 
 

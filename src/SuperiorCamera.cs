@@ -131,6 +131,7 @@ public class SuperiorCamera : MonoBehaviour
         Singleton<GameController>.Instance.camControl.Cam.fieldOfView = fov;
         Singleton<GameController>.Instance.camControl.Cam.GetComponent<Cannon>().zepelinbackground.SetActive(false);
         Singleton<GameController>.Instance.MainCanvas.gameObject.SetActive(true);
+        Singleton<GameController>.Instance.inputControl.ActivateMenu(false);
         Singleton<GameController>.Instance.DJ.DJStop();
         fade1.gameObject.SetActive(true);
         while (fade1.color.a > 0)

@@ -345,7 +345,8 @@ public class TutorialInput : MonoBehaviour
 
         }
         // If this is not the last sibling, the next sibling step is enabled; otherwise the four
-        // main buttons hidden earlier are restored and the tutorial parent is closed.
+        // main buttons hidden earlier are restored, the tutorial parent is closed and the tutorial
+        // no longer holds back waves and events.
         if (transform.parent.childCount - 1 > transform.GetSiblingIndex())
         {
             transform.parent.GetChild(transform.GetSiblingIndex() + 1).gameObject.SetActive(true);
@@ -356,6 +357,7 @@ public class TutorialInput : MonoBehaviour
             Singleton<GameController>.Instance.uIC.MainButtonSection.transform.GetChild(1).gameObject.SetActive(true);
             Singleton<GameController>.Instance.uIC.MainButtonSection.transform.GetChild(2).gameObject.SetActive(true);
             Singleton<GameController>.Instance.uIC.MainButtonSection.transform.GetChild(6).gameObject.SetActive(true);
+            Singleton<GameController>.Instance.uIC.TutorialActive = false;
             transform.parent.gameObject.SetActive(false);
         }
         // Deactivating this object also stops the coroutine, so this line must stay last.

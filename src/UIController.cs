@@ -781,6 +781,13 @@ public class UIController : MonoBehaviour
                 ActualAttitude.sprite = DefAttitudeImage;
             }
             ButtonCitizenAttitude.SetActive(true);
+            CitizenStats selected = Singleton<GameController>.Instance.citizControl.SelectedCitizen;
+            if (selected.Sk1 != null)
+            {
+                Singleton<GameController>.Instance.citizControl.skm.activeSkillPannel.SetActive(true);
+                Singleton<GameController>.Instance.citizControl.skm.CheckNewUnlockedSkills(selected);
+                Singleton<GameController>.Instance.citizControl.skm.LoadSkillIcons(selected);
+            }
         }
     }
 
@@ -1144,6 +1151,8 @@ public class UIController : MonoBehaviour
             Shadows.isOn = false;
         }
         CamZoom.value = op.CameraZoom;
+        CamSpeed.value = op.CameraSpeed;
+        CamTurnSpeed.value = op.CameraRotationSpeed;
         Debug.Log("Language is " + op.Language);
         ChangeLanguage(op.Language);
         ChangeDifficulty(op.Difficulty);

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// One-time boost that adds Bonus to six work bonus fields, but not to the base stats.
+/// One-time boost that adds Bonus to six work stats, also recorded in their bonus fields.
 /// </summary>
 public class WisdomBoost : SkillStats
 {
@@ -17,10 +17,16 @@ public class WisdomBoost : SkillStats
     {
         Used = true;
         ctz.Farming_Bonus += Bonus;
+        ctz.Farming += Bonus;
         ctz.Fishing_Bonus += Bonus;
+        ctz.Fishing += Bonus;
         ctz.Gathering_Bonus += Bonus;
+        ctz.Gathering += Bonus;
         ctz.Mining_Bonus += Bonus;
+        ctz.Mining += Bonus;
         ctz.Trading_Bonus += Bonus;
+        ctz.Trade += Bonus;
         ctz.Crafting_Bonus += Bonus;
+        ctz.Craft += Bonus;
     }
 }

@@ -49,6 +49,24 @@ namespace Tests
             EngineLoop.Run(5);
         }
 
+        /// <summary>Quits, starts again and continues the saved kingdom from the menu, as a player does.</summary>
+        public void Continue()
+        {
+            Restart();
+            Do("call SceneController.LoadSceneInBackground MainScene");
+            Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().buildIndex == 1 && GameController.Instance.citizControl.CitizenList.Count >= 2, 60));
+            EngineLoop.Run(5);
+        }
+
+        /// <summary>On the menu: the save's kingdom has beaten an enemy, so it is no longer new and shows no camera tutorial.</summary>
+        public static void PastTheTutorial()
+        {
+            AccessDb db = UnityEngine.Object.FindObjectOfType<AccessDb>();
+            SQL.Tablas.Kingdom k = db.GetTable<SQL.Tablas.Kingdom>("Kingdom")[0];
+            k.DefeatedEnemies = 1;
+            db.dbManagerUser.UpdateTable(k);
+        }
+
         public static GameController GC
         {
             get { return GameController.Instance; }

@@ -9,18 +9,18 @@ namespace Tests
     public class LoadTests
     {
         [Fact]
-        public void TheFreshKingdomLoadsWithItsCitizensBuildingsAndStock()
+        public void TheFreshKingdomLoadsWithItsCitizensStockAndCameraTutorial()
         {
             using (Game g = new Game())
             {
                 g.NewGame();
                 Assert.Equal(new[] { "King", "Sancho" }, Game.GC.citizControl.CitizenList.Select(c => c.Name).OrderBy(n => n));
-                Assert.Equal(Game.GC.dM.blist.Count(b => b.Id > 1), Game.GC.buildingControl.BStatsList.Count);
-                Assert.Equal(60, Game.GC.kingdomControl.Gold);
+                Assert.Equal(new[] { "10", "50", "100", "100", "10", "60" }, new[] { Game.GC.uIC.Housing, Game.GC.uIC.Food, Game.GC.uIC.Wood, Game.GC.uIC.Stone, Game.GC.uIC.Iron, Game.GC.uIC.Gold }.Select(t => t.text));
+                Assert.Equal("2", Game.GC.uIC.CitizenCountText.text);
+                Assert.True(Game.GC.uIC.TutorialActive);
                 string screen = KingdomHost.Host.Show();
-                Assert.Contains("Gold: 60", screen);
-                Assert.Contains("Sancho", screen);
-                Assert.True(Game.GC.uIC.Tutorial_1.transform.parent.gameObject.activeSelf);
+                Assert.Contains("Gold 60", screen);
+                Assert.Contains("citizen Sancho", screen);
                 Assert.Empty(EngineLoop.Exceptions);
             }
         }

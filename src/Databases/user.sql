@@ -171,8 +171,8 @@ INSERT INTO Playerbuildings (Id, Buildingkind) VALUES
 -- Row 0 is a placeholder (LoadCitizens skips Id 0), 1 the King, 2 the first farmer.
 INSERT INTO Playercitizens (Id, Name, Level, Race, Kind, HP, Hunger, Happiness, Housebuilding, Workbuilding, Leadership, Combat, Farming, Gathering, Mining, Fishing, Trade, Craft, MaxHP, CombatAttitude, WeaponType, Skill1, Skill2, Skill3, Skill4) VALUES
     (0, 'NONE', 1, 'Human', 'none', 10, 100, 100, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 10, 0, 0, 0, 0, 0, 0),
-    (1, 'King', 26, 'Human', 'King', 100, 100, 100, 0, 0, 50, 50, 0, 0, 0, 0, 10, 0, 100, 0, 1, 0, 1, 2, 3),
-    (2, 'Sancho', 1, 'Human', 'Farmer', 10, 100, 100, 0, 0, 0, 0, 30, 0, 0, 0, 0, 0, 10, 0, 0, 5, 6, 7, 8);
+    (1, 'King', 26, 'Human', 'King', 100, 100, 100, 0, 0, 50, 50, 0, 0, 0, 0, 10, 0, 100, 0, 1, 0, 3, 2, 1),
+    (2, 'Sancho', 1, 'Human', 'Farmer', 10, 100, 100, 0, 0, 0, 0, 30, 0, 0, 0, 0, 0, 10, 0, 0, 5, 7, 6, 8);
 
 -- One row per mount type, in Mounts order.
 INSERT INTO PlayerMounts (Name, Amount, Speed, Cost) VALUES

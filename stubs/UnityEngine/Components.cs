@@ -283,7 +283,7 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        [NonSerialized] internal bool enabledValue = true;
+        internal bool enabledValue = true;
         public Material material;
         public Material sharedMaterial;
         public Material[] materials = new Material[0];

@@ -359,9 +359,10 @@ namespace UnityEngine
             return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
         }
 
+        /// <summary>The object itself is always searched, active or not; its children only while active, unless includeInactive.</summary>
         public Component GetComponentInChildren(Type type, bool includeInactive = false)
         {
-            return Walk(includeInactive).Select(g => g.GetComponent(type)).FirstOrDefault(c => c != null);
+            return GetComponent(type) ?? Walk(includeInactive).Select(g => g.GetComponent(type)).FirstOrDefault(c => c != null);
         }
 
         public T[] GetComponentsInChildren<T>()

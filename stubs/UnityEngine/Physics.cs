@@ -7,7 +7,7 @@ namespace UnityEngine
 {
     public class Collider : Component
     {
-        [NonSerialized] internal bool enabledValue = true;
+        internal bool enabledValue = true;
         public bool isTrigger;
 
         public bool enabled

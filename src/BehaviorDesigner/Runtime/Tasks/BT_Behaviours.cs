@@ -365,11 +365,15 @@ namespace BehaviorDesigner.Runtime.Tasks
         void SetAutowork(CitizenStats c)
         {
 
-            // Citizens without a work building (id 0) or already working are left alone. A
-            // non-zero id must resolve to an existing building.
+            // Citizens without a work building (id 0) start another spare window. A non-zero id
+            // must resolve to an existing building.
             if (!c.Working && c.WorkBuilding != 0)
             {
                 Singleton<GameController>.Instance.citizControl.CitizenGoToWork(Singleton<GameController>.Instance.buildingControl.GetBuildingById(behave_citizen.WorkBuilding).gameObject, behave_citizen);
+            }
+            else if (c.WorkBuilding == 0)
+            {
+                c.startSpareTime = System.DateTime.Now;
             }
         }
     }
@@ -411,9 +415,8 @@ namespace BehaviorDesigner.Runtime.Tasks
         public override TaskStatus OnUpdate()
         {
 
-            // Counts as standing at the spot only within 1 unit, which is tighter than the 6 units
-            // used for arrival near the area.
-            if (behave_citizen.autoMoving && Vector3.Distance(behave_citizen.autoDestination, behave_citizen.transform.position) < 1)
+            // Counts as standing at the spot within 2 units, where CitizenStats.Stop halts the walk.
+            if (behave_citizen.autoMoving && Vector3.Distance(behave_citizen.autoDestination, behave_citizen.transform.position) <= 2)
             {
                 // The citizen idles with animations until SpareDestinationTimeInterval minutes
                 // have passed since startSpareDestinationTime. After that, ChangeSpareDestination

@@ -76,10 +76,7 @@ namespace BehaviorDesigner.Runtime.Tasks
 
                                 if (Vector3.Distance(c.autoDestination, c.combat_target.transform.position) > newdest)
                                 {
-                                    // Re-paths only while the agent still has a path; without one,
-                                    // the old autoDestination is kept.
-                                    if (c.GetComponent<NavMeshAgent>().hasPath)
-                                        SetDestination();
+                                    SetDestination();
                                 }
                                 // Reports Success while chasing even when no new path was set this
                                 // frame.
@@ -128,8 +125,7 @@ namespace BehaviorDesigner.Runtime.Tasks
 
                                 if (Vector3.Distance(c.autoDestination, c.combat_target.transform.position) > newdest)
                                 {
-                                    if (c.GetComponent<NavMeshAgent>().hasPath)
-                                        SetDestination();
+                                    SetDestination();
 
                                     // Unlike the attacker side, Success here needs the tolerance
                                     // to have been exceeded.

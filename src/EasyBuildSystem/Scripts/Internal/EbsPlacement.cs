@@ -865,6 +865,8 @@ namespace EasyBuildSystem.Scripts.Internal
             // Both flags are reset here, so CanPlace || !OutOfRange is true and a new preview
             // always starts red. Its real colour comes from the next PlacementModeTest frame.
             CanPlace = false;
+            // A preview destroyed inside a building never got its trigger exit.
+            BuildingCollision = false;
 
             GameObject NewPreview = Instantiate(prefab.PreviewPrefab, position, Quaternion.identity);
             EbsUtility.ChangeAllMaterialsColorInChildren(NewPreview, CanPlace || !OutOfRange ? Color.red : Color.green, 15f, false);

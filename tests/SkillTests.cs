@@ -1,0 +1,122 @@
+using System.Linq;
+using SQL.Tablas;
+using UnityEngine;
+using UnityEngine.AI;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>Job 12: skills load with the citizens, passives give their bonuses, actives run from the skill bar.</summary>
+    public class SkillTests
+    {
+        /// <summary>Picks the citizen from the finder, as the player does, and returns the screen.</summary>
+        static string Select(Game g, CitizenStats c)
+        {
+            g.Do("call UIController.CameraTravelCitizenPosition " + c.Id);
+            return KingdomHost.Host.Show();
+        }
+
+        [Fact]
+        public void TheFarmersPassiveBonusIsInItsStatsAndItsLockedSkillsStayLocked()
+        {
+            using (Game g = new Game())
+            {
+                g.NewGame();
+                CitizenStats sancho = Game.Citizen("Sancho");
+                string screen = Select(g, sancho);
+                Assert.Equal(55, sancho.Farming);
+                Assert.Equal(10, sancho.GetMaxHP());
+                Assert.Contains("Sk1_image: FarmingProficiency_Icon 100%", screen);
+                Assert.DoesNotContain("Sk3_image", screen);
+                g.Do("call CitizenController.ActivateSkill 3");
+                g.Do("wait 2");
+                Assert.False(sancho.Sk3.Used);
+                g.Do("call EnemyController.LoadEnemyWave");
+                g.Do("wait 5");
+                Assert.All(Game.GC.enemyControl.EnemyList, e => Assert.True(e.Sk1.Used));
+                Assert.Empty(EngineLoop.Exceptions);
+            }
+        }
+
+        [Fact]
+        public void ASoldiersActiveSkillRunsItsEffectAndBonusAndTheBarRefillsAfterTheCooldown()
+        {
+            using (Game g = new Game())
+            {
+                g.NewGame();
+                g.Do("call CitizenController.AddSpecificCitizen Soldier3");
+                g.Do("wait 5");
+                CitizenStats veteran = Game.GC.citizControl.CitizenList.Last();
+                NavMeshAgent agent = veteran.GetComponent<NavMeshAgent>();
+                float speed = agent.speed;
+                Assert.Contains("SK3_Activable_Image", Select(g, veteran));
+                g.Do("call CitizenController.ActivateSkill 3");
+                g.Do("call CitizenController.ActivateSkill 4");
+                g.Do("wait 2");
+                string screen = KingdomHost.Host.Show();
+                Assert.Contains("effect TroubleAvoidanceEffect", screen);
+                Assert.Equal(40, veteran.Speed_Bonus);
+                Assert.Equal(speed * 1.4f, agent.speed, 3);
+                Assert.DoesNotContain("SK3_Activable_Image", screen);
+                Assert.DoesNotContain("Sk3_image: TroubleAvoidance_Icon 100%", screen);
+                Assert.False(veteran.Sk4.Used);
+                g.Do("wait 60");
+                screen = KingdomHost.Host.Show();
+                Assert.Contains("Sk3_image: TroubleAvoidance_Icon 100%", screen);
+                Assert.Contains("SK3_Activable_Image", screen);
+                Assert.Equal(speed, agent.speed, 3);
+                Assert.Empty(EngineLoop.Exceptions);
+            }
+        }
+
+        [Fact]
+        public void EachActiveSkillRunsItsOwnEffect()
+        {
+            using (Game g = new Game())
+            {
+                g.NewGame();
+                Select(g, Game.Citizen("King"));
+                g.Do("call CitizenController.ActivateSkill 2");
+                g.Do("wait 1");
+                string screen = KingdomHost.Host.Show();
+                Assert.Contains("effect SplashEffect", screen);
+                Assert.DoesNotContain("effect LionsArmourEffect", screen);
+            }
+        }
+
+        [Fact]
+        public void ASkillUnlockedByLevellingGivesItsBonusAndShowsOnTheBar()
+        {
+            using (Game g = new Game())
+            {
+                g.NewGame();
+                CitizenStats sancho = Game.Citizen("Sancho");
+                Select(g, sancho);
+                sancho.Level = 10;
+                string screen = Select(g, sancho);
+                Assert.Equal(30, sancho.GetMaxHP());
+                Assert.Contains("Sk2_image: TirelessWorker_Icon 100%", screen);
+                Assert.Contains("SK3_Activable_Image", screen);
+            }
+        }
+
+        [Fact]
+        public void BonusesAreNotTakenOffTheStatsTheSaveKeeps()
+        {
+            using (Game g = new Game())
+            {
+                g.NewGame();
+                g.Do("call CitizenController.AddSpecificCitizen Soldier3");
+                g.Do("wait 5");
+                Select(g, Game.Citizen("King"));
+                g.Do("call CitizenController.ActivateSkill 1");
+                g.Do("wait 2");
+                Assert.Equal(10, Game.GC.citizControl.CitizenList.Last().Combat_Bonus);
+                g.Restart();
+                Playercitizens[] rows = Object.FindObjectOfType<AccessDb>().GetTable<Playercitizens>("Playercitizens").ToArray();
+                Assert.Equal(0, rows.First(c => c.Name == "King").Farming);
+                Assert.Equal(20, rows.First(c => c.Id == 3).Combat);
+            }
+        }
+    }
+}
