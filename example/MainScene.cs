@@ -84,6 +84,13 @@ namespace KingdomHost
 
             InGameEventManager events = Child<InGameEventManager>(root, "InGameEventManager");
             events.gameObject.AddComponent<EventStats>();
+            events.EventPannel = Make.Panel("EventPannel", events.transform, false);
+            events.CloseEvent = Make.Button("CloseEvent", events.EventPannel.transform, Text_Enums.BACK).gameObject;
+            events.CloseEvent.GetComponent<Button>().onClick.AddListener(() =>
+            {
+                events.EventPannel.SetActive(false);
+                camControl.GetComponent<InputController>().ActivateMenu(false);
+            });
             GameRequirementController requirements = Child<GameRequirementController>(root, "GameRequirementController");
             Objectives(requirements);
             SoundController sound = Child<SoundController>(root, "SoundController");

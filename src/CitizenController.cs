@@ -928,7 +928,10 @@ public class CitizenController : MonoBehaviour
     /// </summary>
     public List<int> SetRecruitCosts()
     {
-        if (costs.Count == 3) return costs;
+        if (costs.Count == 3)
+        {
+            return costs;
+        }
         costs.Add(NewRecruit1.Level + NewRecruit1.Leadership + NewRecruit1.Combat + NewRecruit1.Farming + NewRecruit1.Fishing + NewRecruit1.Gathering
            + NewRecruit1.Mining + NewRecruit1.Trade + NewRecruit1.Craft);
 

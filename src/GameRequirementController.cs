@@ -531,6 +531,8 @@ public class GameRequirementController : MonoBehaviour {
 		actualobjective.ClaimedReward = true;
 		UpdateObjectivesInfo(actualobjective.Id);
 		SelectKingdomReward (actualobjective);
+		GameController.Instance.uIC.ClaimReward.SetActive (false);
+		GameController.Instance.uIC.RewardAlreadyClaimed.SetActive (true);
 	}
 
 

@@ -150,6 +150,8 @@ namespace Tests
                 Assert.DoesNotContain(Rows(), r => r.Name == "Sancho");
                 Assert.Equal(11, k.Housing);
                 Assert.Equal(1, k.NCitizens);
+                Kingdom saved = Game.GC.dBAccess.GetTable<Kingdom>("Kingdom")[0];
+                Assert.Equal(new[] { 11, 1, 1, 1 }, new[] { saved.Housing, saved.NCitizens, saved.Deaths, saved.CitizensKilled });
                 Assert.Empty(EngineLoop.Exceptions);
             }
         }

@@ -102,6 +102,7 @@ namespace Tests
                 g.Do("call GameRequirementController.ClaimReward");
                 Assert.Equal(new[] { food + 50, wood + 50, gold + 50 }, new[] { K.Food, K.Wood, K.Gold });
                 Assert.Equal(K.Gold, Saved.Gold);
+                Assert.False(Game.GC.uIC.ClaimReward.activeSelf);
                 g.Do("call GameRequirementController.ShowObjective 1");
                 Assert.False(Game.GC.uIC.ClaimReward.activeSelf);
                 Assert.True(Game.GC.uIC.RewardAlreadyClaimed.activeSelf);
