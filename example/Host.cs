@@ -300,17 +300,12 @@ namespace KingdomHost
                 string lit = tavern != null && tavern.Lamps.activeSelf ? ", lamps lit" + (tavern.PartyPeople.activeSelf ? ", party" : "") : "";
                 sb.AppendLine("building " + b.gameObject.name.Replace("(Clone)", "") + " " + b.Id + " at " + Place(b.transform) + lit);
             }
-            foreach (GameObject chest in GameObject.FindGameObjectsWithTag("Chest"))
+            foreach (string tag in new[] { "Chest", "Mount", "Effect" })
             {
-                sb.AppendLine("chest " + chest.name.Replace("(Clone)", "") + " at " + Place(chest.transform));
-            }
-            foreach (GameObject mount in GameObject.FindGameObjectsWithTag("Mount"))
-            {
-                sb.AppendLine("mount " + mount.name.Replace("(Clone)", "") + " at " + Place(mount.transform));
-            }
-            foreach (GameObject effect in GameObject.FindGameObjectsWithTag("Effect"))
-            {
-                sb.AppendLine("effect " + effect.name.Replace("(Clone)", "") + " at " + Place(effect.transform));
+                foreach (GameObject thing in GameObject.FindGameObjectsWithTag(tag))
+                {
+                    sb.AppendLine(tag.ToLower() + " " + thing.name.Replace("(Clone)", "") + " at " + Place(thing.transform));
+                }
             }
             foreach (SunMoon sun in UnityEngine.Object.FindObjectsOfType<SunMoon>())
             {

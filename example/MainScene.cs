@@ -85,12 +85,7 @@ namespace KingdomHost
             InGameEventManager events = Child<InGameEventManager>(root, "InGameEventManager");
             events.gameObject.AddComponent<EventStats>();
             events.EventPannel = Make.Panel("EventPannel", events.transform, false);
-            events.CloseEvent = Make.Button("CloseEvent", events.EventPannel.transform, Text_Enums.BACK).gameObject;
-            events.CloseEvent.GetComponent<Button>().onClick.AddListener(() =>
-            {
-                events.EventPannel.SetActive(false);
-                camControl.GetComponent<InputController>().ActivateMenu(false);
-            });
+            events.CloseEvent = Make.Closes("CloseEvent", events.EventPannel, Text_Enums.BACK).gameObject;
             GameRequirementController requirements = Child<GameRequirementController>(root, "GameRequirementController");
             Objectives(requirements);
             SoundController sound = Child<SoundController>(root, "SoundController");
@@ -120,17 +115,10 @@ namespace KingdomHost
         static void Recruitment(UIController ui)
         {
             GameObject menu = ui.nct_Cost_Rank1.transform.parent.gameObject;
-            ui.transform.Find("MainButtonSection/RecruitButton").GetComponent<Button>().onClick.AddListener(() =>
-            {
-                menu.SetActive(true);
-                GameController.Instance.inputControl.ActivateMenu(true);
-                ui.LoadNewRecruitmentCosts();
-            });
-            Make.Button("CloseRecruit", menu.transform).onClick.AddListener(() =>
-            {
-                menu.SetActive(false);
-                GameController.Instance.inputControl.ActivateMenu(false);
-            });
+            Button open = ui.transform.Find("MainButtonSection/RecruitButton").GetComponent<Button>();
+            Make.Opens(open, menu);
+            open.onClick.AddListener(ui.LoadNewRecruitmentCosts);
+            Make.Closes("CloseRecruit", menu);
         }
 
         /// <summary>The options menu's controls wired to their handlers, as the scene's events were, and the button that opens the menu.</summary>
@@ -158,16 +146,8 @@ namespace KingdomHost
             yes.onClick.AddListener(() => confirm.SetActive(false));
             Make.Button("DifficultyNo", confirm.transform, Text_Enums.NO).onClick.AddListener(() => confirm.SetActive(false));
             GameObject menu = ui.DayNight.transform.parent.gameObject;
-            ui.transform.Find("MainButtonSection/OptionsButton").GetComponent<Button>().onClick.AddListener(() =>
-            {
-                menu.SetActive(true);
-                GameController.Instance.inputControl.ActivateMenu(true);
-            });
-            Make.Button("CloseOptions", menu.transform).onClick.AddListener(() =>
-            {
-                menu.SetActive(false);
-                GameController.Instance.inputControl.ActivateMenu(false);
-            });
+            Make.Opens(ui.transform.Find("MainButtonSection/OptionsButton").GetComponent<Button>(), menu);
+            Make.Closes("CloseOptions", menu);
         }
 
         /// <summary>The skill bar's icons fill as their cooldowns run; the marker over an icon glows while its skill can be used.</summary>

@@ -79,6 +79,28 @@ namespace KingdomHost
             return b;
         }
 
+        /// <summary>The button opens the menu, which holds the game in menu mode, as the scene's buttons did.</summary>
+        public static void Opens(Button button, GameObject menu)
+        {
+            button.onClick.AddListener(() =>
+            {
+                menu.SetActive(true);
+                GameController.Instance.inputControl.ActivateMenu(true);
+            });
+        }
+
+        /// <summary>A button in the menu that hides it and gives the game back.</summary>
+        public static Button Closes(string name, GameObject menu, Text_Enums? label = null)
+        {
+            Button close = Button(name, menu.transform, label);
+            close.onClick.AddListener(() =>
+            {
+                menu.SetActive(false);
+                GameController.Instance.inputControl.ActivateMenu(false);
+            });
+            return close;
+        }
+
         public static Toggle Toggle(string name, Transform parent)
         {
             GameObject go = new GameObject(name, typeof(RectTransform));

@@ -92,11 +92,7 @@ namespace KingdomHost
             Make.Panel("State", ui.FindCitizenButtonObject.transform, true).AddComponent<Image>();
             ui.FindCitizenButtonObject.AddComponent<Button>();
             location.AddComponent<InitialFillingCitizenLocation>();
-            mainButtons.transform.Find("MapButton").GetComponent<Button>().onClick.AddListener(() =>
-            {
-                location.SetActive(true);
-                GameController.Instance.inputControl.ActivateMenu(true);
-            });
+            Make.Opens(mainButtons.transform.Find("MapButton").GetComponent<Button>(), location);
             ui.MiniMapIconsBackground = Make.Panel("MiniMapIconsBackground", t, true);
             Make.Button("MinimapButton", ui.MiniMapIconsBackground.transform).onClick.AddListener(() => ui.EnableMiniMap(true));
             ui.Minimap = Make.Panel("Minimap", t, false);

@@ -340,7 +340,7 @@ namespace UnityEngine
                     {
                         continue;
                     }
-                    if (b.attachedRigidbody != null && b.GetInstanceID() < a.GetInstanceID() && moving.Contains(b))
+                    if (b.attachedRigidbody != null && b.GetInstanceID() < a.GetInstanceID())
                     {
                         continue;
                     }
