@@ -93,6 +93,12 @@ namespace KingdomHost
                     case "wait":
                         EngineLoop.Run(Number(words[1]));
                         break;
+                    case "pause":
+                        EngineLoop.Pause(true);
+                        EngineLoop.Frame();
+                        EngineLoop.Pause(false);
+                        EngineLoop.Frame();
+                        break;
                     case "show":
                         Console.Write(Show());
                         break;
@@ -100,7 +106,7 @@ namespace KingdomHost
                         Quit();
                         return false;
                     default:
-                        Console.WriteLine("commands: call <Component>.<Method> [args], tap <name> | tap <x> <z>, key <KeyCode>, press <button or toggle>, swipe|drag <dx> <dy>, pinch <factor>, wait <seconds>, show, quit");
+                        Console.WriteLine("commands: call <Component>.<Method> [args], tap <name> | tap <x> <z>, key <KeyCode>, press <button or toggle>, swipe|drag <dx> <dy>, pinch <factor>, wait <seconds>, pause, show, quit");
                         break;
                 }
             }

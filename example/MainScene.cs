@@ -109,6 +109,28 @@ namespace KingdomHost
             Panels.Arrange(ui, root, camContainer, world);
             Options(ui, root);
             Recruitment(ui);
+            Windows(ui, requirements);
+        }
+
+        /// <summary>The kingdom panel with its objectives to pick and the claim button, the stable and the tapped building's panel, each with its button and a close.</summary>
+        static void Windows(UIController ui, GameRequirementController requirements)
+        {
+            Transform buttons = ui.transform.Find("MainButtonSection");
+            Make.Opens(buttons.Find("KingdomButton").GetComponent<Button>(), ui.KingdomInfo);
+            Make.Closes("CloseKingdom", ui.KingdomInfo);
+            for (int i = 0; i < requirements.objectives.Count; i++)
+            {
+                int index = i;
+                GameObject entry = requirements.objectives[i].gameObject;
+                entry.transform.SetParent(ui.KingdomInfo.transform, false);
+                entry.AddComponent<Button>().onClick.AddListener(() => requirements.ShowObjective(index));
+            }
+            Make.With<Button>(ui.ClaimReward).onClick.AddListener(requirements.ClaimReward);
+            Make.Label("Text", ui.ClaimReward.transform, Text_Enums.CLAIM);
+            Make.Opens(buttons.Find("MountsButton").GetComponent<Button>(), ui.MountInfo);
+            Make.Closes("CloseMounts", ui.MountInfo);
+            Make.Opens(Make.With<Button>(ui.ButtonOpenBuilding), ui.BuildingInfo);
+            Make.Closes("CloseBuilding", ui.BuildingInfo);
         }
 
         /// <summary>The button that opens the recruitment menu, which loads the offers' costs, and the one that closes it.</summary>

@@ -19,13 +19,17 @@ namespace KingdomHost
 
             Canvas canvas = Make.Canvas();
             GameObject buttons = Make.Panel("MenuButtons", canvas.transform, true);
-            dm.ContinueGameButton = Make.Button("ContinueGameButton", buttons.transform, Text_Enums.CONTINUE).gameObject;
-            Make.Button("NewGameButton", buttons.transform, Text_Enums.NEW_GAME);
-            Make.Button("ExitButton", buttons.transform, Text_Enums.EXIT);
+            Button continueGame = Make.Button("ContinueGameButton", buttons.transform, Text_Enums.CONTINUE);
+            dm.ContinueGameButton = continueGame.gameObject;
+            continueGame.onClick.AddListener(() => LoadMainScene(dm, scenes));
+            Make.Button("NewGameButton", buttons.transform, Text_Enums.NEW_GAME).onClick.AddListener(dm.SetNewGameWarning);
+            Make.Button("ExitButton", buttons.transform, Text_Enums.EXIT).onClick.AddListener(scenes.ExitGame);
             dm.NewGameWarning = Make.Panel("NewGameWarning", canvas.transform, false);
             Make.Label("Warning", dm.NewGameWarning.transform, Text_Enums.NEW_GAME);
-            Make.Button("YesButton", dm.NewGameWarning.transform, Text_Enums.YES);
-            Make.Button("NoButton", dm.NewGameWarning.transform, Text_Enums.NO);
+            Button yes = Make.Button("YesButton", dm.NewGameWarning.transform, Text_Enums.YES);
+            yes.onClick.AddListener(dm.ResetDB);
+            yes.onClick.AddListener(() => LoadMainScene(dm, scenes));
+            Make.Button("NoButton", dm.NewGameWarning.transform, Text_Enums.NO).onClick.AddListener(() => dm.NewGameWarning.SetActive(false));
 
             dm.loadingPannel = Make.Panel("LoadingPanel", canvas.transform, false);
             scenes.LoadingIcon = new GameObject("LoadingIcon");
@@ -43,6 +47,13 @@ namespace KingdomHost
             tm.EnglishToogle.onValueChanged.AddListener(tm.English);
             tm.SpanishToogle.onValueChanged.AddListener(tm.Spanish);
             Placeholders.Fill(manager);
+        }
+
+        /// <summary>The loading panel over the menu while the main scene loads, as SetNewGameWarning shows it for a new save.</summary>
+        static void LoadMainScene(DataManager dm, SceneController scenes)
+        {
+            dm.loadingPannel.SetActive(true);
+            scenes.LoadSceneInBackground("MainScene");
         }
 
         /// <summary>The two SimpleSQL databases: the static game data and the user's save.</summary>

@@ -44,7 +44,7 @@ namespace KingdomHost
         };
 
         /// <summary>Panels whose name alone is shown by show, as they hold no text of their own.</summary>
-        static readonly HashSet<string> announced = new HashSet<string> { "GameOverPannel", "LoadingPanel", "NewGameWarning" };
+        static readonly HashSet<string> announced = new HashSet<string> { "GameOverPannel", "LoadingPanel", "NewGameWarning", "KingdomInfo" };
 
         public static bool Announced(string name)
         {

@@ -95,8 +95,10 @@ namespace Tests
                 g.Do("call InputController.ChangeCitizenOrdersState");
                 g.Do("tap Farm");
                 g.Do("tap Farm");
-                Assert.Equal("11", Game.GC.uIC.buildingFood.text);
+                g.Do("press ButtonOpenBuilding");
+                Assert.Contains("buildingFood: 11", KingdomHost.Host.Show());
                 Assert.Equal("Sancho", Game.GC.uIC.BuildingWorkersName[0].text);
+                g.Do("press CloseBuilding");
                 int food = Game.GC.kingdomControl.Food;
                 g.Do("wait 61");
                 Assert.True(Game.GC.kingdomControl.Food > food);

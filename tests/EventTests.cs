@@ -88,23 +88,27 @@ namespace Tests
         {
             using (Game g = new Game())
             {
+                Game.PastTheTutorial();
                 g.NewGame();
+                Events.StopAllCoroutines();
                 GameRequirementController req = Game.GC.Requirements;
                 g.Do("call BuildingController.PurchaseNewBuilding 4");
                 g.Do("wait 1");
                 g.Do("call BuildingController.PlaceBuildingPrefab");
                 Assert.True(EngineLoop.RunUntil(() => req.objectives[1].Status, 15));
                 Assert.True(Game.GC.dBAccess.GetTable<Objectives>("Objectives").First(o => o.Id == 2).Status);
-                g.Do("call GameRequirementController.ShowObjective 1");
+                g.Do("press KingdomButton");
+                g.Do("press Objective1");
+                Assert.False(Game.GC.uIC.ClaimReward.activeSelf);
+                g.Do("press Objective2");
                 Assert.Equal("Build a farm.", Game.GC.uIC.objectiveText.text);
-                Assert.True(Game.GC.uIC.ClaimReward.activeSelf);
                 int food = K.Food, wood = K.Wood, gold = K.Gold;
-                g.Do("call GameRequirementController.ClaimReward");
+                g.Do("press ClaimReward");
                 Assert.Equal(new[] { food + 50, wood + 50, gold + 50 }, new[] { K.Food, K.Wood, K.Gold });
                 Assert.Equal(K.Gold, Saved.Gold);
-                Assert.False(Game.GC.uIC.ClaimReward.activeSelf);
-                g.Do("call GameRequirementController.ShowObjective 1");
-                Assert.False(Game.GC.uIC.ClaimReward.activeSelf);
+                g.Do("press Objective2");
+                g.Do("press ClaimReward");
+                Assert.Equal(gold + 50, K.Gold);
                 Assert.True(Game.GC.uIC.RewardAlreadyClaimed.activeSelf);
                 Assert.True(Game.GC.dBAccess.GetTable<Objectives>("Objectives").First(o => o.Id == 2).ClaimedReward);
                 Assert.Empty(EngineLoop.Exceptions);

@@ -43,7 +43,7 @@ namespace Tests
         /// <summary>New game from the menu, then the main scene's load runs to its end.</summary>
         public void NewGame()
         {
-            Do("call DataManager.SetNewGameWarning");
+            Do("press NewGameButton");
             Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().buildIndex == 1, 30));
             Assert.True(EngineLoop.RunUntil(() => GameController.Instance.citizControl.CitizenList.Count >= 2, 30));
             EngineLoop.Run(5);

@@ -26,12 +26,14 @@ namespace Tests
         }
 
         [Fact]
-        public void QuitWritesTheKingdomAndTheCitizens()
+        public void PauseAndQuitWriteTheKingdomAndTheCitizens()
         {
             using (Game g = new Game())
             {
                 g.NewGame();
                 Game.GC.kingdomControl.Gold = 77;
+                g.Do("pause");
+                Assert.Equal(77, Game.GC.dBAccess.GetTable<Kingdom>("Kingdom")[0].Gold);
                 Game.Citizen("Sancho").Hunger = 55;
                 g.Restart();
                 AccessDb db = Object.FindObjectOfType<AccessDb>();

@@ -38,7 +38,7 @@ namespace Tests
         {
             using (Game g = new Game())
             {
-                g.Do("call DataManager.SetNewGameWarning");
+                g.Do("press NewGameButton");
                 Assert.True(Menu.loadingPannel.activeSelf);
                 Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "MainScene", 20));
             }
@@ -50,12 +50,16 @@ namespace Tests
             using (Game g = new Game())
             {
                 SaveWithRecruit(g);
-                g.Do("call DataManager.SetNewGameWarning");
+                g.Do("press NewGameButton");
+                g.Do("press NoButton");
+                Assert.False(Menu.NewGameWarning.activeSelf);
+                g.Do("press NewGameButton");
                 Assert.True(Menu.NewGameWarning.activeSelf);
-                g.Do("call DataManager.ResetDB");
+                g.Do("press YesButton");
                 AccessDb db = Menu.GetComponent<AccessDb>();
                 Assert.Equal(new[] { 0, 1, 2 }, db.GetTable<Playercitizens>("Playercitizens").Select(c => c.Id));
                 Assert.Equal(60, db.GetTable<Kingdom>("Kingdom")[0].Gold);
+                Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "MainScene", 20));
                 g.Restart();
                 Assert.False(Menu.ContinueGameButton.activeSelf);
             }

@@ -29,10 +29,13 @@ namespace Tests
         {
             using (Game g = new Game())
             {
+                Game.PastTheTutorial();
                 g.NewGame();
                 Buy(g, 0);
                 Assert.Equal(10, Game.GC.kingdomControl.Gold);
-                Assert.Equal("1", Stable.HorsesAvailable.text);
+                g.Do("press MountsButton");
+                Assert.Contains("HorsesAvailable: 1", KingdomHost.Host.Show());
+                g.Do("press CloseMounts");
                 Assert.Equal(1, SavedAmount("Horse"));
                 Assert.Equal(1, Game.GC.kingdomControl.Mounts);
                 Buy(g, 0);

@@ -105,6 +105,33 @@ namespace Tests
         }
 
         [Fact]
+        public void OneFingerPansTwoTurnAPinchZoomsDownToTheSavedZoomAndAMenuHoldsTheCamera()
+        {
+            using (Game g = new Game())
+            {
+                Seasoned(g);
+                Transform rig = Game.GC.CameraContainer.transform;
+                Camera cam = Game.GC.camControl.Cam;
+                Vector3 start = rig.position;
+                g.Do("swipe 300 0");
+                Assert.True(Vector3.Distance(start, rig.position) > 10);
+                Assert.Equal(start.y, rig.position.y, 2);
+                float yaw = rig.eulerAngles.y;
+                g.Do("drag 300 0");
+                Assert.NotEqual(yaw, rig.eulerAngles.y, 1);
+                g.Do("pinch 1.5");
+                Assert.Equal(30, cam.fieldOfView, 2);
+                g.Do("pinch 0.5");
+                Assert.Equal(40, cam.fieldOfView, 2);
+                g.Do("press OptionsButton");
+                Vector3 held = rig.position;
+                g.Do("swipe 300 0");
+                Near(held, rig.position);
+                Assert.Empty(EngineLoop.Exceptions);
+            }
+        }
+
+        [Fact]
         public void TheTutorialAdvancesOnGesturesAndOrdersAndItsEndGivesTheGameBack()
         {
             using (Game g = new Game())
@@ -122,6 +149,10 @@ namespace Tests
                 g.Do("pinch 2");
                 g.Do("wait 2");
                 Assert.Equal("Tutorial_4", Step());
+                // The gestures moved the camera; the same ones backwards bring the village into view again.
+                g.Do("swipe -400 0");
+                g.Do("drag -400 0");
+                g.Do("pinch 0.5");
                 g.Do("call BuildingController.PurchaseNewBuilding 3");
                 g.Do("wait 1");
                 g.Do("call BuildingController.PlaceBuildingPrefab");
