@@ -102,11 +102,13 @@ namespace Tests
                 Assert.False(Game.GC.uIC.ClaimReward.activeSelf);
                 g.Do("press Objective2");
                 Assert.Equal("Build a farm.", Game.GC.uIC.objectiveText.text);
+                Assert.True(Game.GC.uIC.ClaimReward.activeSelf);
                 int food = K.Food, wood = K.Wood, gold = K.Gold;
                 g.Do("press ClaimReward");
                 Assert.Equal(new[] { food + 50, wood + 50, gold + 50 }, new[] { K.Food, K.Wood, K.Gold });
                 Assert.Equal(K.Gold, Saved.Gold);
                 g.Do("press Objective2");
+                Assert.False(Game.GC.uIC.ClaimReward.activeSelf);
                 g.Do("press ClaimReward");
                 Assert.Equal(gold + 50, K.Gold);
                 Assert.True(Game.GC.uIC.RewardAlreadyClaimed.activeSelf);
