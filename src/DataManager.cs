@@ -201,6 +201,7 @@ public class DataManager : MonoBehaviour
         k.Deaths = 0;
         k.DefeatedEnemies = 0;
         k.CitizensKilled = 0;
+        k.KingdomDate = default(DateTime);
 
         dbaccess.dbManagerUser.UpdateTable(k);
 

@@ -297,8 +297,19 @@ public class KingdomController : MonoBehaviour
         k.Iron += income[4] * intervals;
         k.Gold += income[5] * intervals;
         GameController.Instance.uIC.SetAcumulatedResources(income[1] * intervals, income[2] * intervals, income[3] * intervals, income[4] * intervals, income[5] * intervals);
-        GameController.Instance.citizControl.GetComponent<SkillManager>().CitizenImproveSkillOffline(minutes);
+        StartCoroutine(ImproveSkillsOffline(minutes));
         UpdateKingdomStorage();
+    }
+
+    /// <summary>
+    /// Loaded citizens walk back to their buildings first, and the levelling while away counts
+    /// those who work, so it waits until every citizen with a workplace is in it (a minute at most).
+    /// </summary>
+    IEnumerator ImproveSkillsOffline(int minutes)
+    {
+        float deadline = Time.time + 60f;
+        yield return new WaitUntil(() => Time.time > deadline || GameController.Instance.citizControl.CitizenList.TrueForAll(c => c.WorkBuilding == 0 || c.Working));
+        GameController.Instance.citizControl.GetComponent<SkillManager>().CitizenImproveSkillOffline(minutes);
     }
 
     void Advise(Text_Enums text)

@@ -41,6 +41,10 @@ namespace Tests
                 Assert.True(Game.GC.uIC.AcumulatedResourcesOffline.activeSelf);
                 Assert.Equal((2 * food).ToString(), Game.GC.uIC.acumulatedF.text);
                 Assert.Equal(50 + 2 * food, Game.GC.dBAccess.GetTable<Kingdom>("Kingdom")[0].Food);
+                CitizenStats sancho = Game.Citizen("Sancho");
+                Assert.True(EngineLoop.RunUntil(() => sancho.Level == 2, 30));
+                Assert.True(sancho.Working);
+                Assert.Equal(2, Game.GC.dBAccess.GetTable<Playercitizens>("Playercitizens").First(c => c.Id == 2).Level);
             }
         }
 

@@ -50,16 +50,21 @@ namespace Tests
             using (Game g = new Game())
             {
                 SaveWithRecruit(g);
+                AccessDb db = Menu.GetComponent<AccessDb>();
+                Kingdom k = db.GetTable<Kingdom>("Kingdom")[0];
+                k.KingdomDate = System.DateTime.Now.AddHours(-3);
+                db.dbManagerUser.UpdateTable(k);
                 g.Do("press NewGameButton");
                 g.Do("press NoButton");
                 Assert.False(Menu.NewGameWarning.activeSelf);
                 g.Do("press NewGameButton");
                 Assert.True(Menu.NewGameWarning.activeSelf);
                 g.Do("press YesButton");
-                AccessDb db = Menu.GetComponent<AccessDb>();
                 Assert.Equal(new[] { 0, 1, 2 }, db.GetTable<Playercitizens>("Playercitizens").Select(c => c.Id));
                 Assert.Equal(60, db.GetTable<Kingdom>("Kingdom")[0].Gold);
                 Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "MainScene", 20));
+                EngineLoop.Run(5);
+                Assert.DoesNotContain("produced nothing", KingdomHost.Host.Show());
                 g.Restart();
                 Assert.False(Menu.ContinueGameButton.activeSelf);
             }

@@ -60,8 +60,7 @@ namespace SQL.Tablas
         [NotNull]
         public int CanonBalls { get; set; }
         /// <summary>
-        /// ResetDB does not change KingdomDate or AcumulationInterval, so both keep their saved
-        /// values after a new game.
+        /// ResetDB clears KingdomDate, as a fresh save has none, and keeps AcumulationInterval.
         /// </summary>
         public DateTime KingdomDate { get; set; }
         [NotNull]
