@@ -401,6 +401,19 @@ public class CitizenStats : MonoBehaviour {
 			}
 			StartBehaviour ();
 		}
+		started = true;
+	}
+
+	bool started;
+
+	// A citizen's body that the pool hands out again gets no second Start, so its meals and its
+	// behaviour start again here.
+	void OnEnable ()
+	{
+		if (started && !isEnemy && gameObject.name!="CitizenController") {
+			StartCoroutine (EatTimer ());
+			StartBehaviour ();
+		}
 	}
 
 	void OnApplicationQuit ()
@@ -1295,9 +1308,15 @@ public class CitizenStats : MonoBehaviour {
 	void DisableAll(){
 		// Coroutines are stopped first so eating, starving or combat loops do not run on the
 		// hidden object. The pool hands the body out again, so it is made able to be hit and to
-		// die again.
+		// die again, and it carries none of this one's skills or their bonuses.
 		StopAllCoroutines ();
 		dieprocess = false;
+		HP_Bonus = Speed_Bonus = Armour_Bonus = Leadership_Bonus = Combat_Bonus = Farming_Bonus = Fishing_Bonus = Gathering_Bonus = Mining_Bonus = Trading_Bonus = Crafting_Bonus = 0;
+		foreach (SkillStats sk in new SkillStats[] { Sk1, Sk2, Sk3, Sk4 }) {
+			if (sk != null) {
+				Destroy (sk.gameObject);
+			}
+		}
 		GetComponent<CapsuleCollider> ().enabled = true;
 		gameObject.SetActive (false);
 	}

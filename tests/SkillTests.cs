@@ -118,5 +118,41 @@ namespace Tests
                 Assert.Equal(20, rows.First(c => c.Id == 3).Combat);
             }
         }
+
+        [Fact]
+        public void ABodyBackFromThePoolCarriesNoneOfTheLastOnesSkillsOrBonusesAndEatsAgain()
+        {
+            using (Game g = new Game())
+            {
+                g.NewGame();
+                CitizenStats sancho = Game.Citizen("Sancho");
+                g.Do("wait 5");
+                g.Do("tap Sancho");
+                g.Do("call CitizenController.KillSelectedCitizen");
+                g.Do("wait 8");
+                g.Do("call CitizenController.AddSpecificCitizen Farmer");
+                CitizenStats farmer = Game.GC.citizControl.CitizenList.Last();
+                Assert.Same(sancho, farmer);
+                int farming = farmer.Farming, food = Game.GC.kingdomControl.Food;
+                g.Do("wait 61");
+                Assert.Equal((farming + 25, 25), (farmer.Farming, farmer.Farming_Bonus));
+                Assert.Equal(4, farmer.GetComponentsInChildren<SkillStats>().Length);
+                Assert.True(farmer.workBehavoiur.enabled);
+                Assert.Equal(food - 2, Game.GC.kingdomControl.Food);
+
+                for (int wave = 0; wave < 2; wave++)
+                {
+                    Random.InitState(1);
+                    g.Do("call EnemyController.LoadEnemyWave");
+                    g.Do("wait 6");
+                    Assert.All(Game.GC.enemyControl.EnemyList, e => Assert.Equal(20, e.Armour_Bonus));
+                    Game.GC.enemyControl.EnemyList.ToList().ForEach(e => e.DieNow());
+                    g.Do("wait 8");
+                }
+                g.Restart();
+                Assert.Equal(farming, Object.FindObjectOfType<AccessDb>().GetTable<Playercitizens>("Playercitizens").Last().Farming);
+                Assert.Empty(EngineLoop.Exceptions);
+            }
+        }
     }
 }
