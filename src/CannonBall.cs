@@ -31,17 +31,17 @@ public class CannonBall : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Enemies within 4.1 and citizens within 7 each take 30 damage. It yields every ten checks to
-	/// spread the work over several frames.
+	/// Enemies within 4.1 and citizens within 7 of where the ball hit each take 30 damage. It yields
+	/// every ten checks to spread the work over several frames.
 	/// </summary>
 	private IEnumerator ExplosionDamage()
 	{
-		
+		Vector3 blast = transform.position;
 		int aux = 0;
 		// Walks a copy, as an enemy killed here leaves the list at once.
 		foreach (CitizenStats enemy in GameController.Instance.enemyControl.EnemyList.ToArray())
 		{			
-			if(Vector3.Distance(enemy.transform.position, transform.position) <= 4.1f)
+			if(Vector3.Distance(enemy.transform.position, blast) <= 4.1f)
 			{				
 				enemy.GetHit(30);
 			}
@@ -54,12 +54,12 @@ public class CannonBall : MonoBehaviour {
 		}
 		for(int i = 0; i < GameController.Instance.citizControl.CitizenList.Count; i++)
 		{
-			if (Vector3.Distance(GameController.Instance.citizControl.CitizenList[i].transform.position, transform.position) <= 7f)
+			if (Vector3.Distance(GameController.Instance.citizControl.CitizenList[i].transform.position, blast) <= 7f)
 			{							
 				GameController.Instance.citizControl.CitizenList[i].GetHit(30);
 			}
 			else
-				Debug.Log(GameController.Instance.citizControl.CitizenList[i].Name + "  " + Vector3.Distance(GameController.Instance.citizControl.CitizenList[i].transform.position, transform.position));
+				Debug.Log(GameController.Instance.citizControl.CitizenList[i].Name + "  " + Vector3.Distance(GameController.Instance.citizControl.CitizenList[i].transform.position, blast));
 
 			if (aux == 10)
 			{

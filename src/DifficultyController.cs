@@ -15,6 +15,9 @@ public class DifficultyController : MonoBehaviour
     private float enemyWaveIntervalMultiplier = 1;
     private float CitizenResourceGenerationInterval = 1;
     private float CitizenEatInterval = 1;
+    private int baseWaveInterval;
+    private float baseEatInterval;
+    private float baseResourceInterval;
 
     /// <summary>
     /// Records the option only; nothing changes until ApplyDifficultyOptions runs. Values outside 0
@@ -76,9 +79,11 @@ public class DifficultyController : MonoBehaviour
                     }
                 }
                 // Disabling the component alone does not stop running coroutines, so they are
-                // stopped here to keep waves from arriving in pacific mode.
+                // stopped here to keep waves from arriving in pacific mode. That stops the attack
+                // alert's hiding too, so the alert is hidden here.
                 GameController.Instance.enemyControl.enabled = false;
                 GameController.Instance.enemyControl.StopAllCoroutines();
+                GameController.Instance.enemyControl.KingdomUnderAttackAlert.SetActive(false);
 
                 break;
             case 1:
@@ -97,12 +102,17 @@ public class DifficultyController : MonoBehaviour
                 CitizenEatInterval = 0.5f;
                 break;
         }
-        // The multipliers act on the current values, not on base ones, so applying twice
-        // compounds. With hard, two applies turn 5 minutes into 3 and then 2, because the int cast
-        // truncates. Pacific keeps the previous multipliers and so applies them again.
-        GameController.Instance.enemyControl.autowaveInterval_minutes = (int)(GameController.Instance.enemyControl.autowaveInterval_minutes * enemyWaveIntervalMultiplier);
-        GameController.Instance.citizControl.EatInterval = GameController.Instance.citizControl.EatInterval * CitizenEatInterval;
-        GameController.Instance.buildingControl.ResourcesAcumulationInterval = GameController.Instance.buildingControl.ResourcesAcumulationInterval * CitizenResourceGenerationInterval;
+        // The multipliers act on the intervals the game started with, so each level gives its own
+        // rates whatever came before. Pacific keeps the previous multipliers.
+        if (baseEatInterval == 0)
+        {
+            baseWaveInterval = GameController.Instance.enemyControl.autowaveInterval_minutes;
+            baseEatInterval = GameController.Instance.citizControl.EatInterval;
+            baseResourceInterval = GameController.Instance.buildingControl.ResourcesAcumulationInterval;
+        }
+        GameController.Instance.enemyControl.autowaveInterval_minutes = (int)(baseWaveInterval * enemyWaveIntervalMultiplier);
+        GameController.Instance.citizControl.EatInterval = baseEatInterval * CitizenEatInterval;
+        GameController.Instance.buildingControl.ResourcesAcumulationInterval = baseResourceInterval * CitizenResourceGenerationInterval;
         GameController.Instance.uIC.ChangeDifficulty(actualDifficulty.ToString());
     }
 }

@@ -149,9 +149,9 @@ namespace Tests
                 Game.PastTheTutorial();
                 g.NewGame();
                 OnlyEvents(2);
-                Events.Events[0].EventAds = true;
                 int stone = K.Stone;
                 NextEvent(g);
+                Assert.True(Events.EventAdsPannel.activeSelf);
                 g.Do("call InGameEventManager.EventOption 1");
                 g.Do("wait 20");
                 Assert.Equal(stone, K.Stone);

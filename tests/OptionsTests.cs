@@ -69,6 +69,12 @@ namespace Tests
                 g.Do("press DifficultyYes");
                 Assert.Equal((3, 30f, 90f), (gc.enemyControl.autowaveInterval_minutes, gc.citizControl.EatInterval, gc.buildingControl.ResourcesAcumulationInterval));
                 Assert.Equal("HARD", Row().Difficulty);
+                g.Do("press DIF_NORMAL");
+                g.Do("press DifficultyYes");
+                Assert.Equal((5, 60f, 60f), (gc.enemyControl.autowaveInterval_minutes, gc.citizControl.EatInterval, gc.buildingControl.ResourcesAcumulationInterval));
+                g.Do("press DIF_HARD");
+                g.Do("press DifficultyYes");
+                Assert.Equal((3, 30f, 90f), (gc.enemyControl.autowaveInterval_minutes, gc.citizControl.EatInterval, gc.buildingControl.ResourcesAcumulationInterval));
                 g.Do("call EnemyController.LoadEnemyWave");
                 g.Do("call EnemyController.LoadEnemyWave");
                 g.Do("wait 2");
@@ -85,6 +91,7 @@ namespace Tests
                 g.Do("press CloseOptions");
                 g.Do("wait 600");
                 Assert.DoesNotContain(Host.Citizens(), c => c.isEnemy);
+                Assert.False(gc.enemyControl.KingdomUnderAttackAlert.activeSelf);
                 Assert.Empty(EngineLoop.Exceptions);
             }
         }

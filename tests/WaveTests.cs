@@ -155,7 +155,7 @@ namespace Tests
                 {
                     EveryoneAtWork(db);
                     EnemyWaves ew = db.GetTable<EnemyWaves>("EnemyWaves")[0];
-                    ew.WaveNum = 3;
+                    ew.WaveNum = 65;
                     db.dbManagerUser.UpdateTable(ew);
                 });
                 Assert.True(EngineLoop.RunUntil(() => Game.GC.citizControl.CitizenList.All(c => c.Working), 30));
@@ -172,10 +172,10 @@ namespace Tests
                 g.Do("call Cannon.FireCannon");
                 GameObject ball = UnityEngine.Object.FindObjectOfType<CannonBall>().gameObject;
                 Assert.True(EngineLoop.RunUntil(() => Camera.main.GetComponent<Cannon>().explosionParticles.activeSelf, 10));
-                Vector3 blast = ball.transform.position;
+                Vector3 blast = Camera.main.GetComponent<Cannon>().explosionParticles.transform.position - Vector3.up * 2;
                 g.Do("wait 1");
                 List<CitizenStats> hit = thieves.Keys.Where(e => Vector3.Distance(e.transform.position, blast) <= 4.1f).ToList();
-                Assert.True(hit.Count > 1);
+                Assert.True(hit.Count >= 60);
                 Assert.All(hit, e => Assert.Equal(Math.Max(0, thieves[e] - 30), e.HP));
                 Assert.Empty(EngineLoop.Exceptions);
             }

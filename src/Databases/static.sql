@@ -201,11 +201,12 @@ INSERT INTO Skills (Id, Name, Pasive, Cooldown, LevelUnlock) VALUES
 -- Reward codes (InGameEventManager): 1 food, 2 wood, 3 stone, 4 iron, 5 gold, 6 farmers,
 -- 7 soldiers, 8 potions, 9 beer, 10 mushrooms, 11 cannon balls, 12-17 mounts in Mounts order,
 -- 18 happiness, 19 paladins, 20 miners, 21 wizards, 22 skeletons, 23 orc farmers, 24 rangers.
--- Rewards 1-4 follow answer 1, rewards 5-8 answer 2; a negative amount is a cost.
+-- Rewards 1-4 follow answer 1, rewards 5-8 answer 2; a negative amount is a cost. EventAds 1:
+-- answer 1 waits for a finished rewarded ad.
 INSERT INTO KingdomEvents (Id, Description, Option1, Option2, Resolution1, Resolution2, Reward1, Reward1Amount, Reward2, Reward2Amount, Reward3, Reward3Amount, Reward4, Reward4Amount, Reward5, Reward5Amount, Reward6, Reward6Amount, Reward7, Reward7Amount, Reward8, Reward8Amount, EventAds) VALUES
     (0, 'EVENT_0_DESC', 'EVENT_0_OPT_1', 'EVENT_0_OPT_2', 'EVENT_0_RES_1', 'EVENT_0_RES_2', 5, -20, 1, 40, 9, 5, 10, 5, 18, -5, 0, 0, 0, 0, 0, 0, 0),
     (1, 'EVENT_1_DESC', 'EVENT_1_OPT_1', 'EVENT_1_OPT_2', 'EVENT_1_RES_1', 'EVENT_1_RES_2', 2, 60, 18, -5, 0, 0, 0, 0, 18, 5, 0, 0, 0, 0, 0, 0, 0),
-    (2, 'EVENT_2_DESC', 'EVENT_2_OPT_1', 'EVENT_2_OPT_2', 'EVENT_2_RES_1', 'EVENT_2_RES_2', 3, 50, 4, 15, 0, 0, 0, 0, 5, 30, 0, 0, 0, 0, 0, 0, 0),
+    (2, 'EVENT_2_DESC', 'EVENT_2_OPT_1', 'EVENT_2_OPT_2', 'EVENT_2_RES_1', 'EVENT_2_RES_2', 3, 50, 4, 15, 0, 0, 0, 0, 5, 30, 0, 0, 0, 0, 0, 0, 1),
     (3, 'EVENT_3_DESC', 'EVENT_3_OPT_1', 'EVENT_3_OPT_2', 'EVENT_3_RES_1', 'EVENT_3_RES_2', 6, 2, 1, -10, 0, 0, 0, 0, 18, -5, 0, 0, 0, 0, 0, 0, 0),
     (4, 'EVENT_4_DESC', 'EVENT_4_OPT_1', 'EVENT_4_OPT_2', 'EVENT_4_RES_1', 'EVENT_4_RES_2', 5, -40, 7, 2, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0),
     (5, 'EVENT_5_DESC', 'EVENT_5_OPT_1', 'EVENT_5_OPT_2', 'EVENT_5_RES_1', 'EVENT_5_RES_2', 5, -25, 8, 5, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0),
