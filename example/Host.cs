@@ -72,7 +72,7 @@ namespace KingdomHost
                                 break;
                             }
                             Collider col = target.GetComponentInChildren<Collider>();
-                            Tap(col != null ? col.bounds.center : target.transform.position);
+                            Tap(col != null ? Unhidden(col) : target.transform.position);
                         }
                         break;
                     case "key":
@@ -178,6 +178,22 @@ namespace KingdomHost
             return all.FirstOrDefault(g => g.name == name) ?? (citizen != null ? citizen.gameObject : null)
                 ?? all.Where(g => g.name == name + "(Clone)").OrderBy(g => g.GetComponentInChildren<Collider>() == null).FirstOrDefault()
                 ?? all.FirstOrDefault(g => g.name.StartsWith(name, StringComparison.OrdinalIgnoreCase));
+        }
+
+        /// <summary>Where a finger taps the collider: its centre, or else the first of its top and sides that nothing hides from the camera.</summary>
+        static Vector3 Unhidden(Collider col)
+        {
+            Bounds b = col.bounds;
+            Vector3 right = Camera.main.transform.right * b.extents.x * 0.8f;
+            foreach (Vector3 p in new[] { b.center, b.center + Vector3.up * b.extents.y * 0.8f, b.center + right, b.center - right })
+            {
+                RaycastHit hit;
+                if (Physics.Raycast(Camera.main.ScreenPointToRay(Camera.main.WorldToScreenPoint(p)), out hit) && hit.collider == col)
+                {
+                    return p;
+                }
+            }
+            return b.center;
         }
 
         /// <summary>A one-finger tap at the screen point where the main camera sees that world point.</summary>
