@@ -126,6 +126,7 @@ namespace Tests
             {
                 g.NewGame();
                 CitizenStats sancho = Game.Citizen("Sancho");
+                // Past the 7 s after spawning in which Start switches the behaviour on.
                 g.Do("wait 5");
                 g.Do("tap Sancho");
                 g.Do("call CitizenController.KillSelectedCitizen");

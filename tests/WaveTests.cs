@@ -170,7 +170,6 @@ namespace Tests
                 g.Do("call Cannon.PrepareCannon true");
                 g.Host.Tap(Game.GC.citizControl.DestinationArray.GetChild(0).position + new Vector3(0, 0, 1.5f));
                 g.Do("call Cannon.FireCannon");
-                GameObject ball = UnityEngine.Object.FindObjectOfType<CannonBall>().gameObject;
                 Assert.True(EngineLoop.RunUntil(() => Camera.main.GetComponent<Cannon>().explosionParticles.activeSelf, 10));
                 Vector3 blast = Camera.main.GetComponent<Cannon>().explosionParticles.transform.position - Vector3.up * 2;
                 g.Do("wait 1");
