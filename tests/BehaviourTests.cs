@@ -75,6 +75,25 @@ namespace Tests
         }
 
         [Fact]
+        public void APlaceBesideASpotOnRaisedGroundKeepsTheSpotsHeight()
+        {
+            using (Game g = new Game())
+            {
+                g.NewGame();
+                foreach (Transform spot in Game.GC.citizControl.DestinationArray)
+                {
+                    spot.position += Vector3.up;
+                }
+                CitizenStats king = Game.Citizen("King");
+                Game.GC.citizControl.SelectedCitizen = king;
+                Game.GC.citizControl.PlayerControlCitizen();
+                Game.GC.citizControl.MoveCitizentoDestination(new Vector3(5, 0, 5));
+                Assert.True(EngineLoop.RunUntil(() => king.goingToSpareDestination, 120));
+                Assert.Equal(1f, king.autoDestination.y);
+            }
+        }
+
+        [Fact]
         public void EverySpareSpotCanBeChosen()
         {
             using (Game g = new Game())

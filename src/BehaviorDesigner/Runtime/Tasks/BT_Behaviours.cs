@@ -284,9 +284,8 @@ namespace BehaviorDesigner.Runtime.Tasks
                 {
                     behave_citizen.startSpareDestinationTime = System.DateTime.Now;
                     behave_citizen.goingToSpareDestination = true;
-                    // Adds a random offset of ±5 on x and z. The y term adds the destination's own
-                    // height, so y doubles with each offset.
-                    behave_citizen.autoDestination = behave_citizen.autoDestination + new Vector3(UnityEngine.Random.Range(-5f, 5f), c.autoDestination.y, UnityEngine.Random.Range(-5f, 5f));
+                    // Adds a random offset of ±5 on x and z, keeping the destination's height.
+                    behave_citizen.autoDestination = behave_citizen.autoDestination + new Vector3(UnityEngine.Random.Range(-5f, 5f), 0, UnityEngine.Random.Range(-5f, 5f));
                     RaycastHit hit = new RaycastHit();
                     bool correctDestination = false;
                     // A ray cast upward up to 3 units from the spot finds whatever stands there. A
@@ -318,7 +317,7 @@ namespace BehaviorDesigner.Runtime.Tasks
 
                         if (!correctDestination)
                         {
-                            behave_citizen.autoDestination = behave_citizen.autoDestination + new Vector3(UnityEngine.Random.Range(-5f, 5f), c.autoDestination.y, UnityEngine.Random.Range(-5f, 5f));
+                            behave_citizen.autoDestination = behave_citizen.autoDestination + new Vector3(UnityEngine.Random.Range(-5f, 5f), 0, UnityEngine.Random.Range(-5f, 5f));
                             Physics.Raycast(behave_citizen.autoDestination, Vector3.up, out hit, 3);
                         }
                     }
@@ -347,9 +346,7 @@ namespace BehaviorDesigner.Runtime.Tasks
                 {
                     behave_citizen.startSpareTime = System.DateTime.Now;
                 }
-                // This reads TimeSpan.Minutes, the minutes component (0–59) of the elapsed time,
-                // compared against SpareTimeInterval.
-                if ((System.DateTime.Now - behave_citizen.startSpareTime).Minutes < behave_citizen.SpareTimeInterval) {
+                if ((System.DateTime.Now - behave_citizen.startSpareTime).TotalMinutes < behave_citizen.SpareTimeInterval) {
                     return TaskStatus.Failure;
                 }
 
@@ -392,7 +389,7 @@ namespace BehaviorDesigner.Runtime.Tasks
         {
             // Running while the spare-time window is open. It relies on startSpareTime having been
             // set by SpareTimeShift or WorkTimeShift.
-            if ((System.DateTime.Now - behave_citizen.startSpareTime).Minutes < behave_citizen.SpareTimeInterval)
+            if ((System.DateTime.Now - behave_citizen.startSpareTime).TotalMinutes < behave_citizen.SpareTimeInterval)
             {
                 return TaskStatus.Running;
 
@@ -421,7 +418,7 @@ namespace BehaviorDesigner.Runtime.Tasks
                 // The citizen idles with animations until SpareDestinationTimeInterval minutes
                 // have passed since startSpareDestinationTime. After that, ChangeSpareDestination
                 // moves it on.
-                if ((System.DateTime.Now - behave_citizen.startSpareDestinationTime).Minutes < behave_citizen.SpareDestinationTimeInterval)
+                if ((System.DateTime.Now - behave_citizen.startSpareDestinationTime).TotalMinutes < behave_citizen.SpareDestinationTimeInterval)
                 {
                     DoSpareAnimations(behave_citizen);
                     behave_citizen.spareAnimationPlaying = true;
@@ -465,7 +462,7 @@ namespace BehaviorDesigner.Runtime.Tasks
             {
                 behave_citizen.startWorkingTime = System.DateTime.Now;
             }
-            if ((System.DateTime.Now - behave_citizen.startWorkingTime).Minutes < behave_citizen.WorkingTimeInterval)
+            if ((System.DateTime.Now - behave_citizen.startWorkingTime).TotalMinutes < behave_citizen.WorkingTimeInterval)
             {
                 return TaskStatus.Failure;
             }
