@@ -126,11 +126,8 @@ namespace BehaviorDesigner.Runtime.Tasks
                                 if (Vector3.Distance(c.autoDestination, c.combat_target.transform.position) > newdest)
                                 {
                                     SetDestination();
-
-                                    // Unlike the attacker side, Success here needs the tolerance
-                                    // to have been exceeded.
-                                    cond = true;
                                 }
+                                cond = true;
                             }
 
                         }
