@@ -49,9 +49,7 @@ public class CitizenBehaviour : MonoBehaviour {
             {
                 if(c.Working)
                 {
-                    // TimeSpan.Minutes is only the 0–59 minute part, so a limit of 600 is always
-                    // greater and this wait never ends.
-                    while ((System.DateTime.Now - c.startWorkingTime).Minutes < workingTimeInterval )
+                    while ((System.DateTime.Now - c.startWorkingTime).TotalMinutes < workingTimeInterval )
                     {
                         yield return new WaitForSecondsRealtime(10);
                     }
@@ -74,22 +72,22 @@ public class CitizenBehaviour : MonoBehaviour {
     {
         c.autoMoving = true;
         c.startSpareTime = System.DateTime.Now;
-        // The 300 limit is compared with TimeSpan.Minutes (0–59), so this loop never ends.
-        while((System.DateTime.Now-c.startSpareTime).Minutes < spareTimeInterval)
+        while((System.DateTime.Now-c.startSpareTime).TotalMinutes < spareTimeInterval)
         {
             if (!c.autoPath)
             {
-                while ((System.DateTime.Now - c.startSpareDestinationTime).Minutes < spareDestinationTimeInterval)
+                while ((System.DateTime.Now - c.startSpareDestinationTime).TotalMinutes < spareDestinationTimeInterval)
                 {
                     yield return new WaitForSeconds(2);
                 }
 
                 if (c.autoDestination == Vector3.zero) { c.autoDestination = SelectRandomDestination(c); }
+                GameController.Instance.citizControl.CitizenToDestination(c, c.autoDestination);
                 c.autoPath = true;
             }
             else
             {
-                while (Vector3.Distance(c.autoDestination, c.transform.position) < 2)
+                while (Vector3.Distance(c.autoDestination, c.transform.position) > 2)
                 {
                     yield return new WaitForSeconds(2);
                 }
@@ -115,12 +113,10 @@ public class CitizenBehaviour : MonoBehaviour {
 
     private Vector3 SelectRandomDestination(CitizenStats c)
     {
-        // Random.Range with ints excludes the max, so the last child spot is never picked. With
-        // only one spot the loop below never ends.
-        Vector3 dest = DestinationArray.GetChild(Random.Range(0,DestinationArray.childCount-1)).position;
+        Vector3 dest = DestinationArray.GetChild(Random.Range(0,DestinationArray.childCount)).position;
         while(c.autoDestination == dest)
         {
-            dest = DestinationArray.GetChild(Random.Range(0, DestinationArray.childCount - 1)).position;
+            dest = DestinationArray.GetChild(Random.Range(0, DestinationArray.childCount)).position;
         }
 
         return dest;
