@@ -844,6 +844,8 @@ public class CitizenController : MonoBehaviour
                         AddInfoToCitizenstats(citizenObject.GetComponent<CitizenStats>(), NewRecruit3);
                         break;
                 }
+                // The offer's Id was drawn when it was made; a citizen added since may hold it.
+                citizenObject.GetComponent<CitizenStats>().Id = Singleton<GameController>.Instance.dM.GetMaxIDCitizen("Playercitizens") + 1;
 
 
                 CitizenList.Add(citizenObject.GetComponent<CitizenStats>());

@@ -52,6 +52,20 @@ namespace Tests
             }
         }
 
+        [Fact]
+        public void ARecruitBoughtAfterAnEventCitizenGetsARowOfItsOwn()
+        {
+            using (Game g = new Game())
+            {
+                g.NewGame();
+                g.Do("call CitizenController.AddSpecificCitizen Farmer");
+                g.Do("call UIController.BuyNewCitizen 1");
+                g.Do("wait 3");
+                Assert.Equal(5, Rows().Count);
+                Assert.Equal(4, Game.GC.citizControl.CitizenList.Select(c => c.Id).Distinct().Count());
+            }
+        }
+
         /// <summary>The prices stay as first set however often the menu loads them, and the offers rolled every 180 s bring their own.</summary>
         [Fact]
         public void RecruitPricesStayOnEveryLookAndFollowTheRolledOffers()
