@@ -294,7 +294,10 @@ public class BuildingController : MonoBehaviour {
     {
         SQL.Tablas.Playerbuildings pl = new SQL.Tablas.Playerbuildings();
         pl = PrepareDataBuilding(stats);
-        BuildingData.Add(pl);
+        if (!BuildingData.Contains(pl))
+        {
+            BuildingData.Add(pl);
+        }
         Singleton<GameController>.Instance.dM.InsertBuilding(pl);
     }
 
@@ -447,9 +450,10 @@ public void UpdateBuildingField(BuildingStats stats, BuildingField f)
             if (BuildingData[i].Id == SelectedBuilding.Id)
             {
                 // The database record is deleted before the in-memory row is removed. RemoveAt
-                // shifts later rows down, and the loop index still advances.
+                // shifts later rows down, so the index steps back to check the shifted row.
                 Singleton<GameController>.Instance.dM.DeleteBuilding(BuildingData[i]);
                 BuildingData.RemoveAt(i);
+                i--;
 
 
                 for (int j = 0; j < BStatsList.Count; j++)

@@ -41,6 +41,7 @@ namespace Tests
                 BuildingStats house = Game.GC.buildingControl.BStatsList.Single();
                 Assert.Equal(new[] { 60, 90, 15 }, new[] { Game.GC.kingdomControl.Wood, Game.GC.kingdomControl.Stone, Game.GC.kingdomControl.Housing });
                 Assert.Contains(house.Marker.GetComponent<Location>(), LocationManager.Locations);
+                Assert.Single(Game.GC.buildingControl.BuildingData, b => b.Id == house.Id);
                 g.Continue();
                 Playerbuildings row = Db.GetTable<Playerbuildings>("Playerbuildings", string.Empty).Single(b => b.Id == house.Id);
                 Assert.Equal(new[] { 3, 45 }, new[] { row.Buildingkind, row.Rotation });
