@@ -239,9 +239,9 @@ public class BuildingStats : MonoBehaviour {
     /// </summary>
     public void NewWorker(CitizenStats cstats)
     {
-        // This early exit compares slots with the building's own id, not the citizen's id.
+        // A citizen already in one of the slots is not hired twice.
         for (int i = 0; i < workers.Count; i++)
-        { if (workers[i] == id) { return;} }
+        { if (workers[i] == cstats.Id) { return;} }
         for (int j = 0; j < workers.Count; j++)
         {
             if (workers[j] == 0) { cstats.WorkBuilding = Id;
@@ -287,13 +287,13 @@ public class BuildingStats : MonoBehaviour {
     }
 
     /// <summary>
-    /// A building whose Food, Wood, Stone and Gold are all 0 never enters the loop; Iron alone does
-    /// not start it. Otherwise it pays out once every interval, forever.
+    /// A building whose Food, Wood, Stone, Iron and Gold are all 0 never enters the loop. Otherwise
+    /// it pays out once every interval, forever.
     /// </summary>
     IEnumerator BuildingAutoCheck(){
         res_acumulation_Interval = GameController.Instance.buildingControl.ResourcesAcumulationInterval;
         yield return waitforFixed;
-        if (Food != 0 || Wood != 0 || Stone != 0 || Gold != 0)
+        if (Food != 0 || Wood != 0 || Stone != 0 || Iron != 0 || Gold != 0)
         {
             while (true)
             {
@@ -396,9 +396,9 @@ public class BuildingStats : MonoBehaviour {
                 }
             }
         }
-        // Any nonzero total is clamped to 1..999; a negative gold upkeep is paid as it is.
-        if(foodOverTime != 0)foodOverTime = Mathf.Clamp(foodOverTime, 1,999);
-        if(woodOverTime != 0)woodOverTime = Mathf.Clamp(woodOverTime, 1,999);
+        // Any positive total is clamped to 1..999; a negative upkeep is paid as it is.
+        if(foodOverTime > 0)foodOverTime = Mathf.Clamp(foodOverTime, 1,999);
+        if(woodOverTime > 0)woodOverTime = Mathf.Clamp(woodOverTime, 1,999);
         if(stoneOverTime != 0)stoneOverTime = Mathf.Clamp(stoneOverTime, 1,999);
         if(ironOverTime != 0)ironOverTime = Mathf.Clamp(ironOverTime, 1,999);
         if(goldOverTime > 0)goldOverTime = Mathf.Clamp(goldOverTime, 1,999);
@@ -407,14 +407,15 @@ public class BuildingStats : MonoBehaviour {
     public void AddKingdomResources()
     {
         
-        // Totals of exactly 1 are not paid out and keep building up. Gold is paid whenever it is
-        // nonzero, because the int cast truncates, e.g. 1.9 becomes 1.
-        if (foodOverTime > 1)
+        // Totals of exactly 1 are not paid out and keep building up, as does a food or wood upkeep
+        // until it reaches a whole unit. Gold is paid whenever it is nonzero, because the int cast
+        // truncates, e.g. 1.9 becomes 1.
+        if (foodOverTime > 1 || foodOverTime <= -1)
         {
             GameController.Instance.kingdomControl.AddKingdomFieldResource(KingdomField.Food, (int)foodOverTime,false);
             foodOverTime = 0;
         }
-        if (woodOverTime > 1)
+        if (woodOverTime > 1 || woodOverTime <= -1)
         {
             GameController.Instance.kingdomControl.AddKingdomFieldResource(KingdomField.Wood, (int)woodOverTime, false);
             woodOverTime = 0;

@@ -126,5 +126,20 @@ namespace Tests
                 Assert.True(k.Food > before[0] && k.Iron > before[1] && k.Gold < before[2]);
             }
         }
+
+        /// <summary>A forge yields only iron, by Craft.</summary>
+        [Fact]
+        public void AForgeWithASmithMakesIron()
+        {
+            using (Game g = new Game())
+            {
+                Db.InsertData(new Playercitizens { Id = 3, Name = "Smith", Level = 1, Race = "Human", Kind = "Blacksmith", HP = 14, MaxHP = 14, Craft = 60, Workbuilding = 2 });
+                Db.InsertData(new Playerbuildings { Id = 2, Buildingkind = 17, Xposition = 30, Worker1 = 3 });
+                g.Continue();
+                int iron = Game.GC.kingdomControl.Iron;
+                g.Do("wait 61");
+                Assert.True(Game.GC.kingdomControl.Iron > iron);
+            }
+        }
     }
 }
