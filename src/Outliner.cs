@@ -12,6 +12,8 @@ public class Outliner : MonoBehaviour
 
     GameObject actualbuilding;
 
+    Outline pulsing;
+
     int outlineWidth = 15;
 
     public Color OutlineColor;
@@ -38,8 +40,13 @@ public class Outliner : MonoBehaviour
 
     public void CitizenInBuilding(GameObject building)
     {
-        // Restarts the pulse. An earlier fade is cut off wherever it was.
+        // Restarts the pulse. An earlier fade is cut off and its outline put out at full width.
         StopAllCoroutines();
+        if (pulsing != null)
+        {
+            pulsing.enabled = false;
+            pulsing.OutlineWidth = 15;
+        }
         StartCoroutine(OutlineFade(GetMeshObject(building)));
     }
 
@@ -63,6 +70,7 @@ public class Outliner : MonoBehaviour
     IEnumerator OutlineFade(GameObject obj)
     {
         Outline outl = obj.GetComponent<Outline>();
+        pulsing = outl;
         outl.enabled = true;
         int loopcicles = 0;
         outl.OutlineWidth = 0;
@@ -95,6 +103,7 @@ public class Outliner : MonoBehaviour
         outl.enabled = false;
         // Width is restored to 15 so a later outline shows at full width.
         outl.OutlineWidth = 15;
+        pulsing = null;
     }
 
 

@@ -120,6 +120,31 @@ namespace Tests
             }
         }
 
+        /// <summary>A second order into a building while the first building's outline still pulses: each pulse ends with its outline off at full width.</summary>
+        [Fact]
+        public void OrdersIntoTwoBuildingsLeaveNeitherOutlined()
+        {
+            using (Game g = new Game())
+            {
+                Object.FindObjectOfType<AccessDb>().InsertData(new Playerbuildings { Id = 2, Buildingkind = 4, Xposition = 10, Zposition = -20 });
+                Object.FindObjectOfType<AccessDb>().InsertData(new Playerbuildings { Id = 3, Buildingkind = 4, Xposition = -10, Zposition = -20 });
+                g.NewGame();
+                g.Do("tap Sancho");
+                g.Do("call InputController.ChangeCitizenOrdersState");
+                g.Do("tap 10 -20");
+                g.Do("tap King");
+                g.Do("call InputController.ChangeCitizenOrdersState");
+                g.Do("tap -10 -20");
+                g.Do("wait 15");
+                foreach (BuildingStats b in Game.GC.buildingControl.BStatsList)
+                {
+                    Outline outline = b.GetComponentInChildren<Outline>();
+                    Assert.False(outline.enabled);
+                    Assert.Equal(15, outline.OutlineWidth);
+                }
+            }
+        }
+
         [Fact]
         public void ACitizenEatsUsesTheStockAndIsKilled()
         {
