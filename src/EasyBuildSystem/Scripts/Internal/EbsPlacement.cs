@@ -184,8 +184,9 @@ namespace EasyBuildSystem.Scripts.Internal
                 EbsUtility.PlayRandomSound(Audio, PlacementSounds.ToArray());
             }
 
-            // Only x and z come from the preview; the height passed is always 0.1.
-            EbsPrefab Build = EbsManager.Instance.PlacePrefab(CurrentPrefab, new Vector3(CurrentPreview.transform.position.x, 0.1f, CurrentPreview.transform.position.z), CurrentPreview.transform.rotation, null, CurrentAttachment);
+            // On the ground only x and z come from the preview and the height passed is 0.1; on an
+            // attachment the preview's height is kept.
+            EbsPrefab Build = EbsManager.Instance.PlacePrefab(CurrentPrefab, new Vector3(CurrentPreview.transform.position.x, CurrentAttachment != null ? CurrentPreview.transform.position.y : 0.1f, CurrentPreview.transform.position.z), CurrentPreview.transform.rotation, null, CurrentAttachment);
 
             // Marks the attachment as taken so later previews cannot snap to it. RemovePrefab
             // reopens it unless ConstantState is set.
@@ -221,16 +222,13 @@ namespace EasyBuildSystem.Scripts.Internal
 
                 if (AreaToCheck != null)
                 {
-                    // With a non-empty list, removal continues only if every entry equals
-                    // CurrentPrefab.Type. An empty list falls back to AllowDestruction.
+                    // With a non-empty list, removal continues only if an entry equals the removed
+                    // piece's Type. An empty list falls back to AllowDestruction.
                     if (AreaToCheck.AllowDestructionOnlyTypes.Length > 0)
                     {
-                        for (var i = 0; i < AreaToCheck.AllowDestructionOnlyTypes.Length; i++)
+                        if (!AreaToCheck.AllowDestructionOnlyTypes.Contains(CurrentRemovePreview.Type))
                         {
-                            if (CurrentPrefab.Type != AreaToCheck.AllowDestructionOnlyTypes[i])
-                            {
-                                return;
-                            }
+                            return;
                         }
                     }
                     else if (AreaToCheck.AllowDestruction == false)
@@ -465,9 +463,9 @@ namespace EasyBuildSystem.Scripts.Internal
         }
 
         /// <summary>
-        /// PreviewCanceled is raised only when a preview existed. CurrentPreview is not cleared
-        /// here, and Unity's overloaded == reports it null only once the deferred Destroy has run
-        /// at frame end.
+        /// PreviewCanceled is raised only when a preview existed. CurrentPreview is cleared here,
+        /// since Unity's overloaded == reports it null only once the deferred Destroy has run at
+        /// frame end.
         /// </summary>
         public void CancelPreview()
         {
@@ -479,6 +477,7 @@ namespace EasyBuildSystem.Scripts.Internal
             if (CurrentPreview != null)
             {
                 Destroy(CurrentPreview.gameObject);
+                CurrentPreview = null;
             }
 
             if (CurrentRemovePreview != null)
@@ -664,16 +663,13 @@ namespace EasyBuildSystem.Scripts.Internal
 
                             if (Area != null)
                             {
-                                // With a non-empty list, placement needs every entry to equal
+                                // With a non-empty list, placement needs an entry to equal
                                 // CurrentPrefab.Type. An empty list falls back to AllowPlacement.
                                 if(Area.AllowPlacementOnlyTypes.Length > 0)
                                 {
-                                    for(var i = 0; i < Area.AllowPlacementOnlyTypes.Length; i++)
+                                    if(!Area.AllowPlacementOnlyTypes.Contains(CurrentPrefab.Type))
                                     {
-                                        if(CurrentPrefab.Type != Area.AllowPlacementOnlyTypes[i])
-                                        {
-                                            return;
-                                        }
+                                        return;
                                     }
                                 }
                                 else if(Area.AllowPlacement == false)
