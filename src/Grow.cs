@@ -40,6 +40,7 @@ public class Grow : MonoBehaviour {
 		ConstructionTime = 0.0f;
 		timeToBuild =0;
 		finalYscale = 0.0f;
+		timeSaveinterval = 0;
 	}
 
 	public void StartGrow(){
@@ -68,12 +69,12 @@ public class Grow : MonoBehaviour {
 		finalYscale =targetCollider.size.y;
 
 		if (timeToBuild == ConstructionTime) {
-			// Both branches start at near-zero height; the y-scale grows by
-			// finalYscale/ConstructionTime each second whatever time is already used up.
+			// A new building starts at near-zero height; a resumed one at the height its used-up
+			// time reached. The y-scale grows by finalYscale/ConstructionTime each second.
 			transform.localScale = new Vector3 (targetCollider.size.x, 0.001f, targetCollider.size.z);
 		} else {
 				
-			transform.localScale = new Vector3 (targetCollider.size.x, 0.001f, targetCollider.size.z);
+			transform.localScale = new Vector3 (targetCollider.size.x, finalYscale * (ConstructionTime - timeToBuild) / ConstructionTime, targetCollider.size.z);
 		}
 		transform.localRotation = targetCollider.transform.localRotation;
 		transform.position = target.transform.position;
