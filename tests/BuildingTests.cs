@@ -41,6 +41,7 @@ namespace Tests
                 BuildingStats house = Game.GC.buildingControl.BStatsList.Single();
                 Assert.Equal(new[] { 60, 90, 15 }, new[] { Game.GC.kingdomControl.Wood, Game.GC.kingdomControl.Stone, Game.GC.kingdomControl.Housing });
                 Assert.Contains(house.Marker.GetComponent<Location>(), LocationManager.Locations);
+                Assert.Single(Game.GC.buildingControl.BuildingData, b => b.Id == house.Id);
                 g.Continue();
                 Playerbuildings row = Db.GetTable<Playerbuildings>("Playerbuildings", string.Empty).Single(b => b.Id == house.Id);
                 Assert.Equal(new[] { 3, 45 }, new[] { row.Buildingkind, row.Rotation });
@@ -123,6 +124,21 @@ namespace Tests
                 int[] before = { k.Food, k.Iron, k.Gold };
                 g.Do("wait 61");
                 Assert.True(k.Food > before[0] && k.Iron > before[1] && k.Gold < before[2]);
+            }
+        }
+
+        /// <summary>A forge yields only iron, by Craft.</summary>
+        [Fact]
+        public void AForgeWithASmithMakesIron()
+        {
+            using (Game g = new Game())
+            {
+                Db.InsertData(new Playercitizens { Id = 3, Name = "Smith", Level = 1, Race = "Human", Kind = "Blacksmith", HP = 14, MaxHP = 14, Craft = 60, Workbuilding = 2 });
+                Db.InsertData(new Playerbuildings { Id = 2, Buildingkind = 17, Xposition = 30, Worker1 = 3 });
+                g.Continue();
+                int iron = Game.GC.kingdomControl.Iron;
+                g.Do("wait 61");
+                Assert.True(Game.GC.kingdomControl.Iron > iron);
             }
         }
     }
