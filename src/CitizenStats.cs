@@ -697,10 +697,11 @@ public class CitizenStats : MonoBehaviour {
 
 	public void Revive(){
 		HP = GetMaxHP ();
+		dieprocess = false;
 		myanimator.SetBool ("Die", false);
 		// A revived citizen rejoins combat only if the kingdom is still under attack.
-		myanimator.SetBool ("Fighting", true); 
 		if (GameController.Instance.enemyControl.kingdomUnderAttack) {
+			myanimator.SetBool ("Fighting", true); 
 			Fighting = true;
 			Attacking = false;
 			combatBehavoiur.enabled = true;

@@ -177,6 +177,11 @@ namespace Tests
                 Assert.Equal(100, king.HP);
                 Assert.Equal(100, k.Gold);
                 Assert.False(Game.GC.uIC.GameOverPannel.activeSelf);
+
+                // The revived King dies again of the next deadly blow.
+                king.GetHit(100);
+                g.Do("wait 1");
+                Assert.True(Game.GC.uIC.GameOverPannel.activeSelf);
                 Assert.Empty(EngineLoop.Exceptions);
             }
         }
