@@ -1083,7 +1083,7 @@ public class CitizenStats : MonoBehaviour {
 				// Integer division by 5 truncates toward zero. With Combat 40, roll 60, target
 				// Combat 30, roll 20 and all bonuses 0, damage is (100 - 50) / 5 = 10. A result of
 				// 0 or less counts as a miss.
-				int damage = (Combat+Random.Range (0, 100)+Combat_Bonus - (combat_target.Combat+Random.Range (0, 100))+Combat_Bonus+Armour_Bonus)/5;
+				int damage = (Combat+Random.Range (0, 100)+Combat_Bonus - (combat_target.Combat+Random.Range (0, 100)+combat_target.Combat_Bonus+combat_target.Armour_Bonus))/5;
 				if (damage > 0 && damage < combat_target.HP) {
 					GameController.Instance.citizControl.DamageNumbers (damage.ToString (), combat_target.transform);
 					combat_target.GetHit (damage);
@@ -1103,12 +1103,12 @@ public class CitizenStats : MonoBehaviour {
 	public void AttackToEnemy(CitizenStats enemy){
 		if (enemy != null && enemy.HP > 0) {
 			// The formula matches AttackResult. A result above 0 is applied; 0 or less shows a miss.
-			int damage = (Combat+Random.Range (0, 100)+Combat_Bonus - (enemy.Combat+Random.Range (0, 100))+Combat_Bonus+Armour_Bonus)/5;
+			int damage = (Combat+Random.Range (0, 100)+Combat_Bonus - (enemy.Combat+Random.Range (0, 100)+enemy.Combat_Bonus+enemy.Armour_Bonus))/5;
 			if (damage > 0) {
 				GameController.Instance.citizControl.DamageNumbers (damage.ToString (), enemy.transform);
 				enemy.GetHit (damage);
 			} else {
-				Miss ();
+				GameController.Instance.citizControl.textManager.Add ("MISS", enemy.transform, "Miss");
 			}
 		}
 	}

@@ -120,6 +120,24 @@ namespace Tests
             }
         }
 
+        /// <summary>Armour shields its wearer and adds nothing to his own blows.</summary>
+        [Fact]
+        public void HeavyArmourTurnsEveryBlowOfTheFightIntoAMiss()
+        {
+            using (Game g = new Game())
+            {
+                g.NewGame();
+                KingFights(g);
+                Wave(g, 1);
+                List<CitizenStats> all = Enemies.EnemyList.Concat(Game.GC.citizControl.CitizenList).ToList();
+                Dictionary<CitizenStats, int> hp = all.ToDictionary(c => c, c => c.HP);
+                all.ForEach(c => c.Armour_Bonus += 1000);
+                g.Do("wait 30");
+                Assert.All(all, c => Assert.Equal(hp[c], c.HP));
+                Assert.Empty(EngineLoop.Exceptions);
+            }
+        }
+
         [Fact]
         public void AKilledEnemyMayLeaveAChestThatGivesGoldWhenTapped()
         {
