@@ -480,8 +480,8 @@ public class CitizenStats : MonoBehaviour {
 
 		if (!playerControl) {
 			if (!Fighting || !combatAttitude) {
-				int rand=Random.Range (0,1);
-				if (rand==0) {
+				int rand=Random.Range (0,2);
+				if (rand==0 || WorkBuilding == 0) {
 					autoMoving = true;
 					spareBehavoiur.enabled = true;
 				} else {

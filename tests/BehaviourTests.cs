@@ -48,6 +48,31 @@ namespace Tests
             }
         }
 
+        /// <summary>Left to himself 30 s after the player's order, a worker takes up his spare time or, some of the times, his work.</summary>
+        [Fact]
+        public void AWorkerSentOffByThePlayerGoesBackToWorkSomeOfTheTimes()
+        {
+            using (Game g = WithBuilding(4))
+            {
+                CitizenStats sancho = Game.Citizen("Sancho");
+                Random.InitState(1);
+                int back = 0;
+                for (int i = 0; i < 6; i++)
+                {
+                    Game.GC.citizControl.CitizenGoToWork(Game.GC.buildingControl.BStatsList[0].gameObject, sancho);
+                    Assert.True(EngineLoop.RunUntil(() => sancho.Working, 30));
+                    Game.GC.citizControl.SelectedCitizen = sancho;
+                    g.Do("call CitizenController.ExitBuilding");
+                    Game.GC.citizControl.PlayerControlCitizen();
+                    Game.GC.citizControl.MoveCitizentoDestination(new Vector3(0, 0, -10));
+                    g.Do("wait 35");
+                    back += sancho.GoingToWork || sancho.Working ? 1 : 0;
+                }
+                Assert.True(back > 0);
+                Assert.Empty(EngineLoop.Exceptions);
+            }
+        }
+
         [Fact]
         public void AnIdleCitizenStaysAtASpotThenMovesToAnother()
         {
