@@ -74,8 +74,8 @@ public class KingsCommand : SkillStats
         if (col.CompareTag("Citizen"))
         {
             CitizenStats ctz = col.GetComponent<CitizenStats>();
-            // Only non-enemy, combat-minded, non-working citizens count; Exit uses the same test
-            // so add and remove stay paired.
+            // Only non-enemy, combat-minded, non-working citizens count; Exit takes the bonus back
+            // only from a citizen on the list.
             if (!ctz.isEnemy && ctz.combatAttitude && !ctz.Working)
             {
                 AfectedCitizens.Add(ctz);
@@ -90,10 +90,9 @@ public class KingsCommand : SkillStats
 		if (col.CompareTag ("Citizen")) {
 			CitizenStats ctz = col.GetComponent<CitizenStats> ();
             // If the citizen's state changed while inside, this test can fail and the bonus then
-            // stays until EndEffect.
-            if (!ctz.isEnemy && ctz.combatAttitude && !ctz.Working) 
+            // stays until EndEffect; one that entered without the bonus loses none.
+            if (!ctz.isEnemy && ctz.combatAttitude && !ctz.Working && AfectedCitizens.Remove (ctz)) 
 			{
-				AfectedCitizens.Remove (ctz);
 				ctz.Combat_Bonus -= Combat_Bonus;
 			}
 		}

@@ -100,6 +100,33 @@ namespace Tests
             }
         }
 
+        /// <summary>The King's Command takes its bonus back only from those it gave it to.</summary>
+        [Fact]
+        public void TheKingsCommandTakesNothingFromACitizenWhoCameInWithoutItsBonus()
+        {
+            using (Game g = new Game())
+            {
+                g.NewGame();
+                CitizenStats sancho = Game.Citizen("Sancho");
+                g.Do("tap Sancho");
+                g.Do("call InputController.ChangeCitizenOrdersState");
+                g.Do("tap 2 -13");
+                g.Do("wait 3");
+                Select(g, Game.Citizen("King"));
+                g.Do("call CitizenController.ActivateSkill 1");
+                g.Do("wait 2");
+                // A farmer keeps out of fights, so he gets no bonus; he turns to fight and walks off.
+                Assert.Equal(0, sancho.Combat_Bonus);
+                Select(g, sancho);
+                g.Do("call CitizenController.ChangeSingleCitizenCombatAttitude");
+                g.Do("call InputController.ChangeCitizenOrdersState");
+                g.Do("tap 16 -13");
+                g.Do("wait 6");
+                Assert.Equal(0, sancho.Combat_Bonus);
+                Assert.Empty(EngineLoop.Exceptions);
+            }
+        }
+
         [Fact]
         public void BonusesAreNotTakenOffTheStatsTheSaveKeeps()
         {
