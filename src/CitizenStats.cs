@@ -1251,8 +1251,8 @@ public class CitizenStats : MonoBehaviour {
 		while (aux < 1f) {
 			transform.position = Vector3.MoveTowards (transform.position, v, Time.deltaTime);
 			aux += Time.deltaTime;
+			yield return new WaitForEndOfFrame ();
 		}
-		yield return new WaitForEndOfFrame ();
 		RBP_Active = false;
 	}
 
