@@ -480,8 +480,8 @@ public class CitizenStats : MonoBehaviour {
 
 		if (!playerControl) {
 			if (!Fighting || !combatAttitude) {
-				int rand=Random.Range (0,1);
-				if (rand==0) {
+				int rand=Random.Range (0,2);
+				if (rand==0 || WorkBuilding == 0) {
 					autoMoving = true;
 					spareBehavoiur.enabled = true;
 				} else {
@@ -697,10 +697,11 @@ public class CitizenStats : MonoBehaviour {
 
 	public void Revive(){
 		HP = GetMaxHP ();
+		dieprocess = false;
 		myanimator.SetBool ("Die", false);
 		// A revived citizen rejoins combat only if the kingdom is still under attack.
-		myanimator.SetBool ("Fighting", true); 
 		if (GameController.Instance.enemyControl.kingdomUnderAttack) {
+			myanimator.SetBool ("Fighting", true); 
 			Fighting = true;
 			Attacking = false;
 			combatBehavoiur.enabled = true;
@@ -1082,7 +1083,7 @@ public class CitizenStats : MonoBehaviour {
 				// Integer division by 5 truncates toward zero. With Combat 40, roll 60, target
 				// Combat 30, roll 20 and all bonuses 0, damage is (100 - 50) / 5 = 10. A result of
 				// 0 or less counts as a miss.
-				int damage = (Combat+Random.Range (0, 100)+Combat_Bonus - (combat_target.Combat+Random.Range (0, 100))+Combat_Bonus+Armour_Bonus)/5;
+				int damage = (Combat+Random.Range (0, 100)+Combat_Bonus - (combat_target.Combat+Random.Range (0, 100)+combat_target.Combat_Bonus+combat_target.Armour_Bonus))/5;
 				if (damage > 0 && damage < combat_target.HP) {
 					GameController.Instance.citizControl.DamageNumbers (damage.ToString (), combat_target.transform);
 					combat_target.GetHit (damage);
@@ -1102,12 +1103,12 @@ public class CitizenStats : MonoBehaviour {
 	public void AttackToEnemy(CitizenStats enemy){
 		if (enemy != null && enemy.HP > 0) {
 			// The formula matches AttackResult. A result above 0 is applied; 0 or less shows a miss.
-			int damage = (Combat+Random.Range (0, 100)+Combat_Bonus - (enemy.Combat+Random.Range (0, 100))+Combat_Bonus+Armour_Bonus)/5;
+			int damage = (Combat+Random.Range (0, 100)+Combat_Bonus - (enemy.Combat+Random.Range (0, 100)+enemy.Combat_Bonus+enemy.Armour_Bonus))/5;
 			if (damage > 0) {
 				GameController.Instance.citizControl.DamageNumbers (damage.ToString (), enemy.transform);
 				enemy.GetHit (damage);
 			} else {
-				Miss ();
+				GameController.Instance.citizControl.textManager.Add ("MISS", enemy.transform, "Miss");
 			}
 		}
 	}
@@ -1250,8 +1251,8 @@ public class CitizenStats : MonoBehaviour {
 		while (aux < 1f) {
 			transform.position = Vector3.MoveTowards (transform.position, v, Time.deltaTime);
 			aux += Time.deltaTime;
+			yield return new WaitForEndOfFrame ();
 		}
-		yield return new WaitForEndOfFrame ();
 		RBP_Active = false;
 	}
 
