@@ -711,6 +711,13 @@ public class InGameEventManager : MonoBehaviour {
     {
         int aux = 0;
         yield return new WaitForSeconds(1f);
+        // A negative mount amount (codes 12 to 17) is a cost: that many mounts of the type go.
+        while (reward >= 12 && reward <= 17 && aux > amount)
+        {
+            GameController.Instance.mountControl.SetMountToDelete(reward - 12);
+            GameController.Instance.mountControl.DeleteMount();
+            aux -= 1;
+        }
         switch (reward)
         {
             case 1:
@@ -748,8 +755,7 @@ public class InGameEventManager : MonoBehaviour {
                 GameController.Instance.kingdomControl.AddKingdomFieldResource(KingdomField.CannonBall, amount, false);
                 break;
             // Mounts are added one at a time, 0.1 seconds apart. For example, 5 horses finish
-            // about 1.5 seconds after the answer. A zero or negative amount adds no mounts and
-            // removes none.
+            // about 1.5 seconds after the answer. A zero or negative amount adds no mounts.
             case 12:
                 while (aux < amount)
                 {
@@ -805,9 +811,7 @@ public class InGameEventManager : MonoBehaviour {
                  GameController.Instance.citizControl.ManageHappiness(amount,false);
                 break;
             case 19:
-                // Code 19 is displayed with the Captain sprite and checked against Captain
-                // citizens, but it grants Paladin citizens.
-                CitizenRewards(CitizenKind.Paladin, amount);
+                CitizenRewards(CitizenKind.Captain, amount);
                 break;
             case 20:
                 CitizenRewards(CitizenKind.Miner, amount);

@@ -68,6 +68,24 @@ namespace Tests
         }
 
         [Fact]
+        public void TheCaptainEventTakesItsGoldAndAddsACaptain()
+        {
+            using (Game g = new Game())
+            {
+                Game.PastTheTutorial();
+                g.NewGame();
+                OnlyEvents(13);
+                K.Gold = 100;
+                NextEvent(g);
+                g.Do("call InGameEventManager.EventOption 1");
+                g.Do("wait 3");
+                Assert.Equal(20, K.Gold);
+                Assert.Equal(1, Game.GC.citizControl.GetCitizenAmountByKind(CitizenKind.Captain));
+                Assert.Empty(EngineLoop.Exceptions);
+            }
+        }
+
+        [Fact]
         public void AnEventWhoseCostTheKingdomCannotPayNeverAppears()
         {
             using (Game g = new Game())
