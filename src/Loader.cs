@@ -98,6 +98,8 @@ public class Loader : MonoBehaviour
         Skeleton = Instantiate(Resources.Load(route, typeof(GameObject))) as GameObject;
         route = CitizenFolder + CitizenKind.SkeletonWarrior.ToString();
         SkeletonWarrior = Instantiate(Resources.Load(route, typeof(GameObject))) as GameObject;
+        route = CitizenFolder + CitizenKind.Lich.ToString();
+        Lich = Instantiate(Resources.Load(route, typeof(GameObject))) as GameObject;
         route = CitizenFolder + CitizenKind.Ranger.ToString();
         Ranger = Instantiate(Resources.Load(route, typeof(GameObject))) as GameObject;
         route = CitizenFolder + CitizenKind.OrcSoldier.ToString();
@@ -444,7 +446,7 @@ public class Loader : MonoBehaviour
         Soldier.SetActive(false);Soldier2.SetActive(false);Soldier3.SetActive(false);Farmer.SetActive(false);
         FemaleFarmer.SetActive(false);Woodcutter.SetActive(false);Miner.SetActive(false);Fisherman.SetActive(false);Merchant.SetActive(false);
         FemaleMerchant.SetActive(false);Blacksmith.SetActive(false);Wizard.SetActive(false);PrisionGuard.SetActive(false);Jester.SetActive(false);
-        Bartender.SetActive(false);OrcFarmer.SetActive(false);OrcFemale.SetActive(false);Skeleton.SetActive(false);SkeletonWarrior.SetActive(false);
+        Bartender.SetActive(false);OrcFarmer.SetActive(false);OrcFemale.SetActive(false);Skeleton.SetActive(false);SkeletonWarrior.SetActive(false);Lich.SetActive(false);
         Ranger.SetActive(false);OrcSoldier.SetActive(false);OrcWarlord.SetActive(false);Gladiator.SetActive(false);Doctor.SetActive(false);
         Thief.SetActive(false);
 

@@ -21,6 +21,7 @@ namespace Tests
                 string screen = KingdomHost.Host.Show();
                 Assert.Contains("Gold 60", screen);
                 Assert.Contains("citizen Sancho", screen);
+                Assert.StartsWith("Lich", Game.GC.loader.CitizenLoad(CitizenKind.Lich).name);
                 Assert.Empty(EngineLoop.Exceptions);
             }
         }
