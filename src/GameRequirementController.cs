@@ -690,7 +690,7 @@ public class GameRequirementController : MonoBehaviour {
 
 	void AddKingdomResources(string s, int amount){
 		// Names not listed fall back to KingdomField.Name. Citizen and Soldier both add to
-		// NCitizens, and Mount adds to Gold.
+		// NCitizens.
 		KingdomField f = KingdomField.Name;
 		switch (s) {
 		case "Food":
@@ -718,7 +718,7 @@ public class GameRequirementController : MonoBehaviour {
 			f = KingdomField.NCitizens;
 			break;
 		case "Mount":
-			f = KingdomField.Gold;
+			f = KingdomField.Mounts;
 			break;
 		}
 		GameController.Instance.kingdomControl.AddKingdomFieldResource (f, amount, false);
