@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using SQL.Tablas;
 using UnityEngine;
 using System;
+using System.Reflection;
 
 public class AccessDb : MonoBehaviour
 {
@@ -92,7 +93,8 @@ public class AccessDb : MonoBehaviour
         lista = SelectDB(tabName).Query<T>(consulta);
         if (lista.Count > 0)
         {
-            return lista[0].ToString();
+            // The row holds only the selected column, read from its property of that name.
+            return Convert.ToString(typeof(T).GetProperty(field, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase).GetValue(lista[0]));
         }else
         {
             throw new Exception("No existe la tabla: " + tabName);
