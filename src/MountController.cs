@@ -343,9 +343,9 @@ public class MountController : MonoBehaviour
                 // The new last slot of the type's block. Example: with defaultPoolAmount 5, the
                 // third Stag is child 3*5 + 3 - 1 = 17.
                 KingdomMounts.Add(MountPools.transform.GetChild(GetStartPositionMount(m.ToString()) + MountPools.poolingItems[index].amount - 1).GetComponent<MountStats>());
+                KingdomMounts[KingdomMounts.Count - 1].gameObject.SetActive(false);
             }
 
-            KingdomMounts[KingdomMounts.Count - 1].gameObject.SetActive(false);
             // Refresh the Kingdom Resource
             Singleton<GameController>.Instance.kingdomControl.AddKingdomFieldResource(KingdomField.Mounts, 1, true);
             // Update Texts
