@@ -124,7 +124,8 @@ public class TutorialInput : MonoBehaviour
         {
             if (Input.touchCount == 2)
             {
-                if (Input.GetTouch(0).phase == TouchPhase.Began)
+                // The drag counts from where the first finger is when the second one lands.
+                if (Input.GetTouch(0).phase == TouchPhase.Began || Input.GetTouch(1).phase == TouchPhase.Began)
                 {
                     FirstPoint = Input.GetTouch(0).position;
                     // Stores the angles at touch start so a drag adds to them instead of starting
@@ -159,9 +160,8 @@ public class TutorialInput : MonoBehaviour
                     if (xAngle > 360.0f)
                         xAngle -= 360.0f;
                 }
-                // Angles are wrapped to 0–360, so dragging even slightly in the negative direction
-                // gives about 359 and passes this test at once.
-                if (xAngle > 30 || yAngle > 30)
+                // Angles are wrapped to 0–360, so a turn of 30 degrees either way passes this test.
+                if ((xAngle > 30 && xAngle < 330) || (yAngle > 30 && yAngle < 330))
                 {
                     yield return new WaitForSeconds(2);
                     StartCoroutine(DisableTutorial());
@@ -183,8 +183,9 @@ public class TutorialInput : MonoBehaviour
             if (Input.touchCount == 2 )
             {
                 // The reference gap resets whenever the second finger lands, so each new pinch is
-                // measured from its own start.
-                if (Input.touches[1].phase == TouchPhase.Began)
+                // measured from its own start; fingers already down when the step starts give it
+                // their current gap.
+                if (Input.touches[1].phase == TouchPhase.Began || initialDistance == 0)
                 {
                     initialPos3 = Input.GetTouch(0).position;
                     initialPos3_2 = Input.GetTouch(1).position;

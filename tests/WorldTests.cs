@@ -187,6 +187,41 @@ namespace Tests
             }
         }
 
+        static Input.FrameInput Fingers(float dx, params TouchPhase[] phases)
+        {
+            Input.FrameInput frame = new Input.FrameInput();
+            for (int i = 0; i < phases.Length; i++)
+            {
+                frame.Touches.Add(new UnityEngine.Touch { fingerId = i, position = new Vector2(600 + 100 * i + dx, 360), phase = phases[i] });
+            }
+            return frame;
+        }
+
+        /// <summary>The turn step took a second finger's landing as a drag from the screen's corner and a slight turn back as 359 degrees; the pinch step took fingers already down as a pinch.</summary>
+        [Fact]
+        public void TheTurnAndPinchStepsCountFromWhereTheFingersLand()
+        {
+            using (Game g = new Game())
+            {
+                g.NewGame();
+                g.Do("swipe 400 0");
+                g.Do("wait 2");
+                Input.Queue(Fingers(0, TouchPhase.Began), Fingers(0, TouchPhase.Stationary, TouchPhase.Began), Fingers(-20, TouchPhase.Moved, TouchPhase.Moved), Fingers(-20, TouchPhase.Ended, TouchPhase.Ended));
+                g.Do("wait 4");
+                Assert.Equal("Tutorial_2", Step());
+                // A real turn, the fingers kept down until the pinch step shows.
+                Input.Queue(Fingers(0, TouchPhase.Began, TouchPhase.Began), Fingers(400, TouchPhase.Moved, TouchPhase.Moved));
+                for (int i = 0; i < 80; i++)
+                {
+                    Input.Queue(Fingers(400, TouchPhase.Stationary, TouchPhase.Stationary));
+                }
+                Input.Queue(Fingers(400, TouchPhase.Ended, TouchPhase.Ended));
+                g.Do("wait 6");
+                Assert.Equal("Tutorial_3", Step());
+                Assert.Empty(EngineLoop.Exceptions);
+            }
+        }
+
         [Fact]
         public void TheMinimapOpensWithItsIconsAndTheFinderTakesTheCameraToACitizen()
         {
