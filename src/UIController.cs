@@ -1283,7 +1283,9 @@ public class UIController : MonoBehaviour
             default:
                 break;
         }
-        StartCoroutine(LocationGridShow(searchCriteria));
+        // A fill still adding entries for the previous criterion is stopped first.
+        StopCoroutine("LocationGridShow");
+        StartCoroutine("LocationGridShow", searchCriteria);
     }
 
     public void ClearLocationGrid()
@@ -1322,7 +1324,8 @@ public class UIController : MonoBehaviour
         (g.transform.GetChild(0)).GetComponent<Image>().overrideSprite = Singleton<GameController>.Instance.citizControl.CitizenList[a].GetComponent<Image>().sprite;
         (g.transform.GetChild(1)).GetComponent<Text>().text = Singleton<GameController>.Instance.citizControl.CitizenList[a].Name;
         // The lambda captures the list index, not the citizen. Name, state and Id are read when
-        // the button is clicked.
+        // the button is clicked. A reused panel drops the listener of its previous use.
+        g.GetComponentInChildren<Button>().onClick.RemoveAllListeners();
         g.GetComponentInChildren<Button>().onClick.AddListener(() =>
         {
             FindCitizenButtonObject.gameObject.SetActive(true);

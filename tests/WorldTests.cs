@@ -1,6 +1,8 @@
+using System.Linq;
 using KingdomHost;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Tests
@@ -218,6 +220,46 @@ namespace Tests
                 Input.Queue(Fingers(400, TouchPhase.Ended, TouchPhase.Ended));
                 g.Do("wait 6");
                 Assert.Equal("Tutorial_3", Step());
+                Assert.Empty(EngineLoop.Exceptions);
+            }
+        }
+
+        /// <summary>A new criterion left the earlier fill adding entries under it, and a reused entry kept the listeners of its earlier citizens.</summary>
+        [Fact]
+        public void TheFinderFillsOnlyTheLastCriterionAndAnEntryAnswersForItsOwnCitizen()
+        {
+            using (Game g = new Game())
+            {
+                g.NewGame();
+                g.Restart();
+                Game.PastTheTutorial();
+                for (int id = 3; id < 7; id++)
+                {
+                    Object.FindObjectOfType<AccessDb>().InsertData(new SQL.Tablas.Playercitizens { Id = id, Name = "Guard" + id, Level = 1, Race = "Human", Kind = "Soldier", HP = 20, MaxHP = 20 });
+                }
+                g.Continue();
+                Game.GC.EventManager.StopAllCoroutines();
+                UIController ui = Game.GC.uIC;
+                g.Do("press MapButton");
+                g.Do("wait 1");
+                g.Do("call UIController.FillCitizenLocationGrid 0");
+                g.Do("wait 0.1");
+                g.Do("call UIController.FillCitizenLocationGrid 1");
+                g.Do("wait 1");
+                Assert.Equal("Guard3 Guard4 Guard5 Guard6", string.Join(" ", ui.citizenLocationGrid.GetComponentsInChildren<Text>().Select(t => t.text)));
+                Button[] entries = ui.citizenLocationGrid.GetComponentsInChildren<Button>();
+                entries[3].Press();
+                g.Do("press FindCitizenButtonObject");
+                g.Do("wait 1");
+                Assert.Equal("Guard6", Game.GC.citizControl.SelectedCitizen.Name);
+                g.Do("call CitizenController.KillSelectedCitizen");
+                g.Do("wait 6");
+                g.Do("press MapButton");
+                g.Do("wait 1");
+                entries = ui.citizenLocationGrid.GetComponentsInChildren<Button>();
+                Assert.Equal(4, entries.Length);
+                entries[3].Press();
+                Assert.Equal("Guard5", ui.FindCitizenButtonObject.transform.GetChild(1).GetComponent<Text>().text);
                 Assert.Empty(EngineLoop.Exceptions);
             }
         }
