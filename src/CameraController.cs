@@ -66,6 +66,7 @@ public class CameraController : MonoBehaviour
             // StopCoroutine by name only stops coroutines that were started by name, which is how
             // FollowSelectedCitizen is started.
             StopCoroutine("FollowSelectedCitizen");
+            followingCitizen = false;
         }
 
         if (!moving)
@@ -82,6 +83,7 @@ public class CameraController : MonoBehaviour
         if (followingCitizen)
         {
             StopCoroutine("FollowSelectedCitizen");
+            followingCitizen = false;
         }
 
         if (!moving)

@@ -47,6 +47,9 @@ namespace Tests
                 CitizenStats sancho = Game.Citizen("Sancho"), king = Game.Citizen("King");
                 g.Do("tap Sancho");
                 g.Do("call CameraController.StartFollowCitizen");
+                // A manual move ends the follow, and the follow button starts it again.
+                g.Do("call CameraController.MoveRightLeft 1");
+                g.Do("call CameraController.StartFollowCitizen");
                 Vector3 offset = sancho.transform.position - rig.position;
                 g.Do("call InputController.ChangeCitizenOrdersState");
                 g.Do("tap 10 -20");
