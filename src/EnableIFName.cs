@@ -3,7 +3,8 @@ using UnityEngine.UI;
 using System.Collections;
 
 /// <summary>
-/// Shows or hides obj depending on whether the search label contains the localized text for bt.
+/// Shows or hides obj depending on whether the search label contains the localized text for bt;
+/// Negative_enabled turns this the other way round.
 /// </summary>
 public class EnableIFName : MonoBehaviour
 {
@@ -20,7 +21,7 @@ public class EnableIFName : MonoBehaviour
         // counts.
         yield return new WaitForEndOfFrame();
         if (Negative_enabled){
-            if (!search.text.Contains(Singleton<GameController>.Instance.textManager.GetTextFromEnum(bt))){
+            if (search.text.Contains(Singleton<GameController>.Instance.textManager.GetTextFromEnum(bt))){
 
                 obj.SetActive(false);
             }else {
