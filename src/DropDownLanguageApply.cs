@@ -35,7 +35,7 @@ public class DropDownLanguageApply : MonoBehaviour {
 
         // Translations are taken now. When no language is set, they are only shown after at least
         // one frame.
-        if (tm.DM.playerOptions.Language != null)
+        if (!string.IsNullOrEmpty(tm.DM.playerOptions.Language))
         {
             dropdown.AddOptions(translatedOptions);
         }
@@ -48,7 +48,7 @@ public class DropDownLanguageApply : MonoBehaviour {
     IEnumerator UpdateDelayed()
     {
         yield return new WaitForEndOfFrame();
-        while (tm.DM.playerOptions.Language == string.Empty)
+        while (string.IsNullOrEmpty(tm.DM.playerOptions.Language))
         {
             yield return new WaitForEndOfFrame();
         }

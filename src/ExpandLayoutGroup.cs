@@ -6,8 +6,8 @@ public class ExpandLayoutGroup : MonoBehaviour {
 	void Start () {
 
         RectTransform rt = GetComponent<RectTransform>();
-        // Width becomes twice the screen width, e.g. 2160 on a 1080 px screen.
-        rt.sizeDelta = new Vector2(Screen.width * 2f, rt.anchorMax.y);
+        // Width becomes twice the screen width, e.g. 2160 on a 1080 px screen; the height stays.
+        rt.sizeDelta = new Vector2(Screen.width * 2f, rt.sizeDelta.y);
     }
 	
 }

@@ -239,7 +239,7 @@ public class InputController : MonoBehaviour {
                 {
                     if (GameController.Instance.camControl.Cam.GetComponent<Cannon>().fireMode)
                     {
-                        Ray ray = GameController.Instance.camControl.Cam.ScreenPointToRay(Input.GetTouch(0).position);
+                        Ray ray = GameController.Instance.camControl.Cam.ScreenPointToRay(Input.mousePosition);
                         hit = new RaycastHit();
 
                         if (Physics.Raycast(ray, out hit))

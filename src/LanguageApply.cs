@@ -125,7 +125,7 @@ public class LanguageApply : MonoBehaviour {
         else
         {
             // Tooltips skip this check and are written straight away.
-            if(tm.DM.playerOptions.Language != null)
+            if(!string.IsNullOrEmpty(tm.DM.playerOptions.Language))
             {
                 text.text = tm.GetTextFromEnum(ID_Text);
             }
@@ -140,7 +140,7 @@ public class LanguageApply : MonoBehaviour {
     IEnumerator UpdateDelayed()
     {
         yield return new WaitForEndOfFrame();
-        while (tm.DM.playerOptions.Language == string.Empty)
+        while (string.IsNullOrEmpty(tm.DM.playerOptions.Language))
         {
             yield return new WaitForEndOfFrame();
         }
