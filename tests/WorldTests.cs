@@ -1,6 +1,8 @@
+using System.Linq;
 using KingdomHost;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Tests
@@ -44,6 +46,9 @@ namespace Tests
                 Transform rig = Game.GC.CameraContainer.transform;
                 CitizenStats sancho = Game.Citizen("Sancho"), king = Game.Citizen("King");
                 g.Do("tap Sancho");
+                g.Do("call CameraController.StartFollowCitizen");
+                // A manual move ends the follow, and the follow button starts it again.
+                g.Do("call CameraController.MoveRightLeft 1");
                 g.Do("call CameraController.StartFollowCitizen");
                 Vector3 offset = sancho.transform.position - rig.position;
                 g.Do("call InputController.ChangeCitizenOrdersState");
@@ -183,6 +188,81 @@ namespace Tests
                 }
                 // Waves and events wait while the tutorial is active.
                 Assert.False(ui.TutorialActive);
+                Assert.Empty(EngineLoop.Exceptions);
+            }
+        }
+
+        static Input.FrameInput Fingers(float dx, params TouchPhase[] phases)
+        {
+            Input.FrameInput frame = new Input.FrameInput();
+            for (int i = 0; i < phases.Length; i++)
+            {
+                frame.Touches.Add(new UnityEngine.Touch { fingerId = i, position = new Vector2(600 + 100 * i + dx, 360), phase = phases[i] });
+            }
+            return frame;
+        }
+
+        /// <summary>The turn step took a second finger's landing as a drag from the screen's corner and a slight turn back as 359 degrees; the pinch step took fingers already down as a pinch.</summary>
+        [Fact]
+        public void TheTurnAndPinchStepsCountFromWhereTheFingersLand()
+        {
+            using (Game g = new Game())
+            {
+                g.NewGame();
+                g.Do("swipe 400 0");
+                g.Do("wait 2");
+                Input.Queue(Fingers(0, TouchPhase.Began), Fingers(0, TouchPhase.Stationary, TouchPhase.Began), Fingers(-20, TouchPhase.Moved, TouchPhase.Moved), Fingers(-20, TouchPhase.Ended, TouchPhase.Ended));
+                g.Do("wait 4");
+                Assert.Equal("Tutorial_2", Step());
+                // A real turn, the fingers kept down until the pinch step shows.
+                Input.Queue(Fingers(0, TouchPhase.Began, TouchPhase.Began), Fingers(400, TouchPhase.Moved, TouchPhase.Moved));
+                for (int i = 0; i < 80; i++)
+                {
+                    Input.Queue(Fingers(400, TouchPhase.Stationary, TouchPhase.Stationary));
+                }
+                Input.Queue(Fingers(400, TouchPhase.Ended, TouchPhase.Ended));
+                g.Do("wait 6");
+                Assert.Equal("Tutorial_3", Step());
+                Assert.Empty(EngineLoop.Exceptions);
+            }
+        }
+
+        /// <summary>A new criterion left the earlier fill adding entries under it, and a reused entry kept the listeners of its earlier citizens.</summary>
+        [Fact]
+        public void TheFinderFillsOnlyTheLastCriterionAndAnEntryAnswersForItsOwnCitizen()
+        {
+            using (Game g = new Game())
+            {
+                g.NewGame();
+                g.Restart();
+                Game.PastTheTutorial();
+                for (int id = 3; id < 7; id++)
+                {
+                    Object.FindObjectOfType<AccessDb>().InsertData(new SQL.Tablas.Playercitizens { Id = id, Name = "Guard" + id, Level = 1, Race = "Human", Kind = "Soldier", HP = 20, MaxHP = 20 });
+                }
+                g.Continue();
+                Game.GC.EventManager.StopAllCoroutines();
+                UIController ui = Game.GC.uIC;
+                g.Do("press MapButton");
+                g.Do("wait 1");
+                g.Do("call UIController.FillCitizenLocationGrid 0");
+                g.Do("wait 0.1");
+                g.Do("call UIController.FillCitizenLocationGrid 1");
+                g.Do("wait 1");
+                Assert.Equal("Guard3 Guard4 Guard5 Guard6", string.Join(" ", ui.citizenLocationGrid.GetComponentsInChildren<Text>().Select(t => t.text)));
+                Button[] entries = ui.citizenLocationGrid.GetComponentsInChildren<Button>();
+                entries[3].Press();
+                g.Do("press FindCitizenButtonObject");
+                g.Do("wait 1");
+                Assert.Equal("Guard6", Game.GC.citizControl.SelectedCitizen.Name);
+                g.Do("call CitizenController.KillSelectedCitizen");
+                g.Do("wait 6");
+                g.Do("press MapButton");
+                g.Do("wait 1");
+                entries = ui.citizenLocationGrid.GetComponentsInChildren<Button>();
+                Assert.Equal(4, entries.Length);
+                entries[3].Press();
+                Assert.Equal("Guard5", ui.FindCitizenButtonObject.transform.GetChild(1).GetComponent<Text>().text);
                 Assert.Empty(EngineLoop.Exceptions);
             }
         }
