@@ -1189,7 +1189,7 @@ public class CitizenController : MonoBehaviour
     /// </summary>
     public void CitizenToDestination(CitizenStats c, Vector3 destination)
     {
-        StopCoroutine(c.Stop());
+        c.StopCoroutine("Stop");
         c.Working = false;
         c.talking = false;
         path = new NavMeshPath();

@@ -503,7 +503,7 @@ public class CitizenStats : MonoBehaviour {
 		if(!Mounted)
 			myanimator.SetBool ("Run", true);
 		myanimator.SetBool ("Talk", false);
-		StartCoroutine (Stop ());
+		StartCoroutine ("Stop");
 		if (playerControl) {
 			StartCoroutine (BeginAutoBehaviour ());
 		}
