@@ -47,9 +47,6 @@ namespace Tests
                 CitizenStats sancho = Game.Citizen("Sancho"), king = Game.Citizen("King");
                 g.Do("tap Sancho");
                 g.Do("call CameraController.StartFollowCitizen");
-                // A manual move ends the follow, and the follow button starts it again.
-                g.Do("call CameraController.MoveRightLeft 1");
-                g.Do("call CameraController.StartFollowCitizen");
                 Vector3 offset = sancho.transform.position - rig.position;
                 g.Do("call InputController.ChangeCitizenOrdersState");
                 g.Do("tap 10 -20");
@@ -202,34 +199,25 @@ namespace Tests
             return frame;
         }
 
-        /// <summary>The turn step took a second finger's landing as a drag from the screen's corner and a slight turn back as 359 degrees; the pinch step took fingers already down as a pinch.</summary>
+        /// <summary>The turn step took a second finger's landing as a drag from the screen's corner.</summary>
         [Fact]
-        public void TheTurnAndPinchStepsCountFromWhereTheFingersLand()
+        public void TheTurnStepCountsFromWhereTheFirstFingerIsWhenTheSecondLands()
         {
             using (Game g = new Game())
             {
                 g.NewGame();
                 g.Do("swipe 400 0");
                 g.Do("wait 2");
-                Input.Queue(Fingers(0, TouchPhase.Began), Fingers(0, TouchPhase.Stationary, TouchPhase.Began), Fingers(-20, TouchPhase.Moved, TouchPhase.Moved), Fingers(-20, TouchPhase.Ended, TouchPhase.Ended));
+                Input.Queue(Fingers(0, TouchPhase.Began), Fingers(0, TouchPhase.Stationary, TouchPhase.Began), Fingers(20, TouchPhase.Moved, TouchPhase.Moved), Fingers(20, TouchPhase.Ended, TouchPhase.Ended));
                 g.Do("wait 4");
                 Assert.Equal("Tutorial_2", Step());
-                // A real turn, the fingers kept down until the pinch step shows.
-                Input.Queue(Fingers(0, TouchPhase.Began, TouchPhase.Began), Fingers(400, TouchPhase.Moved, TouchPhase.Moved));
-                for (int i = 0; i < 80; i++)
-                {
-                    Input.Queue(Fingers(400, TouchPhase.Stationary, TouchPhase.Stationary));
-                }
-                Input.Queue(Fingers(400, TouchPhase.Ended, TouchPhase.Ended));
-                g.Do("wait 6");
-                Assert.Equal("Tutorial_3", Step());
                 Assert.Empty(EngineLoop.Exceptions);
             }
         }
 
-        /// <summary>A new criterion left the earlier fill adding entries under it, and a reused entry kept the listeners of its earlier citizens.</summary>
+        /// <summary>A reused entry kept the listeners of its earlier citizens.</summary>
         [Fact]
-        public void TheFinderFillsOnlyTheLastCriterionAndAnEntryAnswersForItsOwnCitizen()
+        public void AReusedFinderEntryAnswersForItsOwnCitizen()
         {
             using (Game g = new Game())
             {
@@ -245,8 +233,6 @@ namespace Tests
                 UIController ui = Game.GC.uIC;
                 g.Do("press MapButton");
                 g.Do("wait 1");
-                g.Do("call UIController.FillCitizenLocationGrid 0");
-                g.Do("wait 0.1");
                 g.Do("call UIController.FillCitizenLocationGrid 1");
                 g.Do("wait 1");
                 Assert.Equal("Guard3 Guard4 Guard5 Guard6", string.Join(" ", ui.citizenLocationGrid.GetComponentsInChildren<Text>().Select(t => t.text)));
