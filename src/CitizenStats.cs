@@ -1021,7 +1021,7 @@ public class CitizenStats : MonoBehaviour {
 		if (!SelectingTarget) {
 			SelectingTarget = true;
 			combatBehavoiur.enabled = false;
-			int aux = 0;
+			int failedPicks = 0;
 			while (true) {
 				// The int overload of Random.Range excludes its maximum, so ids 0 to Count can be
 				// drawn. A null, working or dead pick just tries again on the next frame.
@@ -1032,10 +1032,10 @@ public class CitizenStats : MonoBehaviour {
 					combatBehavoiur.enabled = true;
 					yield break;
 				}
-				aux++;
+				failedPicks++;
 				// After 100 failed picks, about 100 frames, the enemy gives up on citizens and
 				// goes for the kingdom's gold.
-				if (aux >= 100) {
+				if (failedPicks >= 100) {
 					combatBehavoiur.enabled = false;
 					StealKingdomGold (); //Enemy attacks directly the kingdom
 					yield break;
@@ -1236,21 +1236,21 @@ public class CitizenStats : MonoBehaviour {
 		transform.position = Vector3.MoveTowards (transform.position, v, Time.deltaTime);
 		bool pathreset = false;
 		transform.LookAt (v);
-		float aux = 0;
+		float elapsed = 0;
 		// The citizen keeps nudging toward v until the agent is no longer computing a path.
 		while (!pathreset) {
 			transform.position = Vector3.MoveTowards (transform.position, v, Time.deltaTime);
 			if (!agent.pathPending) {
 				pathreset = true;
 			}
-			Debug.Log ("Bucles"+aux);
+			Debug.Log ("Bucles"+elapsed);
 			yield return new WaitForEndOfFrame ();
-			aux += Time.deltaTime;
+			elapsed += Time.deltaTime;
 		}
-		aux = 0;
-		while (aux < 1f) {
+		elapsed = 0;
+		while (elapsed < 1f) {
 			transform.position = Vector3.MoveTowards (transform.position, v, Time.deltaTime);
-			aux += Time.deltaTime;
+			elapsed += Time.deltaTime;
 			yield return new WaitForEndOfFrame ();
 		}
 		RBP_Active = false;
