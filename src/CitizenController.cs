@@ -716,14 +716,14 @@ public class CitizenController : MonoBehaviour
             case CitizenKind.Doctor:
                 // Int Range excludes the upper bound, so male names use keys 1–44 and female names
                 // use keys 45–79. Kinds in neither group keep the default name.
-                string i = "CITIZEN_NAME_" + UnityEngine.Random.Range(1, 45).ToString();
-                name = Singleton<GameController>.Instance.textManager.GetTextFromString(i);
+                string maleNameKey = "CITIZEN_NAME_" + UnityEngine.Random.Range(1, 45).ToString();
+                name = Singleton<GameController>.Instance.textManager.GetTextFromString(maleNameKey);
                 break;
             case CitizenKind.FemaleOrc:
             case CitizenKind.FemaleFarmer:
             case CitizenKind.FemaleMerchant:
-                string f = "CITIZEN_NAME_" + UnityEngine.Random.Range(45, 80);
-                name = Singleton<GameController>.Instance.textManager.GetTextFromString(f);
+                string femaleNameKey = "CITIZEN_NAME_" + UnityEngine.Random.Range(45, 80);
+                name = Singleton<GameController>.Instance.textManager.GetTextFromString(femaleNameKey);
                 break;
         }
         return name;
@@ -1050,10 +1050,10 @@ public class CitizenController : MonoBehaviour
         Singleton<GameController>.Instance.kingdomControl.SpendResource(KingdomField.Food, CitizenList.Count, true);
     }
 
-    public CitizenKind GetCitizenKindByName(string i)
+    public CitizenKind GetCitizenKindByName(string kindName)
     {
         CitizenKind kind = CitizenKind.King;
-        switch (i)
+        switch (kindName)
         {
             case "King":
                 kind = CitizenKind.King;
@@ -1251,17 +1251,17 @@ public class CitizenController : MonoBehaviour
                         return;
                     }
                 }
-                bool continuing = true;
+                bool noFreeSlot = true;
                 foreach (var w in bstats.workers)
                 {
                     if (w == 0)
                     {
-                        continuing = false;
+                        noFreeSlot = false;
                         break;
                     }
                 }
                 // A full building gives no feedback; the citizen keeps its current workplace.
-                if (continuing) return;
+                if (noFreeSlot) return;
 
                 for (int j = 0; j < Singleton<GameController>.Instance.buildingControl.BStatsList.Count; j++)
                 {
@@ -1605,19 +1605,19 @@ public class CitizenController : MonoBehaviour
     /// mask 1 on the NavMesh. Each failed try picks a new point within ±4 units of the first child
     /// of SpawningPoint, so the caller's position is used only if it is valid at once.
     /// </summary>
-    IEnumerator SetCitizenSpawningPoint(CitizenStats gobj, Vector3 pos)
+    IEnumerator SetCitizenSpawningPoint(CitizenStats citizen, Vector3 pos)
     {
 
-        bool tempNav = false;
+        bool placed = false;
         // A NavMeshAgent that is enabled off the mesh cannot be moved by setting its transform, so
         // it stays disabled until a valid position is set.
-        gobj.GetComponent<NavMeshAgent>().enabled = false;
-        while (tempNav == false)
+        citizen.GetComponent<NavMeshAgent>().enabled = false;
+        while (placed == false)
         {
             if (NavMesh.SamplePosition(pos, out hit, 0.5f, 1))
             {
-                tempNav = true;
-                gobj.transform.position = pos;
+                placed = true;
+                citizen.transform.position = pos;
             }
             else
             {
@@ -1626,17 +1626,17 @@ public class CitizenController : MonoBehaviour
             yield return null;
         }
 
-        gobj.GetComponent<Animator>().SetBool("Run", false);
-        gobj.GetComponent<NavMeshAgent>().enabled = true;
+        citizen.GetComponent<Animator>().SetBool("Run", false);
+        citizen.GetComponent<NavMeshAgent>().enabled = true;
 
         // The random 0.1–1.2 s delay spreads out citizens loaded together, so they do not all path
         // to work in the same frame.
-        if (gobj.WorkBuilding != 0 && !gobj.isEnemy)
+        if (citizen.WorkBuilding != 0 && !citizen.isEnemy)
         {
             yield return new WaitForSeconds(UnityEngine.Random.Range(0.1f,1.2f));
-            if (Singleton<GameController>.Instance.buildingControl.GetBuildingById(gobj.WorkBuilding) != null)
+            if (Singleton<GameController>.Instance.buildingControl.GetBuildingById(citizen.WorkBuilding) != null)
             {
-                CitizenGoToWork(Singleton<GameController>.Instance.buildingControl.GetBuildingById(gobj.WorkBuilding).gameObject, gobj);
+                CitizenGoToWork(Singleton<GameController>.Instance.buildingControl.GetBuildingById(citizen.WorkBuilding).gameObject, citizen);
             }
             else
             {
@@ -1646,24 +1646,24 @@ public class CitizenController : MonoBehaviour
 
         // Id 1 and enemies never get a tracking marker here, so code that reads Marker must not
         // assume every citizen has one.
-        if(gobj.isEnemy == false && gobj.Id != 1)
+        if(citizen.isEnemy == false && citizen.Id != 1)
         {
-            if(gobj.combatAttitude)
+            if(citizen.combatAttitude)
             {
-                gobj.Marker = CitizenMarkerCombat.InstantiateAPS("CitizenTrackerCombat", pos, Quaternion.Euler(Vector3.zero));
+                citizen.Marker = CitizenMarkerCombat.InstantiateAPS("CitizenTrackerCombat", pos, Quaternion.Euler(Vector3.zero));
             }
             else
             {
-                gobj.Marker = CitizenMarkerPasive.InstantiateAPS("CitizenTrackerPasive", pos, Quaternion.Euler(Vector3.zero));
+                citizen.Marker = CitizenMarkerPasive.InstantiateAPS("CitizenTrackerPasive", pos, Quaternion.Euler(Vector3.zero));
             }
-            gobj.Marker.GetComponent<FollowTarget>().target = gobj.transform;
+            citizen.Marker.GetComponent<FollowTarget>().target = citizen.transform;
             yield return new WaitForSeconds(2);
         }
         // The behaviours are registered only after the position search and the marker delay, so a
         // new citizen is not ticked until its spawn has finished.
-        citizenWorkBehaviours.Add(gobj.workBehavoiur);
-        citizenSpareBehaviours.Add(gobj.spareBehavoiur);
-        citizenCombatBehaviours.Add(gobj.combatBehavoiur);
+        citizenWorkBehaviours.Add(citizen.workBehavoiur);
+        citizenSpareBehaviours.Add(citizen.spareBehavoiur);
+        citizenCombatBehaviours.Add(citizen.combatBehavoiur);
     }
 
     /// <summary>
