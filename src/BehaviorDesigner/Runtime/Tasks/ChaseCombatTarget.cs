@@ -67,14 +67,14 @@ namespace BehaviorDesigner.Runtime.Tasks
                                 // Re-path tolerance: if the target is over 35 units away, the path
                                 // is refreshed only after the target drifts over 10 units from
                                 // autoDestination; otherwise after 3.
-                                float newdest = 0f;
+                                float repathDistance = 0f;
 
                                 if (Vector3.Distance(c.transform.position, c.combat_target.transform.position) > 35f)
-                                    newdest = 10f;
+                                    repathDistance = 10f;
                                 else
-                                    newdest = 3f;
+                                    repathDistance = 3f;
 
-                                if (Vector3.Distance(c.autoDestination, c.combat_target.transform.position) > newdest)
+                                if (Vector3.Distance(c.autoDestination, c.combat_target.transform.position) > repathDistance)
                                 {
                                     SetDestination();
                                 }
@@ -116,14 +116,14 @@ namespace BehaviorDesigner.Runtime.Tasks
                             }
                             else
                             {
-                                float newdest = 0f;
+                                float repathDistance = 0f;
 
                                 if (Vector3.Distance(c.transform.position, c.combat_target.transform.position) > 35f)
-                                    newdest = 10f;
+                                    repathDistance = 10f;
                                 else
-                                    newdest = 3f;
+                                    repathDistance = 3f;
 
-                                if (Vector3.Distance(c.autoDestination, c.combat_target.transform.position) > newdest)
+                                if (Vector3.Distance(c.autoDestination, c.combat_target.transform.position) > repathDistance)
                                 {
                                     SetDestination();
                                 }
