@@ -1749,8 +1749,7 @@ public class CitizenController : MonoBehaviour
     {
         for (int i = 0; i < DestinationArray.childCount; i++)
         {
-            int initialValue = 0;
-            SpareDestinationCrowd.Add(initialValue);
+            SpareDestinationCrowd.Add(0);
         }
     }
     /// <summary>
@@ -1807,8 +1806,7 @@ public class CitizenController : MonoBehaviour
     void AddSpareDestination(BuildingStats b)
     {
         b.entrance.SetParent(DestinationArray);
-        int initialValue = 0;
-        SpareDestinationCrowd.Add(initialValue);
+        SpareDestinationCrowd.Add(0);
     }
     public void GeneralAlert()
     {
