@@ -66,7 +66,7 @@ public class BuildingController : MonoBehaviour {
     public bool BuildingInPlacement;
 
     [HideInInspector]
-    BuildingStats bStats1 = new BuildingStats();
+    BuildingStats loadedStats = new BuildingStats();
     private BuildingStats temp = new BuildingStats();
 	/// <summary>
 	/// Seconds between resource accumulations, exposed through ResourcesAcumulationInterval.
@@ -121,50 +121,50 @@ public class BuildingController : MonoBehaviour {
 			    // row. Costs, yields and capacity are copied from the kind's Buildings row, so
 			    // changing those rows changes every loaded building.
 			    GameObject g = Singleton<GameController>.Instance.loader.BuildingLoad(GetBuildingTypeByNumber(listBuildings[i].Buildingkind));
-			    bStats1 = g.GetComponent<BuildingStats>();
-			    bStats1.Id = listBuildings[i].Id;
-			    bStats1.Name = b.Name;
-			    bStats1.Rotation = listBuildings[i].Rotation;
-			    bStats1.XPosition = listBuildings[i].Xposition;
-			    bStats1.ZPosition = listBuildings[i].Zposition;
-			    bStats1.Worker1 = listBuildings[i].Worker1;
-			    bStats1.Worker2 = listBuildings[i].Worker2;
-			    bStats1.Worker3 = listBuildings[i].Worker3;
-			    bStats1.Worker4 = listBuildings[i].Worker4;
-			    bStats1.Worker5 = listBuildings[i].Worker5;
-			    bStats1.Worker6 = listBuildings[i].Worker6;
-			    bStats1.Worker7 = listBuildings[i].Worker7;
-			    bStats1.Worker8 = listBuildings[i].Worker8;
-			    bStats1.Worker9 = listBuildings[i].Worker9;
-			    bStats1.Worker10 = listBuildings[i].Worker10;
-			    bStats1.BuildingKind = listBuildings[i].Buildingkind;
-			    bStats1.UnderConstruction = listBuildings[i].UnderConstruction;
-			    bStats1.BuildTimeLeft = listBuildings[i].BuildTimeLeft;
-			    bStats1.User1 = listBuildings[i].User1;
-			    bStats1.User2 = listBuildings[i].User2;
-			    bStats1.User3 = listBuildings[i].User3;
-			    bStats1.User4 = listBuildings[i].User4;
-			    bStats1.User5 = listBuildings[i].User5;
-			    bStats1.User6 = listBuildings[i].User6;
-			    bStats1.User7 = listBuildings[i].User7;
-			    bStats1.User8 = listBuildings[i].User8;
-			    bStats1.User9 = listBuildings[i].User9;
-			    bStats1.User10 = listBuildings[i].User10;
-			    bStats1.Housing = b.Housing;
-			    bStats1.Food = b.Food;
-			    bStats1.Wood = b.Wood;
-			    bStats1.Stone = b.Stone;
-			    bStats1.Iron = b.Iron;
-			    bStats1.Gold = b.Gold;
-			    bStats1.ConstructionTime = b.ConstructionTime;
-			    bStats1.WoodRequired = b.WoodRequired;
-			    bStats1.StoneRequired = b.StoneRequired;
-			    bStats1.IronRequired = b.IronRequired;
-			    bStats1.MaxUsers = b.Users;
+			    loadedStats = g.GetComponent<BuildingStats>();
+			    loadedStats.Id = listBuildings[i].Id;
+			    loadedStats.Name = b.Name;
+			    loadedStats.Rotation = listBuildings[i].Rotation;
+			    loadedStats.XPosition = listBuildings[i].Xposition;
+			    loadedStats.ZPosition = listBuildings[i].Zposition;
+			    loadedStats.Worker1 = listBuildings[i].Worker1;
+			    loadedStats.Worker2 = listBuildings[i].Worker2;
+			    loadedStats.Worker3 = listBuildings[i].Worker3;
+			    loadedStats.Worker4 = listBuildings[i].Worker4;
+			    loadedStats.Worker5 = listBuildings[i].Worker5;
+			    loadedStats.Worker6 = listBuildings[i].Worker6;
+			    loadedStats.Worker7 = listBuildings[i].Worker7;
+			    loadedStats.Worker8 = listBuildings[i].Worker8;
+			    loadedStats.Worker9 = listBuildings[i].Worker9;
+			    loadedStats.Worker10 = listBuildings[i].Worker10;
+			    loadedStats.BuildingKind = listBuildings[i].Buildingkind;
+			    loadedStats.UnderConstruction = listBuildings[i].UnderConstruction;
+			    loadedStats.BuildTimeLeft = listBuildings[i].BuildTimeLeft;
+			    loadedStats.User1 = listBuildings[i].User1;
+			    loadedStats.User2 = listBuildings[i].User2;
+			    loadedStats.User3 = listBuildings[i].User3;
+			    loadedStats.User4 = listBuildings[i].User4;
+			    loadedStats.User5 = listBuildings[i].User5;
+			    loadedStats.User6 = listBuildings[i].User6;
+			    loadedStats.User7 = listBuildings[i].User7;
+			    loadedStats.User8 = listBuildings[i].User8;
+			    loadedStats.User9 = listBuildings[i].User9;
+			    loadedStats.User10 = listBuildings[i].User10;
+			    loadedStats.Housing = b.Housing;
+			    loadedStats.Food = b.Food;
+			    loadedStats.Wood = b.Wood;
+			    loadedStats.Stone = b.Stone;
+			    loadedStats.Iron = b.Iron;
+			    loadedStats.Gold = b.Gold;
+			    loadedStats.ConstructionTime = b.ConstructionTime;
+			    loadedStats.WoodRequired = b.WoodRequired;
+			    loadedStats.StoneRequired = b.StoneRequired;
+			    loadedStats.IronRequired = b.IronRequired;
+			    loadedStats.MaxUsers = b.Users;
 			    // Saved positions are whole numbers on X and Z, and Y is always 0.
-			    g.transform.position = new Vector3(bStats1.XPosition, 0f, bStats1.ZPosition);
+			    g.transform.position = new Vector3(loadedStats.XPosition, 0f, loadedStats.ZPosition);
 			    // The saved rotation is applied only around the vertical axis.
-			    g.transform.rotation = Quaternion.Euler(new Vector3(0f, (float)bStats1.Rotation, 0f));
+			    g.transform.rotation = Quaternion.Euler(new Vector3(0f, (float)loadedStats.Rotation, 0f));
 			    g.GetComponent<BuildingStats>().DestroyPreviewOnLoad();
 			    BStatsList.Add(g.GetComponent<BuildingStats>());
 
@@ -172,10 +172,10 @@ public class BuildingController : MonoBehaviour {
 			    // building's transform.
 			    if(b.Workers > 0)
 			    {
-                    bStats1.Marker = BuildingIcons.InstantiateAPS(Singleton<GameController>.Instance.textManager.DM.GetText(bStats1.Name).English, g.transform.position, Quaternion.Euler(Vector3.zero));
-				    if(bStats1.Marker != null)
+                    loadedStats.Marker = BuildingIcons.InstantiateAPS(Singleton<GameController>.Instance.textManager.DM.GetText(loadedStats.Name).English, g.transform.position, Quaternion.Euler(Vector3.zero));
+				    if(loadedStats.Marker != null)
 				    {
-                        bStats1.Marker.GetComponent<FollowTarget>().target = g.transform;
+                        loadedStats.Marker.GetComponent<FollowTarget>().target = g.transform;
 				    }
 			    }
             }
@@ -507,26 +507,26 @@ public void UpdateBuildingField(BuildingStats stats, BuildingField f)
 		for (int i = 0; i < Singleton<GameController>.Instance.dM.buildings.Count; i++) {
 			if (Singleton<GameController>.Instance.dM.buildings [i].Name == (text + (name.ToUpper()))) {
 				
-				SQL.Tablas.Buildings bname = Singleton<GameController>.Instance.dM.buildings [i];
+				SQL.Tablas.Buildings buildingRow = Singleton<GameController>.Instance.dM.buildings [i];
 				// The new Id is one above the current maximum in Playerbuildings. If the table's
 				// maximum is 4, the new building gets Id 5.
 				buildStat.Id = Singleton<GameController>.Instance.dM.GetMaxIDBuilding("Playerbuildings")+1;
-                buildStat.BuildingKind = bname.Id;
-				buildStat.Name = bname.Name;
+                buildStat.BuildingKind = buildingRow.Id;
+				buildStat.Name = buildingRow.Name;
 				buildStat.Rotation = rotation;
 				// Positions are truncated to whole numbers, so 12.8 is stored as 12 and -0.5 as 0.
 				buildStat.XPosition = (int)buildingposition.x;
 				buildStat.ZPosition = (int)buildingposition.z;
-                buildStat.ConstructionTime = bname.ConstructionTime;
-				buildStat.Housing = bname.Housing;
-				buildStat.Food = bname.Food;
-				buildStat.Wood = bname.Wood;
-				buildStat.Stone = bname.Stone;
-				buildStat.Iron = bname.Iron;
-				buildStat.Gold = bname.Gold;
-				buildStat.WoodRequired = bname.WoodRequired;
-				buildStat.StoneRequired = bname.StoneRequired;
-				buildStat.IronRequired = bname.IronRequired;
+                buildStat.ConstructionTime = buildingRow.ConstructionTime;
+				buildStat.Housing = buildingRow.Housing;
+				buildStat.Food = buildingRow.Food;
+				buildStat.Wood = buildingRow.Wood;
+				buildStat.Stone = buildingRow.Stone;
+				buildStat.Iron = buildingRow.Iron;
+				buildStat.Gold = buildingRow.Gold;
+				buildStat.WoodRequired = buildingRow.WoodRequired;
+				buildStat.StoneRequired = buildingRow.StoneRequired;
+				buildStat.IronRequired = buildingRow.IronRequired;
 				buildStat.Worker1 = 0;
 				buildStat.Worker2 = 0;
 				buildStat.Worker3 = 0;
@@ -547,12 +547,12 @@ public void UpdateBuildingField(BuildingStats stats, BuildingField f)
 				buildStat.User8 = 0;
 				buildStat.User9 = 0;
 				buildStat.User10 = 0;
-				buildStat.MaxUsers = bname.Users;
+				buildStat.MaxUsers = buildingRow.Users;
                 // The building is not under construction, while BuildTimeLeft still starts at the
                 // full construction time.
                 buildStat.UnderConstruction = false;
 
-                buildStat.BuildTimeLeft = bname.ConstructionTime;
+                buildStat.BuildTimeLeft = buildingRow.ConstructionTime;
 			}
 		}
 

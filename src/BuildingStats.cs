@@ -297,13 +297,13 @@ public class BuildingStats : MonoBehaviour {
         {
             while (true)
             {
-                float aux1 = res_acumulation_Interval;
+                float timeLeft = res_acumulation_Interval;
                 // Counts down in fixed steps, so it follows scaled game time. For example, an
                 // interval of 5 with a 0.02 step pays out after about 250 fixed updates.
-                while (aux1 > 0)
+                while (timeLeft > 0)
                 {
                     yield return waitforFixed;
-                    aux1 -= Time.fixedDeltaTime;
+                    timeLeft -= Time.fixedDeltaTime;
                 }
                 AcumulateResources();
             }
