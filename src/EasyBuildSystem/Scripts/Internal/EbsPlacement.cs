@@ -804,9 +804,9 @@ namespace EasyBuildSystem.Scripts.Internal
             if (Physics.Raycast(Ray, out Hit, OutOfRangeDistance, RaycastLayers))
             {
                 // Searching the parents lets any child collider identify its piece.
-                EbsPrefab collider = Hit.collider.transform.GetComponentInParent<EbsPrefab>();
+                EbsPrefab piece = Hit.collider.transform.GetComponentInParent<EbsPrefab>();
 
-                if (collider == null)
+                if (piece == null)
                 {
                     CancelRemovePreview();
                     return;
@@ -814,11 +814,11 @@ namespace EasyBuildSystem.Scripts.Internal
 
                 if (CurrentRemovePreview == null)
                 {
-                    CurrentRemovePreview = collider;
+                    CurrentRemovePreview = piece;
                 }
                 else
                 {
-                    if (CurrentRemovePreview.GetInstanceID() == collider.GetInstanceID())
+                    if (CurrentRemovePreview.GetInstanceID() == piece.GetInstanceID())
                     {
                         CurrentRemovePreview.HideBuildPrefab();
                         CurrentRemovePreview.ShowPreviewPrefab();
