@@ -209,29 +209,29 @@ public class TavernLights : MonoBehaviour
 	/// </summary>
 	public IEnumerator ShowOff(int i)
 	{
-		int aux = 6;
+		int dancer = 6;
 
 		// partyStarted is only checked here, so a turn already begun runs to its end after day
 		// comes.
 		while (partyStarted)
 		{
 			yield return new WaitForSeconds(5f);
-			Agents[aux].SetDestination(partyPositionCenter.position);
-			PartyAnimators[aux].SetBool("Walking", true);
+			Agents[dancer].SetDestination(partyPositionCenter.position);
+			PartyAnimators[dancer].SetBool("Walking", true);
 
-			while (Vector3.Distance(Agents[aux].transform.position, Agents[aux].destination) > 0.4f)
+			while (Vector3.Distance(Agents[dancer].transform.position, Agents[dancer].destination) > 0.4f)
 			{
 				yield return new WaitForSeconds(0.1f);
-				if (Vector3.Distance(Agents[aux].transform.position, Agents[aux].destination) < 0.4f)
+				if (Vector3.Distance(Agents[dancer].transform.position, Agents[dancer].destination) < 0.4f)
 				{
-					PartyAnimators[aux].SetBool("Walking", false);
+					PartyAnimators[dancer].SetBool("Walking", false);
 					// Random.Range with int arguments excludes the upper bound, so Dance is 1 to
 					// 5.
 					int Dance = Random.Range(1, 6);
-					PartyAnimators[aux].SetBool("Dance" + Dance.ToString(), true);
+					PartyAnimators[dancer].SetBool("Dance" + Dance.ToString(), true);
 					// The Dance flag stays on for 1 second only, enough to trigger the animation.
 					yield return new WaitForSeconds(1f);
-					PartyAnimators[aux].SetBool("Dance" + Dance.ToString(), false);
+					PartyAnimators[dancer].SetBool("Dance" + Dance.ToString(), false);
 
 					// Left at 0 if no case matches, so the citizen would head back at once.
 					float interval = 0f;
@@ -266,21 +266,21 @@ public class TavernLights : MonoBehaviour
 
 					// Waits for the dance to play out before walking back.
 					yield return new WaitForSeconds(interval);
-					Agents[aux].SetDestination(positions[aux].position);
-					PartyAnimators[aux].SetBool("Walking", true);
+					Agents[dancer].SetDestination(positions[dancer].position);
+					PartyAnimators[dancer].SetBool("Walking", true);
 
 					// Home arrival uses 0.3 units, tighter than the 0.4 used for the centre.
-					while(Vector3.Distance(Agents[aux].transform.position, Agents[aux].destination) > 0.3f){
+					while(Vector3.Distance(Agents[dancer].transform.position, Agents[dancer].destination) > 0.3f){
 						yield return new WaitForEndOfFrame();
 					}
-					PartyAnimators[aux].SetBool("Walking", false);
-					PartyAnimators[aux].transform.LookAt(partyPositionCenter.position + Vector3.up);
+					PartyAnimators[dancer].SetBool("Walking", false);
+					PartyAnimators[dancer].transform.LookAt(partyPositionCenter.position + Vector3.up);
 
 					
-					aux++;
-						if (aux == 10)
+					dancer++;
+						if (dancer == 10)
 						{
-							aux = 6;
+							dancer = 6;
 						}
 					
 				}
