@@ -204,8 +204,7 @@ public class BuildingController : MonoBehaviour {
 
         for (int i = 2; i < listBuildings.Count; i++)
         {
-            int j = listBuildings[i].MaxBuildingKind;
-            MaxBuildings.Add(j);
+            MaxBuildings.Add(listBuildings[i].MaxBuildingKind);
         }
     }
 
@@ -742,8 +741,7 @@ public void UpdateBuildingField(BuildingStats stats, BuildingField f)
         if (Singleton<GameController>.Instance.ebsPlacement.PlacePrefab())
         {
             Singleton<GameController>.Instance.uIC.constructionConfirmationPanel.SetActive(false);
-            GameObject prefab = (Singleton<GameController>.Instance.ebs_ebm.lastPlacedPrefab);
-            BuildingPlacedOnScene(GetBuildingTypeByNumber(ind), prefab);
+            BuildingPlacedOnScene(GetBuildingTypeByNumber(ind), Singleton<GameController>.Instance.ebs_ebm.lastPlacedPrefab);
         }
     }
 
