@@ -53,7 +53,7 @@ public class SkillStats : MonoBehaviour
     
     public virtual void SkillParticle(CitizenStats cs)
     {
-        GameObject obj = GameController.Instance.citizControl.skm.SkillsPoolingSystem.InstantiateAPS(this.Name, cs.weapon.transform.position, Quaternion.Euler(Vector3.zero));
+        GameController.Instance.citizControl.skm.SkillsPoolingSystem.InstantiateAPS(this.Name, cs.weapon.transform.position, Quaternion.Euler(Vector3.zero));
     }
 
     IEnumerator CooldownStart()
