@@ -32,7 +32,7 @@ public class MountController : MonoBehaviour
     public Text BoarsAvailable;
     public Text ChobobosAvailable;
 
-    private int mounts;
+    private int startPosition;
 
     private Mounts m;
 
@@ -118,32 +118,32 @@ public class MountController : MonoBehaviour
     /// First pool child index for the named type. For an unknown name the field is left unchanged
     /// and the previous result is returned.
     /// </summary>
-    public int GetStartPositionMount(string i)
+    public int GetStartPositionMount(string name)
     {
-        switch (i)
+        switch (name)
         {
             case "Horse":
-                mounts = 0;
+                startPosition = 0;
                 break;
             case "BlackHorse":
-                mounts = MountPools.defaultPoolAmount;
+                startPosition = MountPools.defaultPoolAmount;
                 break;
             case "ArmoredHorse":
-                mounts = 2 * MountPools.defaultPoolAmount;
+                startPosition = 2 * MountPools.defaultPoolAmount;
                 break;
             case "Stag":
-                mounts = 3 * MountPools.defaultPoolAmount;
+                startPosition = 3 * MountPools.defaultPoolAmount;
                 break;
             case "Boar":
-                mounts = 4 * MountPools.defaultPoolAmount;
+                startPosition = 4 * MountPools.defaultPoolAmount;
                 break;
             case "Chobobo":
-                mounts = 5 * MountPools.defaultPoolAmount;
+                startPosition = 5 * MountPools.defaultPoolAmount;
                 break;
 
         }
 
-        return mounts;
+        return startPosition;
     }
 
     /// <summary>
