@@ -370,7 +370,7 @@ public class MountController : MonoBehaviour
             if (actualMounts < MaxMounts)
             {
                 // Only indexes 0-2 choose a type. Any other index keeps the enum's zero value.
-                Mounts pm = 0;
+                Mounts pm = Mounts.Horse;
                 switch (i)
                 {
 
