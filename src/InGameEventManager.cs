@@ -66,7 +66,7 @@ public class InGameEventManager : MonoBehaviour {
     private EventStats actualEvent = new EventStats();
     private EventStats[] evStats;
 
-    private YieldInstruction wait30seconds = new WaitForSeconds(10f);
+    private YieldInstruction wait10Seconds = new WaitForSeconds(10f);
 
     private int lastevent;
 
@@ -90,10 +90,10 @@ public class InGameEventManager : MonoBehaviour {
         while (true)
         {
             // Events only start while no menu, tutorial, building placement or attack is active.
-            // Each check repeats after wait30seconds, which actually lasts 10 seconds.
+            // Each check repeats after wait10Seconds, which actually lasts 10 seconds.
             while (GameController.Instance.inputControl.GetMenusState() || GameController.Instance.uIC.TutorialActive || GameController.Instance.buildingControl.BuildingInPlacement || GameController.Instance.enemyControl.kingdomUnderAttack)
             {
-                yield return wait30seconds;
+                yield return wait10Seconds;
             }
             NewEvent();
             // The close button stays hidden until an answer has been chosen. EventOption and
