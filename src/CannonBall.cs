@@ -37,7 +37,7 @@ public class CannonBall : MonoBehaviour {
 	private IEnumerator ExplosionDamage()
 	{
 		Vector3 blast = transform.position;
-		int aux = 0;
+		int checksThisFrame = 0;
 		// Walks a copy, as an enemy killed here leaves the list at once.
 		foreach (CitizenStats enemy in GameController.Instance.enemyControl.EnemyList.ToArray())
 		{			
@@ -45,12 +45,12 @@ public class CannonBall : MonoBehaviour {
 			{				
 				enemy.GetHit(30);
 			}
-			if (aux == 10) 
+			if (checksThisFrame == 10) 
 			{ 
 				yield return null;
-				aux = 0;
+				checksThisFrame = 0;
 			}
-			aux++;
+			checksThisFrame++;
 		}
 		for(int i = 0; i < GameController.Instance.citizControl.CitizenList.Count; i++)
 		{
@@ -61,12 +61,12 @@ public class CannonBall : MonoBehaviour {
 			else
 				Debug.Log(GameController.Instance.citizControl.CitizenList[i].Name + "  " + Vector3.Distance(GameController.Instance.citizControl.CitizenList[i].transform.position, blast));
 
-			if (aux == 10)
+			if (checksThisFrame == 10)
 			{
 				yield return null;
-				aux = 0;
+				checksThisFrame = 0;
 			}
-			aux++;
+			checksThisFrame++;
 		}
 		
 

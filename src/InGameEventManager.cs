@@ -709,14 +709,14 @@ public class InGameEventManager : MonoBehaviour {
     /// </summary>
     private IEnumerator ApplyRewards(int reward, int amount)
     {
-        int aux = 0;
+        int mountCount = 0;
         yield return new WaitForSeconds(1f);
         // A negative mount amount (codes 12 to 17) is a cost: that many mounts of the type go.
-        while (reward >= 12 && reward <= 17 && aux > amount)
+        while (reward >= 12 && reward <= 17 && mountCount > amount)
         {
             GameController.Instance.mountControl.SetMountToDelete(reward - 12);
             GameController.Instance.mountControl.DeleteMount();
-            aux -= 1;
+            mountCount -= 1;
         }
         switch (reward)
         {
@@ -757,50 +757,50 @@ public class InGameEventManager : MonoBehaviour {
             // Mounts are added one at a time, 0.1 seconds apart. For example, 5 horses finish
             // about 1.5 seconds after the answer. A zero or negative amount adds no mounts.
             case 12:
-                while (aux < amount)
+                while (mountCount < amount)
                 {
                     GameController.Instance.mountControl.EventMounts(Mounts.Horse);
-                    aux += 1;
+                    mountCount += 1;
                     yield return new WaitForSeconds(0.1f);
                 }
                 break;
             case 13:
-                while(aux < amount)
+                while(mountCount < amount)
                 {
                     GameController.Instance.mountControl.EventMounts(Mounts.BlackHorse);
-                    aux += 1;
+                    mountCount += 1;
                     yield return new WaitForSeconds(0.1f);
                 }
                 break;
             case 14:
-                while (aux < amount)
+                while (mountCount < amount)
                 {
                     GameController.Instance.mountControl.EventMounts(Mounts.ArmoredHorse);
-                    aux += 1;
+                    mountCount += 1;
                     yield return new WaitForSeconds(0.1f);
                 }
                 break;
             case 15:
-                while (aux < amount)
+                while (mountCount < amount)
                 {
                     GameController.Instance.mountControl.EventMounts(Mounts.Stag);
-                    aux += 1;
+                    mountCount += 1;
                     yield return new WaitForSeconds(0.1f);
                 }
                 break;
             case 16:
-                while (aux < amount)
+                while (mountCount < amount)
                 {
                     GameController.Instance.mountControl.EventMounts(Mounts.Boar);
-                    aux += 1;
+                    mountCount += 1;
                     yield return new WaitForSeconds(0.1f);
                 }
                 break;
             case 17:
-                while (aux < amount)
+                while (mountCount < amount)
                 {
                     GameController.Instance.mountControl.EventMounts(Mounts.Chobobo);
-                    aux += 1;
+                    mountCount += 1;
                     yield return new WaitForSeconds(0.1f);
                 }
                 break;
