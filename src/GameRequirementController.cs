@@ -540,37 +540,37 @@ public class GameRequirementController : MonoBehaviour {
 	/// Unknown names map to 0.
 	/// </summary>
 	int GetIdByElement(string n){
-		int a = 0;
+		int id = 0;
 		switch (n) {
 		case "Food":
-			a = 1;
+			id = 1;
 			break;
 		case "Wood":
-			a = 2;
+			id = 2;
 			break;
 		case "Stone":
-			a = 3;
+			id = 3;
 		    break;
 		case "Iron":
-			a = 4;
+			id = 4;
 			break;
 		case "Gold":
-			a = 5;
+			id = 5;
 			break;
 		case"Housing":
-			a = 6;
+			id = 6;
 		    break;
 		case "Citizen":
-			a = 7;
+			id = 7;
 			break;
 		case "Soldier":
-			a = 8;
+			id = 8;
 			break;
 		case "Mount":
-			a = 9;
+			id = 9;
 		    break;
 		}
-		return a;
+		return id;
 	}
 
 	/// <summary>
