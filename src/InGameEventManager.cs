@@ -66,7 +66,7 @@ public class InGameEventManager : MonoBehaviour {
     private EventStats actualEvent = new EventStats();
     private EventStats[] evStats;
 
-    private YieldInstruction wait30seconds = new WaitForSeconds(10f);
+    private YieldInstruction wait10Seconds = new WaitForSeconds(10f);
 
     private int lastevent;
 
@@ -90,10 +90,10 @@ public class InGameEventManager : MonoBehaviour {
         while (true)
         {
             // Events only start while no menu, tutorial, building placement or attack is active.
-            // Each check repeats after wait30seconds, which actually lasts 10 seconds.
+            // Each check repeats after wait10Seconds, which actually lasts 10 seconds.
             while (GameController.Instance.inputControl.GetMenusState() || GameController.Instance.uIC.TutorialActive || GameController.Instance.buildingControl.BuildingInPlacement || GameController.Instance.enemyControl.kingdomUnderAttack)
             {
-                yield return wait30seconds;
+                yield return wait10Seconds;
             }
             NewEvent();
             // The close button stays hidden until an answer has been chosen. EventOption and
@@ -709,14 +709,14 @@ public class InGameEventManager : MonoBehaviour {
     /// </summary>
     private IEnumerator ApplyRewards(int reward, int amount)
     {
-        int aux = 0;
+        int mountCount = 0;
         yield return new WaitForSeconds(1f);
         // A negative mount amount (codes 12 to 17) is a cost: that many mounts of the type go.
-        while (reward >= 12 && reward <= 17 && aux > amount)
+        while (reward >= 12 && reward <= 17 && mountCount > amount)
         {
             GameController.Instance.mountControl.SetMountToDelete(reward - 12);
             GameController.Instance.mountControl.DeleteMount();
-            aux -= 1;
+            mountCount -= 1;
         }
         switch (reward)
         {
@@ -757,50 +757,50 @@ public class InGameEventManager : MonoBehaviour {
             // Mounts are added one at a time, 0.1 seconds apart. For example, 5 horses finish
             // about 1.5 seconds after the answer. A zero or negative amount adds no mounts.
             case 12:
-                while (aux < amount)
+                while (mountCount < amount)
                 {
                     GameController.Instance.mountControl.EventMounts(Mounts.Horse);
-                    aux += 1;
+                    mountCount += 1;
                     yield return new WaitForSeconds(0.1f);
                 }
                 break;
             case 13:
-                while(aux < amount)
+                while(mountCount < amount)
                 {
                     GameController.Instance.mountControl.EventMounts(Mounts.BlackHorse);
-                    aux += 1;
+                    mountCount += 1;
                     yield return new WaitForSeconds(0.1f);
                 }
                 break;
             case 14:
-                while (aux < amount)
+                while (mountCount < amount)
                 {
                     GameController.Instance.mountControl.EventMounts(Mounts.ArmoredHorse);
-                    aux += 1;
+                    mountCount += 1;
                     yield return new WaitForSeconds(0.1f);
                 }
                 break;
             case 15:
-                while (aux < amount)
+                while (mountCount < amount)
                 {
                     GameController.Instance.mountControl.EventMounts(Mounts.Stag);
-                    aux += 1;
+                    mountCount += 1;
                     yield return new WaitForSeconds(0.1f);
                 }
                 break;
             case 16:
-                while (aux < amount)
+                while (mountCount < amount)
                 {
                     GameController.Instance.mountControl.EventMounts(Mounts.Boar);
-                    aux += 1;
+                    mountCount += 1;
                     yield return new WaitForSeconds(0.1f);
                 }
                 break;
             case 17:
-                while (aux < amount)
+                while (mountCount < amount)
                 {
                     GameController.Instance.mountControl.EventMounts(Mounts.Chobobo);
-                    aux += 1;
+                    mountCount += 1;
                     yield return new WaitForSeconds(0.1f);
                 }
                 break;
