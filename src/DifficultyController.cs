@@ -13,8 +13,8 @@ public class DifficultyController : MonoBehaviour
     private Difficulty actualDifficulty;
     public int NewDifficulty;
     private float enemyWaveIntervalMultiplier = 1;
-    private float CitizenResourceGenerationInterval = 1;
-    private float CitizenEatInterval = 1;
+    private float resourceIntervalMultiplier = 1;
+    private float eatIntervalMultiplier = 1;
     private int baseWaveInterval;
     private float baseEatInterval;
     private float baseResourceInterval;
@@ -91,15 +91,15 @@ public class DifficultyController : MonoBehaviour
                 //Enable enemy wave
                 GameController.Instance.enemyControl.enabled = true;
                 enemyWaveIntervalMultiplier = 1;
-                CitizenResourceGenerationInterval = 1;
-                CitizenEatInterval = 1;
+                resourceIntervalMultiplier = 1;
+                eatIntervalMultiplier = 1;
                 break;
             case 2:
                 actualDifficulty = Difficulty.HARD;
                 GameController.Instance.enemyControl.enabled = true;
                 enemyWaveIntervalMultiplier = 0.75f;
-                CitizenResourceGenerationInterval = 1.5f;
-                CitizenEatInterval = 0.5f;
+                resourceIntervalMultiplier = 1.5f;
+                eatIntervalMultiplier = 0.5f;
                 break;
         }
         // The multipliers act on the intervals the game started with, so each level gives its own
@@ -111,8 +111,8 @@ public class DifficultyController : MonoBehaviour
             baseResourceInterval = GameController.Instance.buildingControl.ResourcesAcumulationInterval;
         }
         GameController.Instance.enemyControl.autowaveInterval_minutes = (int)(baseWaveInterval * enemyWaveIntervalMultiplier);
-        GameController.Instance.citizControl.EatInterval = baseEatInterval * CitizenEatInterval;
-        GameController.Instance.buildingControl.ResourcesAcumulationInterval = baseResourceInterval * CitizenResourceGenerationInterval;
+        GameController.Instance.citizControl.EatInterval = baseEatInterval * eatIntervalMultiplier;
+        GameController.Instance.buildingControl.ResourcesAcumulationInterval = baseResourceInterval * resourceIntervalMultiplier;
         GameController.Instance.uIC.ChangeDifficulty(actualDifficulty.ToString());
     }
 }
