@@ -430,9 +430,9 @@ public class Loader : MonoBehaviour
 
         }
         // The copy starts inactive like its template and is switched on before it is returned.
-        GameObject Mountl = Instantiate(tempo2);
-        Mountl.SetActive(true);
-        return Mountl;
+        GameObject SomeMount = Instantiate(tempo2);
+        SomeMount.SetActive(true);
+        return SomeMount;
     }
 
     /// <summary>
