@@ -150,17 +150,13 @@ public class DataManager : MonoBehaviour
         string quotedTable = QuoteIdentifier(table);
         // Takes the row with the largest Id. An empty table makes the [0] index throw.
         string queryMax = "SELECT * FROM " + quotedTable + " WHERE Id=(SELECT max(Id) FROM "+ quotedTable +")";
-        int maxId = GameController.Instance.dBAccess.SelectDB(table).Query<Playercitizens>(queryMax)[0].Id;
-
-        return maxId;
+        return GameController.Instance.dBAccess.SelectDB(table).Query<Playercitizens>(queryMax)[0].Id;
     }    
     public int GetMaxIDBuilding(string table)
     {
         string quotedTable = QuoteIdentifier(table);
         string queryMax = "SELECT * FROM " + quotedTable + " WHERE Id=(SELECT max(Id) FROM " + quotedTable + ")";
-        int maxId = GameController.Instance.dBAccess.SelectDB(table).Query<Playerbuildings>(queryMax)[0].Id;
-
-        return maxId;
+        return GameController.Instance.dBAccess.SelectDB(table).Query<Playerbuildings>(queryMax)[0].Id;
     }
     static string QuoteIdentifier(string name)
     {

@@ -494,8 +494,7 @@ public class Loader : MonoBehaviour
         // Uses the class field rather than a local, so this route stays stored after the call
         // returns.
         route = SkillsFolder + name;
-        GameObject loadedResource = Instantiate(Resources.Load(route, typeof(GameObject))) as GameObject;
-        return loadedResource;
+        return Instantiate(Resources.Load(route, typeof(GameObject))) as GameObject;
     }
 
 }
