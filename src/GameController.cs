@@ -12,7 +12,7 @@ using UnityEngine.SceneManagement;
 /// </summary>
 public class GameController : Singleton<GameController>
 {
-    public new Light SunLight;
+    public Light SunLight;
     public CameraController camControl;
     public InputController inputControl;
     public AudioSource audio1;
