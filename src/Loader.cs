@@ -430,9 +430,9 @@ public class Loader : MonoBehaviour
 
         }
         // The copy starts inactive like its template and is switched on before it is returned.
-        GameObject Mountl = Instantiate(tempo2);
-        Mountl.SetActive(true);
-        return Mountl;
+        GameObject SomeMount = Instantiate(tempo2);
+        SomeMount.SetActive(true);
+        return SomeMount;
     }
 
     /// <summary>
@@ -494,8 +494,7 @@ public class Loader : MonoBehaviour
         // Uses the class field rather than a local, so this route stays stored after the call
         // returns.
         route = SkillsFolder + name;
-        GameObject loadedResource = Instantiate(Resources.Load(route, typeof(GameObject))) as GameObject;
-        return loadedResource;
+        return Instantiate(Resources.Load(route, typeof(GameObject))) as GameObject;
     }
 
 }
