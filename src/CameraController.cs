@@ -18,7 +18,7 @@ public class CameraController : MonoBehaviour
     // 3D Elements
     public GameObject container;
 
-    private float aux;
+    private float zoomAxis;
 
     public float minZoom = 30.0f;
     public float maxZoom = 55.0f;
@@ -133,14 +133,14 @@ public class CameraController : MonoBehaviour
 
     public void Zoom()
     {
-        aux = GetZoomAxis();
+        zoomAxis = GetZoomAxis();
         // A negative pinch value, meaning the fingers moved apart, narrows the field of view
         // towards minZoom. A positive value widens it towards maxZoom.
-        if (aux < 0)
+        if (zoomAxis < 0)
         {
             cam.fieldOfView = Mathf.Lerp(cam.fieldOfView, minZoom, Time.deltaTime / 0.4f);
         }
-        if (aux > 0)
+        if (zoomAxis > 0)
         {
             cam.fieldOfView = Mathf.Lerp(cam.fieldOfView, maxZoom, Time.deltaTime / 0.4f);
 
