@@ -176,8 +176,7 @@ public class CameraController : MonoBehaviour
             }else
             {
                 float newDistance = Vector2.Distance(Input.GetTouch(1).position, Input.GetTouch(0).position);
-                float difference = initialDistance - newDistance;
-                return difference;
+                return initialDistance - newDistance;
             }
         }
         // With fewer or more than two touches, or on the frame a pinch begins, the axis is 0 and
