@@ -508,30 +508,18 @@ public class UIController : MonoBehaviour
     {
         List<int> ints = new List<int>(6);
         List<int> Incomme = new List<int>(6);
-        int num = 0;
-        ints.Add(num);
-        int num2 = 0;
-        ints.Add(num2);
-        int num3 = 0;
-        ints.Add(num3);
-        int num4 = 0;
-        ints.Add(num4);
-        int num5 = 0;
-        ints.Add(num5);
-        int num6 = 0;
-        ints.Add(num6);
-        int num7 = 0;
-        ints.Add(num7);
-        int num8 = 0;
-        ints.Add(num8);
-        int num9 = 0;
-        ints.Add(num9);
-        int num10 = 0;
-        ints.Add(num10);
-        int num11 = 0;
-        ints.Add(num11);
-        int num12 = 0;
-        ints.Add(num12);
+        ints.Add(0);
+        ints.Add(0);
+        ints.Add(0);
+        ints.Add(0);
+        ints.Add(0);
+        ints.Add(0);
+        ints.Add(0);
+        ints.Add(0);
+        ints.Add(0);
+        ints.Add(0);
+        ints.Add(0);
+        ints.Add(0);
         // The list carries twelve zeroed slots into TellMeIncome. Only slots 1 to 5 of the result
         // are read, for food, wood, stone, iron and gold in that order. Slot 0 is not shown, and
         // housing comes straight from stats.Housing.
