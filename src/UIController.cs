@@ -281,10 +281,10 @@ public class UIController : MonoBehaviour
         int sizeOfSubString = 0;
         int restOfSubString = 0;
         string abbreviation = string.Empty;
-        int valueForColor = 0;
+        int absoluteAmount = 0;
         // The digit-count checks use the absolute value, so that negative amounts get the same
         // split as positive ones.
-        valueForColor = Mathf.Abs(amount);
+        absoluteAmount = Mathf.Abs(amount);
         // Exactly 1000 is not above 1000, so it shows white as "1.00K".
         if (amount > 1000)
         {
@@ -300,17 +300,17 @@ public class UIController : MonoBehaviour
         }
         // The "M" branch is taken from 1,000,000 upward. sizeOfSubString is the count of leading
         // digits before the dot, and restOfSubString is how many digits follow it.
-        if (valueForColor > 999999)
+        if (absoluteAmount > 999999)
         {
             abbreviation = "M";
             // At nine digits or more, three digits go before the dot and one after it. Past
             // 999,999,999 the text stays at "xxx.xM" and does not grow a fourth leading digit.
-            if (valueForColor > 99999999)
+            if (absoluteAmount > 99999999)
             {
                 sizeOfSubString = 3;
                 restOfSubString = 1;
             }
-            else if (valueForColor > 9999999)
+            else if (absoluteAmount > 9999999)
             {
                 sizeOfSubString = 2;
                 restOfSubString = 2;
@@ -327,12 +327,12 @@ public class UIController : MonoBehaviour
             // The "K" settings are also computed for amounts of 999 or less, but those amounts are
             // printed whole further down.
             abbreviation = "K";
-            if (valueForColor > 99999)
+            if (absoluteAmount > 99999)
             {
                 sizeOfSubString = 3;
                 restOfSubString = 1;
             }
-            else if (valueForColor > 9999)
+            else if (absoluteAmount > 9999)
             {
                 sizeOfSubString = 2;
                 restOfSubString = 2;
@@ -348,7 +348,7 @@ public class UIController : MonoBehaviour
             if (abbreviation != string.Empty)
             {
                 // Amounts of 999 or less are written out in full, so 850 stays "850".
-                if (valueForColor > 999)
+                if (absoluteAmount > 999)
                 {
                     t.text = amount.ToString().Substring(0, sizeOfSubString) + "." + amount.ToString().Substring(sizeOfSubString, restOfSubString) + abbreviation;
                 }
@@ -369,7 +369,7 @@ public class UIController : MonoBehaviour
             {
                 // Negative amounts carry a leading '-', so both substring offsets move one place
                 // to the right. For example, -1234 gives "-1.23K" and -12345 gives "-12.34K".
-                if (valueForColor > 999)
+                if (absoluteAmount > 999)
                 {
                     t.text = amount.ToString().Substring(0, sizeOfSubString + 1) + "." + amount.ToString().Substring(sizeOfSubString + 1, restOfSubString) + abbreviation;
                 }
@@ -597,23 +597,23 @@ public class UIController : MonoBehaviour
 
     public void LoadNewRecruitmentCosts()
     {
-        List<int> tmpList = Singleton<GameController>.Instance.citizControl.SetRecruitCosts();
+        List<int> recruitCosts = Singleton<GameController>.Instance.citizControl.SetRecruitCosts();
         nct_Kind1.text = Singleton<GameController>.Instance.citizControl.NewRecruit1.Name;
         nct_Kind2.text = Singleton<GameController>.Instance.citizControl.NewRecruit2.Name;
         nct_Kind3.text = Singleton<GameController>.Instance.citizControl.NewRecruit3.Name;
 
         // The costs list must hold at least three entries, one per recruit rank, in rank order.
-        nct_Cost_Rank1.text = tmpList[0].ToString();
+        nct_Cost_Rank1.text = recruitCosts[0].ToString();
         while (nct_Cost_Rank1.text.Contains("("))
         {
             nct_Cost_Rank1.text = nct_Cost_Rank1.text.Substring(0, nct_Cost_Rank1.text.Length - 7);
         }
-        nct_Cost_Rank2.text = tmpList[1].ToString();
+        nct_Cost_Rank2.text = recruitCosts[1].ToString();
         while (nct_Cost_Rank2.text.Contains("("))
         {
             nct_Cost_Rank2.text = nct_Cost_Rank2.text.Substring(0, nct_Cost_Rank2.text.Length - 7);
         }
-        nct_Cost_Rank3.text = tmpList[2].ToString();
+        nct_Cost_Rank3.text = recruitCosts[2].ToString();
         while (nct_Cost_Rank3.text.Contains("("))
         {
             nct_Cost_Rank3.text = nct_Cost_Rank3.text.Substring(0, nct_Cost_Rank3.text.Length - 7);
@@ -1303,28 +1303,28 @@ public class UIController : MonoBehaviour
         yield break;
     }
 
-    private void AssignFindPannel(int a)
+    private void AssignFindPannel(int citizenIndex)
     {
         // The panel comes from the pool under the grid. Its scale is reset because a parented
         // instance can keep an inherited scale.
         GameObject g = citizenLocationPanelPool.InstantiateAPS("CitizenLocationPanel", Vector3.zero, Quaternion.Euler(Vector3.zero), citizenLocationGrid);
         g.transform.localScale = Vector3.one;
-        (g.transform.GetChild(0)).GetComponent<Image>().overrideSprite = Singleton<GameController>.Instance.citizControl.CitizenList[a].GetComponent<Image>().sprite;
-        (g.transform.GetChild(1)).GetComponent<Text>().text = Singleton<GameController>.Instance.citizControl.CitizenList[a].Name;
+        (g.transform.GetChild(0)).GetComponent<Image>().overrideSprite = Singleton<GameController>.Instance.citizControl.CitizenList[citizenIndex].GetComponent<Image>().sprite;
+        (g.transform.GetChild(1)).GetComponent<Text>().text = Singleton<GameController>.Instance.citizControl.CitizenList[citizenIndex].Name;
         // The lambda captures the list index, not the citizen. Name, state and Id are read when
         // the button is clicked. A reused panel drops the listener of its previous use.
         g.GetComponentInChildren<Button>().onClick.RemoveAllListeners();
         g.GetComponentInChildren<Button>().onClick.AddListener(() =>
         {
             FindCitizenButtonObject.gameObject.SetActive(true);
-            FindCitizenButtonObject.transform.GetChild(1).GetComponent<Text>().text = Singleton<GameController>.Instance.citizControl.CitizenList[a].Name;
+            FindCitizenButtonObject.transform.GetChild(1).GetComponent<Text>().text = Singleton<GameController>.Instance.citizControl.CitizenList[citizenIndex].Name;
             // The state icon goes to the last child: a hammer when working, crossed swords only
             // when fighting with an offensive attitude, and a flower otherwise.
-            if (Singleton<GameController>.Instance.citizControl.CitizenList[a].Working)
+            if (Singleton<GameController>.Instance.citizControl.CitizenList[citizenIndex].Working)
             {
                 FindCitizenButtonObject.transform.GetChild(FindCitizenButtonObject.transform.childCount - 1).GetComponent<Image>().overrideSprite = Resources.Load<Sprite>("UI/Hammer_Icon");
             }
-            else if (Singleton<GameController>.Instance.citizControl.CitizenList[a].Fighting && Singleton<GameController>.Instance.citizControl.CitizenList[a].combatAttitude)
+            else if (Singleton<GameController>.Instance.citizControl.CitizenList[citizenIndex].Fighting && Singleton<GameController>.Instance.citizControl.CitizenList[citizenIndex].combatAttitude)
             {
                 FindCitizenButtonObject.transform.GetChild(FindCitizenButtonObject.transform.childCount - 1).GetComponent<Image>().overrideSprite = Resources.Load<Sprite>("UI/Fighting_Icon");
             }
@@ -1335,7 +1335,7 @@ public class UIController : MonoBehaviour
             // Old listeners are cleared first so the find button moves the camera only to the most
             // recently picked citizen.
             FindCitizenButtonObject.gameObject.GetComponentInChildren<Button>().onClick.RemoveAllListeners();
-            FindCitizenButtonObject.gameObject.GetComponentInChildren<Button>().onClick.AddListener(() => { CameraTravelCitizenPosition(Singleton<GameController>.Instance.citizControl.CitizenList[a].Id); });
+            FindCitizenButtonObject.gameObject.GetComponentInChildren<Button>().onClick.AddListener(() => { CameraTravelCitizenPosition(Singleton<GameController>.Instance.citizControl.CitizenList[citizenIndex].Id); });
         });
     }
 }
