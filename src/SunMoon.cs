@@ -37,7 +37,7 @@ public class SunMoon : MonoBehaviour
             float tRange = 1 - minPoint;
             // 1 when the light points straight down, 0 at the horizon or below. direction flips
             // the sign to measure from the other side.
-            float dot = Mathf.Clamp01((Vector3.Dot(this.light.transform.forward * (float)direction, Vector3.down)));
+            float dot = Mathf.Clamp01((Vector3.Dot(this.light.transform.forward * direction, Vector3.down)));
             
             
             float Angle = dot;

@@ -783,7 +783,7 @@ public class UIController : MonoBehaviour
     {
         // Each fill amount is a 0 to 1 ratio. HP is divided by the citizen's own maximum, while
         // hunger and happiness are taken on a 0 to 100 scale, so a hunger of 40 fills 0.4.
-        MiniIconHP.fillAmount = (float)Singleton<GameController>.Instance.citizControl.SelectedCitizen.HP / (float)Singleton<GameController>.Instance.citizControl.SelectedCitizen.GetMaxHP();
+        MiniIconHP.fillAmount = (float)Singleton<GameController>.Instance.citizControl.SelectedCitizen.HP / Singleton<GameController>.Instance.citizControl.SelectedCitizen.GetMaxHP();
         MiniIconHunger.fillAmount = Singleton<GameController>.Instance.citizControl.SelectedCitizen.Hunger / 100f;
         MiniIconHappiness.fillAmount = Singleton<GameController>.Instance.citizControl.SelectedCitizen.Happiness / 100f;
     }
