@@ -925,10 +925,10 @@ public class UIController : MonoBehaviour
         }
         StartCoroutine(EnableMapFunctionality());
     }
-    IEnumerator DisableAfter(GameObject b, float f)
+    IEnumerator DisableAfter(GameObject panel, float delay)
     {
-        yield return new WaitForSecondsRealtime(f);
-        b.SetActive(false);
+        yield return new WaitForSecondsRealtime(delay);
+        panel.SetActive(false);
     }
 
 
