@@ -90,7 +90,7 @@ public class InGameEventManager : MonoBehaviour {
         while (true)
         {
             // Events only start while no menu, tutorial, building placement or attack is active.
-            // Each check repeats after wait10Seconds, which actually lasts 10 seconds.
+            // Each check repeats after wait10Seconds.
             while (GameController.Instance.inputControl.GetMenusState() || GameController.Instance.uIC.TutorialActive || GameController.Instance.buildingControl.BuildingInPlacement || GameController.Instance.enemyControl.kingdomUnderAttack)
             {
                 yield return wait10Seconds;
